@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class BuildSegmentVision : BuildGroundSegment {
+	public BuildSegmentVision(string name) : base(name) {
+		m_mapType = MapType.VISION;
+	}
+}

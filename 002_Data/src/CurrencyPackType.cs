@@ -1,0 +1,21 @@
+/// <summary>
+/// Packs are grouped in blocks of ten: 0–2, 10–12, 20–22 and 30–34, so dividing a value by ten
+/// gives 0 to 3, one per crystal family.
+/// </summary>
+public enum CurrencyPackType
+{
+	WARRIOR_CRYSTALS_PACK_1,
+	WARRIOR_CRYSTALS_PACK_2,
+	WARRIOR_CRYSTALS_PACK_3,
+	HEART_CRYSTALS_PACK_1 = 10,
+	HEART_CRYSTALS_PACK_2,
+	HEART_CRYSTALS_PACK_3,
+	VISION_CRYSTALS_PACK_1 = 20,
+	VISION_CRYSTALS_PACK_2,
+	VISION_CRYSTALS_PACK_3,
+	BLACK_CRYSTALS_PACK_1 = 30,
+	BLACK_CRYSTALS_PACK_2,
+	BLACK_CRYSTALS_PACK_3,
+	BLACK_CRYSTALS_PACK_4,
+	BLACK_CRYSTALS_PACK_5
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// A single callback that receives the GenericMission which has just completed.
+/// </summary>
+public interface IMissionCompleted
+{
+	void OnMissionComplete(GenericMission mission);
+}

@@ -1,0 +1,30 @@
+/// <summary>
+/// Animation identifiers run from 0 to 22 in declared order and have no count member, so inserting
+/// an entry mid-list shifts every later value.
+/// </summary>
+public enum LTAnimationID
+{
+	CHARACTER_DROP_IN,
+	CAMERA_DROP_IN_1,
+	CAMERA_DROP_IN_2,
+	CAMERA_DROP_IN_3,
+	CAMERA_RIDE_POSITION,
+	QUARTER_PIPE_JUMP,
+	SPIRIT_JUMP_1,
+	SPIRIT_JUMP_2,
+	SPIRIT_JUMP_CAMERA_DROP_IN,
+	CRASH,
+	CRASH_CENTER,
+	FALL,
+	FALL_CENTER,
+	SPIRIT_JUMP_PLAYER_DROP_IN,
+	CHARACTER_DROP_IN_2,
+	CHARACTER_EAGLE_DROP_IN,
+	EAGLE_DROP_IN_CAMERA_1,
+	EAGLE_DROP_IN_CAMERA_2,
+	EAGLE_DROP_IN_CAMERA_3,
+	EAGLE_DROP_IN_CAMERA_4,
+	EAGLE_DROP_IN_CAMERA_5,
+	WATER,
+	WATER_CENTER
+}

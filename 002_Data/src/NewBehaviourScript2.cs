@@ -1,0 +1,13 @@
+using UnityEngine;
+
+public class NewBehaviourScript2 : SIModule
+{
+    void Start()
+    {
+    }
+
+    void Update()
+    {
+
+    }
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class SelectNavigationButton : MonoBehaviour 
+{
+	public Selectable.Transition NavigationTransition = Selectable.Transition.ColorTint|Selectable.Transition.SpriteSwap;
+
+    void Awake()
+    {
+        
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class SpiritOfferingEvents : MonoBehaviour {
+    public void Crystal()
+    {
+        EventServer.SpiritCrystal();
+    }
+}

@@ -1,0 +1,10 @@
+/// <summary>
+/// Three jump phases, declared in order, so COUNT equals 3.
+/// </summary>
+public enum SuperJumpState
+{
+	JUMPING,
+	UP,
+	FALLING,
+	COUNT
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public abstract class TouchReceiver : PSBehaviour
+{
+	public abstract void OnGesture(Gesture gesture);
+}

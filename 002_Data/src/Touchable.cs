@@ -1,0 +1,5 @@
+using UnityEngine.UI;
+
+public sealed class Touchable : Graphic
+{
+}

@@ -1,0 +1,17 @@
+/// <summary>
+/// Eleven reward kinds numbered 0 to 10; REINCARNATION_WHEEL is last and there is no count member.
+/// </summary>
+public enum TypeReward
+{
+	WARRIOR_CURRENCY,
+	HEART_CURRENCY,
+	VISION_CURRENCY,
+	POWERUP_SUPERSTART,
+	POWERUP_SHIELD,
+	POWERUP_SLOWTIME,
+	CURRENT_CURRENCY,
+	POWERUP_COINMULTIPLIER,
+	PREMIUM_CURRENCY,
+	OTHER_PATH_CURRENCY,
+	REINCARNATION_WHEEL
+}
