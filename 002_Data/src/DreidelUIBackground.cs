@@ -40,6 +40,8 @@ public class DreidelUIBackground :
 
 	private string m_tweenID = "DreidelExplodeTween";
 
+	private const int MAX_CLICKS = Dreidel.MAX_CLICKS;
+
 	protected override void OnAwake()
 	{
 		// caveMesh

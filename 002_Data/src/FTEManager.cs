@@ -36,7 +36,7 @@ public class FTEManager : MonoBehaviour
     {
         get
         {
-            return FTE_DISABLED ? FTEStep.Complete : m_gdm.GetTutorialStep();
+            return FTE_DISABLED ? FTEStep.Complete : (FTEStep)m_gdm.GetTutorialStep();
         }
     }
 
@@ -216,7 +216,7 @@ public class FTEManager : MonoBehaviour
 
     public bool ShouldSelectCharacter()
     {
-        return currentStep <= FTEStep.SuperStart;
+        return currentStep <= FTEStep.CharacterSelection;
     }
 
     public bool ShouldStopMissions()

@@ -120,7 +120,7 @@ public class GameDataManager :  PSBehaviour{
 	#region player purchased game from app store
 	public bool GetIsPaidPlayer()
 	{
-		return false;
+		return m_isPaidPlayer == 1;
 	}
 	
 	public void LoadIsPaidPlayer(bool paid)

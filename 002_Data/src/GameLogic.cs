@@ -661,6 +661,9 @@ public class GameLogic : MonoBehaviour {
             m_ModalQueue.EnqueueModal(highScore);
             playerInfo.justBeatHighScore = true;
         }
+
+        if (StarterSaleWindow.CanStarterSaleShow())
+            m_ModalQueue.EnqueueModal(ModalViewGUIPrefab.LoadModalView<StarterSaleWindow>(ModalPriority.SALE_STARTER));
     }
 
     private void StartHUD()

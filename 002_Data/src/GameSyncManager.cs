@@ -23,7 +23,7 @@ public class GameSyncManager : MonoBehaviour
         options.syncOptions.syncCustomData = true;
         options.syncOptions.autoSoomlaSync = false;
 
-        var initialWorld = new SIGDataWorld("InitialWorld", "InitialWorld", "Initial World", null, null, null);
+        var initialWorld = new QUAMEBEXDataWorld("InitialWorld", "InitialWorld", "Initial World", null, null, null);
         options.levelsOptions.AddWorld(initialWorld);
     }
 

@@ -156,7 +156,7 @@ public class LocalNotificationManager : PSBehaviour {
 	
 	private void OnNotificationClicked(UTNotifications.ReceivedNotification notification) {
 		// fail safe for old scoreboard push notifications
-		if(notification.text.Contains("score") && GameLogic.GetInstance().gameState == default(GameLogic.State)) {
+		if(notification.text.Contains("score") && GameLogic.GetInstance().gameState == default(GameLogic.GameState)) {
 			newUIManager.GetInstance().OpenPanel<LeaderboardsScreen>();
 		}
 	}

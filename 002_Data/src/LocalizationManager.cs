@@ -4,6 +4,7 @@ using SmartLocalization;
 public class LocalizationManager
 {
     private SmartCultureInfo m_culture;
+    public System.Globalization.CultureInfo culture { get { return System.Globalization.CultureInfo.GetCultureInfo(m_culture.languageCode); } }
 
     private static LocalizationManager mInstance = null;
 

@@ -268,6 +268,7 @@ public class MissionsHandler : MonoBehaviour, IMissionCompleted {
     {
         m_currentSecondaryMissionList.Add(m_allSecondaryMList[count]);
         m_allSecondaryMList[count].parent = this;
+        m_allSecondaryMList[count].ActivateMission();
     }
 
     public void RemovedSecondaryMission(int index)

@@ -16,7 +16,7 @@ public class SIFriendsModule : SIModule
 
 	public void PostToFeed ()
 	{
-        if (!QUAMEBEXManager.authModule.IsFacebookLogged())
+        if (!SIGManager.authModule.IsFacebookLogged())
         {
 			
 			Debug.LogError("Attempt to call FB.Feed() without facebook logged.");

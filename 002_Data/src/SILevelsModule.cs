@@ -382,9 +382,9 @@ public class SILevelsModule : SIModule
 			m++;
 		}
 
-		List<Reward> rewards = Reward.GetRewards();
+		List<Soomla.Reward> rewards = Soomla.Reward.GetRewards();
 		
-		foreach ( Reward reward in rewards )
+		foreach ( Soomla.Reward reward in rewards )
 		{
 		}
 	}

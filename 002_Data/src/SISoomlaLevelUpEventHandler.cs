@@ -129,12 +129,12 @@ public class SISoomlaLevelUpEventHandler : SISoomlaEventHandler {
 		}
 	}
 
-	public void OnRewardGiven(Reward reward) { 
+	public void OnRewardGiven(Soomla.Reward reward) { 
 		if (verbose) {
 		}
 	}
 
-	public void OnRewardTaken(Reward reward) { 
+	public void OnRewardTaken(Soomla.Reward reward) { 
 		if (verbose) {
 		}
 	}

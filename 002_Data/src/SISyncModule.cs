@@ -294,7 +294,7 @@ public class SISyncModule : SIModule
 		if (GetOptions().syncLevels)
 		{
 			JSONObject jLevels = new JSONObject(JSONObject.Type.ARRAY);
-			foreach (SIGDataLevel level in SIGManager.levelsModule.GetOptions().GetLevels())
+			foreach (QUAMEBEXDataLevel level in SIGManager.levelsModule.GetOptions().GetLevels())
 			{
 				string levelId = level.id;
 
@@ -319,7 +319,7 @@ public class SISyncModule : SIModule
 		if (GetOptions().syncScores)
 		{
 			JSONObject jScores = new JSONObject(JSONObject.Type.ARRAY);
-			foreach (SIGDataScore score in SIGManager.levelsModule.GetOptions().GetScores())
+			foreach (QUAMEBEXDataScore score in SIGManager.levelsModule.GetOptions().GetScores())
 			{
 				string scoreId = score.id;
 				float scoredPoints = SIGManager.levelsModule.GetScore(scoreId);
@@ -345,7 +345,7 @@ public class SISyncModule : SIModule
 		{
 			JSONObject jCurrencies = new JSONObject(JSONObject.Type.ARRAY);
  
-            foreach (SIGCurrencies currency in SIGManager.purchaseModule.GetOptions().GetCurrencies())
+            foreach (QUAMEBEXCurrencies currency in SIGManager.purchaseModule.GetOptions().GetCurrencies())
 			{
 				string currencyId = currency.itemId;
 				int balance = SIGManager.purchaseModule.GetBalance(currencyId);
@@ -368,7 +368,7 @@ public class SISyncModule : SIModule
 		{
 			JSONObject jInventory = new JSONObject(JSONObject.Type.ARRAY);
 	
-			foreach(SIGStoreItem item in SIGManager.purchaseModule.GetOptions().GetPurchasableItems())
+			foreach(QUAMEBEXStoreItem item in SIGManager.purchaseModule.GetOptions().GetPurchasableItems())
 			{
 				string itemId = item.itemId;
 				int balance = SIGManager.purchaseModule.GetBalance(itemId);
@@ -690,7 +690,7 @@ public class SISyncModule : SIModule
 		if (!SIGManager.authModule.initialized)
 			return;
 	
-		List<SIGDataContact> contacts = SIGManager.authModule.GetOptions().GetFacebookContacts();
+		List<QUAMEBEXDataContact> contacts = SIGManager.authModule.GetOptions().GetFacebookContacts();
 		string ids = string.Empty;
 		for (int i = 0; i < contacts.Count; i++)
 		{

@@ -86,7 +86,7 @@ public class SecondaryMissionFrame : SummaryScreenInfoPanel
 		}
 		else if (rewardType == typeof(ItemReward))
 		{
-			if((ItemReward.ItemRewardType)((ItemReward)gMission.reward).GetType() == ItemReward.ItemRewardType.MYSTERY_BOX)
+			if(((ItemReward)gMission.reward).GetType() == ItemType.MYSTERYBOX)
 			{
 				m_rewardPanel.UpgradeImageButton(6);
 				// Assigned only for mystery-box rewards; CollectReward runs it after the claim

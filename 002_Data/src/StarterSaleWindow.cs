@@ -134,9 +134,9 @@ public class StarterSaleWindow : newMenuScript
 		StoreEvents.OnMarketPurchase += onMarketPurchase;
 
 		string characterId = SIGManager.GetInstance ().GetModule<SIInapPurchaseModule> ().GetCategoryEquippedObject(CharacterCategory.CHARACTER.ToString());
-		// With no character equipped, this falls back to EIDO. EIDO shows neither image, since
-		// only ROCCO and RICCI turn one on.
-		CharacterType currentCharacter = string.IsNullOrEmpty(characterId) ?  CharacterType.EIDO : GlobalFunctions.ConvertCharacterIDToCharacterType (characterId);
+		// With no character equipped, this falls back to ROCCO, the first character, whose picture is
+		// characterEido.
+		CharacterType currentCharacter = string.IsNullOrEmpty(characterId) ?  CharacterType.ROCCO : GlobalFunctions.ConvertCharacterIDToCharacterType (characterId);
 		
 		characterEido.SetActive (currentCharacter == CharacterType.ROCCO);
 		characterAmrita.SetActive (currentCharacter == CharacterType.RICCI);

@@ -32,7 +32,7 @@ public class SwapPlayerEquipment : MonoBehaviour
 	{
 		string characterID = m_siinap.GetCategoryEquippedObject( CharacterCategory.CHARACTER.ToString() );
 
-		CharacterType selectedType = ( string.IsNullOrEmpty(characterID) )? CharacterType.CHAR_SAM : GlobalFunctions.ConvertCharacterIDToCharacterType( characterID );
+		CharacterType selectedType = ( string.IsNullOrEmpty(characterID) )? CharacterType.ROCCO : GlobalFunctions.ConvertCharacterIDToCharacterType( characterID );
 
 		InstantiateCharacterModel( selectedType );
 	}
@@ -44,7 +44,7 @@ public class SwapPlayerEquipment : MonoBehaviour
 	public void LoadCurrentSkateboardModel()
 	{
 		string skateboardID = m_siinap.GetCategoryEquippedObject( CharacterCategory.SKATEBOARD.ToString() );
-		CharacterType selectedType = ( string.IsNullOrEmpty( skateboardID ) )? CharacterType.SKATE_SKATE01 : GlobalFunctions.ConvertCharacterIDToCharacterType( skateboardID );
+		CharacterType selectedType = ( string.IsNullOrEmpty( skateboardID ) )? CharacterType.SKATEBOARD_DEFAULT : GlobalFunctions.ConvertCharacterIDToCharacterType( skateboardID );
 
 		InstantiateSkateboardModel( selectedType );
 	}
@@ -126,7 +126,7 @@ public class SwapPlayerEquipment : MonoBehaviour
 
     private void InstantiateSkateboardModel( CharacterType type )
     {
-		int userChosen = (int)type - (int)CharacterType.SKATE_SKATE01;
+		int userChosen = (int)type - (int)CharacterType.SKATEBOARD_DEFAULT;
 
 		if( m_skateboardModel != null )
 		{

@@ -45,7 +45,7 @@ public class UILeaderboardItem : MonoBehaviour
 		SIGManager.authModule.OnProfileUpdated -= OnProfileUpdated;
 	}
 
-	private void OnProfileUpdated(QUAMEBEX.Data.SIGDataContact profile)
+	private void OnProfileUpdated(QUAMEBEX.Data.QUAMEBEXDataContact profile)
 	{
 		if(profile.id == m_item.facebookId && profile.avatar != null)
 			m_avatar.sprite = profile.avatar;

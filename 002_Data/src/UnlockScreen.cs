@@ -26,6 +26,7 @@ public class UnlockScreen : newMenuScript
     public void OnClick()
     {
         Finish();
+        GetComponent<ModalViewGUIPrefab>().Hide();
         AudioManager.Instance.PlayButtonDefault();
     }
 
@@ -48,7 +49,7 @@ public class UnlockScreen : newMenuScript
         }
         RewardItem rewardItem = GetRewardItemByName(reward);
 
-        if (rewardItem >= RewardItem.NONE && !silent)
+        if (rewardItem > RewardItem.UNKNOWN && !silent)
         {
             if (rewardItem == RewardItem.UNLOCKED_BUFFALO)
                 GameLogic.GetInstance().playerInfo.justUnlockedBuffalo = true;
@@ -59,7 +60,7 @@ public class UnlockScreen : newMenuScript
             m_RewardImages[(int)rewardItem].transform.parent.gameObject.SetActive(true);
             m_name.text = m_RewardNames[(int)rewardItem];
 
-            if (rewardItem == RewardItem.SCORE_MULTIPLIER)
+            if (rewardItem == RewardItem.UNLOCKED_MULTIPLIER)
             {
                 int amount = reward.GetAmount();
                 m_name.text = string.Format("{0} x{1}", m_RewardNames[(int)rewardItem], amount);

@@ -21,7 +21,7 @@ public class UpgradesButton : newButton
 
     public override void OnClick()
     {
-        FTE fte = GameLogic.GetInstance().fte;
+        FTEManager fte = GameLogic.GetInstance().fte;
         if( fte.CanDisplayStore() )
         {
             m_mainScreen.OnStartUpgradesScreen( category );

@@ -102,7 +102,7 @@ public class WisdomCrystalScreen : newMenuScript, IPanel
 
         m_crystalLevel.text = string.Format("{0}/{1}", m_crystalsOnThisLevel, m_crystalsForNextLevel);
 
-        if (GameLogic.GetInstance().gameState == GameState.POSTGAME)
+        if (GameLogic.GetInstance().gameState == GameLogic.GameState.MENUS)
         {
             m_firstTimeWindow.SetActive(false);
             m_messageWindow.gameObject.SetActive(false);

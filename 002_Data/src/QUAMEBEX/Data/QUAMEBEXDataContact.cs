@@ -30,7 +30,7 @@ namespace QUAMEBEX.Data {
 			m_isCurrentPlayer = profile.Provider == Provider.FACEBOOK && profile.ProfileId == AccessToken.CurrentAccessToken.UserId;
 
 			// get picture from provider
-			int w = QUAMEBEXManager.authModule.GetOptions().avatarSize;
+			int w = SIGManager.authModule.GetOptions().avatarSize;
 			string s = profile.ProfileId + "/picture?redirect=false&width=" + w + "&height=" + w;
 			FB.API (s, HttpMethod.GET, result => {
 				// error checking
@@ -74,10 +74,10 @@ namespace QUAMEBEX.Data {
 
 		private void LoadAvatarFromUrl(string url, int width, int height) {
 			if (m_avatarCoroutine != null) {
-				QUAMEBEXManager.GetInstance ().StopCoroutine(m_avatarCoroutine);
+				SIGManager.GetInstance ().StopCoroutine(m_avatarCoroutine);
 				m_avatarCoroutine = null;
 			}
-			m_avatarCoroutine = QUAMEBEXManager.GetInstance ().StartCoroutine (LoadAvatarFromUrlCoroutine (url, width, height));
+			m_avatarCoroutine = SIGManager.GetInstance ().StartCoroutine (LoadAvatarFromUrlCoroutine (url, width, height));
 		}
 
 		private IEnumerator LoadAvatarFromUrlCoroutine(string url, int width, int height) {
@@ -88,7 +88,7 @@ namespace QUAMEBEX.Data {
 			avatarRequest.LoadImageIntoTexture (tex);
 			// create sprite texture
 			m_avatar = Sprite.Create (tex, new Rect (0f, 0f, width, height), new Vector2(0f, 0f), 100f);
-			QUAMEBEXManager.authModule.ReportProfileUpdated(this);
+			SIGManager.authModule.ReportProfileUpdated(this);
 		}
 
 		public string GetScore(string name) {

@@ -45,62 +45,62 @@ namespace QUAMEBEX.Data
 
 	public class SILevelsOptions: SIModuleOptions
 	{
-		private List<SIGDataWorld> m_worlds;
-		private List<SIGDataLevel> m_levels;
-		private List<SIGDataMission> m_missions;
-		private List<SIGDataReward> m_rewards;
-		private List<SIGDataScore> m_scores;
+		private List<QUAMEBEXDataWorld> m_worlds;
+		private List<QUAMEBEXDataLevel> m_levels;
+		private List<QUAMEBEXDataMission> m_missions;
+		private List<QUAMEBEXDataReward> m_rewards;
+		private List<QUAMEBEXDataScore> m_scores;
 
 		public SILevelsOptions()
 		{
-			m_worlds = new List<SIGDataWorld>();
-			m_levels = new List<SIGDataLevel>();
-			m_missions = new List<SIGDataMission>();
-			m_rewards = new List<SIGDataReward>();
-			m_scores = new List<SIGDataScore>();
+			m_worlds = new List<QUAMEBEXDataWorld>();
+			m_levels = new List<QUAMEBEXDataLevel>();
+			m_missions = new List<QUAMEBEXDataMission>();
+			m_rewards = new List<QUAMEBEXDataReward>();
+			m_scores = new List<QUAMEBEXDataScore>();
 		}
 
 		//
 		// Getters
 		//
-		public List<SIGDataWorld> GetWorlds() { return m_worlds; }
-		public List<SIGDataLevel> GetLevels() { return m_levels; }
-		public List<SIGDataMission> GetMissions() { return m_missions; }
-		public List<SIGDataReward> GetRewards() { return m_rewards; }
-		public List<SIGDataScore> GetScores() { return m_scores; }
+		public List<QUAMEBEXDataWorld> GetWorlds() { return m_worlds; }
+		public List<QUAMEBEXDataLevel> GetLevels() { return m_levels; }
+		public List<QUAMEBEXDataMission> GetMissions() { return m_missions; }
+		public List<QUAMEBEXDataReward> GetRewards() { return m_rewards; }
+		public List<QUAMEBEXDataScore> GetScores() { return m_scores; }
 
 		//
 		// Adders
 		//
-		public bool AddWorld(SIGDataWorld world)
+		public bool AddWorld(QUAMEBEXDataWorld world)
 		{
 			if (m_worlds.Contains(world)) return false;
 			m_worlds.Add(world);
 			return true;
 		}
 
-		public bool AddLevel(SIGDataLevel level)
+		public bool AddLevel(QUAMEBEXDataLevel level)
 		{
 			if (m_levels.Contains(level)) return false;
 			m_levels.Add(level);
 			return true;
 		}
 
-		public bool AddMission(SIGDataMission mission)
+		public bool AddMission(QUAMEBEXDataMission mission)
 		{
 			if (m_missions.Contains(mission)) return false;
 			m_missions.Add(mission);
 			return true;
 		}
 
-		public bool AddReward(SIGDataReward reward)
+		public bool AddReward(QUAMEBEXDataReward reward)
 		{
 			if (m_rewards.Contains(reward)) return false;
 			m_rewards.Add(reward);
 			return true;
 		}
 
-		public bool AddScore(SIGDataScore score)
+		public bool AddScore(QUAMEBEXDataScore score)
 		{
 			if (m_scores.Contains(score)) return false;
 			m_scores.Add(score);
@@ -115,19 +115,19 @@ namespace QUAMEBEX.Data
 		}
 
 		public void Reset() {
-			foreach (SIGDataWorld d in m_worlds) {
+			foreach (QUAMEBEXDataWorld d in m_worlds) {
 				d.Reset();
 			}
-			foreach (SIGDataLevel d in m_levels) {
+			foreach (QUAMEBEXDataLevel d in m_levels) {
 				d.Reset();
 			}
-			foreach (SIGDataMission d in m_missions) {
+			foreach (QUAMEBEXDataMission d in m_missions) {
 				d.Reset();
 			}
-			foreach (SIGDataReward d in m_rewards) {
+			foreach (QUAMEBEXDataReward d in m_rewards) {
 				d.Reset();
 			}
-			foreach (SIGDataScore d in m_scores) {
+			foreach (QUAMEBEXDataScore d in m_scores) {
 				d.Reset();
 			}
 		}
@@ -135,36 +135,36 @@ namespace QUAMEBEX.Data
 		//
 		// Getters by ID
 		//
-		public SIGDataWorld GetWorldById(string id) {
-			foreach (SIGDataWorld d in m_worlds) {
+		public QUAMEBEXDataWorld GetWorldById(string id) {
+			foreach (QUAMEBEXDataWorld d in m_worlds) {
 				if(d.id == id) return d;
 			}
 			return null;
 		}
 
-		public SIGDataLevel GetLevelById(string id) {
-			foreach (SIGDataLevel d in m_levels) {
+		public QUAMEBEXDataLevel GetLevelById(string id) {
+			foreach (QUAMEBEXDataLevel d in m_levels) {
 				if(d.id == id) return d;
 			}
 			return null;
 		}
 
-		public SIGDataMission GetMissionById(string id) {
-			foreach (SIGDataMission d in m_missions) {
+		public QUAMEBEXDataMission GetMissionById(string id) {
+			foreach (QUAMEBEXDataMission d in m_missions) {
 				if(d.id == id) return d;
 			}
 			return null;
 		}
 		
-		public SIGDataReward GetRewardById(string id) {
-			foreach (SIGDataReward d in m_rewards) {
+		public QUAMEBEXDataReward GetRewardById(string id) {
+			foreach (QUAMEBEXDataReward d in m_rewards) {
 				if(d.id == id) return d;
 			}
 			return null;
 		}
 
-		public SIGDataScore GetScoreById(string id) {
-			foreach (SIGDataScore d in m_scores) {
+		public QUAMEBEXDataScore GetScoreById(string id) {
+			foreach (QUAMEBEXDataScore d in m_scores) {
 				if(d.id == id) return d;
 			}
 			return null;

@@ -1,0 +1,149 @@
+// Stand-in for Unity's physics (colliders, Rigidbody, CharacterController, Physics queries), written for this game's
+// headless build. No physics engine runs: colliders keep their shape and report their world bounds, a Rigidbody's
+// moves are applied to its transform at once, forces do nothing, and the queries find nothing. A CharacterController
+// moves its transform by the motion asked, standing on a flat ground at y = 0 (the lanes' floor), so runs can land.
+using System;
+
+namespace UnityEngine
+{
+	public enum ForceMode { Force = 0, Impulse = 1, VelocityChange = 2, Acceleration = 5 }
+
+	[Flags]
+	public enum CollisionFlags { None = 0, Sides = 1, Above = 2, Below = 4 }
+
+	public struct Ray
+	{
+		public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; this.direction = direction.normalized; }
+		public Vector3 origin { get; }
+		public Vector3 direction { get; }
+	}
+
+	public struct RaycastHit
+	{
+		public Collider collider { get; set; }
+		public Transform transform { get { return collider != null ? collider.transform : null; } }
+	}
+
+	public class Collision
+	{
+	}
+
+	public class ControllerColliderHit
+	{
+		public Vector3 point { get; internal set; }
+		public Vector3 normal { get; internal set; }
+	}
+
+	public class Collider : Component
+	{
+		[SerializeField] bool m_Enabled = true;
+		[SerializeField] bool m_IsTrigger;
+
+		public bool enabled { get { return m_Enabled; } set { m_Enabled = value; } }
+		public bool isTrigger { get { return m_IsTrigger; } set { m_IsTrigger = value; } }
+
+		// the world box around the shape; empty when disabled or inactive, as in Unity
+		public Bounds bounds
+		{
+			get { return m_Enabled && gameObject.activeInHierarchy ? WorldBounds() : new Bounds(Vector3.zero, Vector3.zero); }
+		}
+		protected virtual Bounds WorldBounds() { return new Bounds(transform.position, Vector3.zero); }
+
+		// the box around a local box (center, size) once transformed to the world
+		protected Bounds TransformBox(Vector3 center, Vector3 size)
+		{
+			Vector3 e = size * 0.5f;
+			Bounds b = new Bounds(transform.TransformPoint(center - e), Vector3.zero);
+			for (int i = 1; i < 8; i++)
+				b.Encapsulate(transform.TransformPoint(center + new Vector3((i & 1) != 0 ? e.x : -e.x, (i & 2) != 0 ? e.y : -e.y, (i & 4) != 0 ? e.z : -e.z)));
+			return b;
+		}
+
+		public bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
+		{
+			hitInfo = default(RaycastHit);
+			return false;
+		}
+	}
+
+	public class BoxCollider : Collider
+	{
+		[SerializeField] Vector3 m_Center = Vector3.zero;
+		[SerializeField] Vector3 m_Size = Vector3.one;
+
+		public Vector3 center { get { return m_Center; } set { m_Center = value; } }
+		public Vector3 size { get { return m_Size; } set { m_Size = value; } }
+
+		protected override Bounds WorldBounds() { return TransformBox(m_Center, m_Size); }
+	}
+
+	public class CharacterController : Collider
+	{
+		[SerializeField] Vector3 m_Center = Vector3.zero;
+		[SerializeField] float m_Height = 2f;
+		[SerializeField] float m_Radius = 0.5f;
+		[NonSerialized] bool m_grounded;
+
+		public Vector3 center { get { return m_Center; } set { m_Center = value; } }
+		public float height { get { return m_Height; } set { m_Height = value; } }
+		public float radius { get { return m_Radius; } set { m_Radius = value; } }
+		public bool isGrounded { get { return m_grounded; } }
+
+		protected override Bounds WorldBounds() { return TransformBox(m_Center, new Vector3(m_Radius * 2f, Mathf.Max(m_Height, m_Radius * 2f), m_Radius * 2f)); }
+
+		// moves by the motion; a move down stops where the capsule's bottom meets the ground
+		public CollisionFlags Move(Vector3 motion)
+		{
+			Vector3 position = transform.position + motion;
+			float bottom = position.y + (m_Center.y - m_Height * 0.5f) * transform.lossyScale.y;
+			m_grounded = motion.y <= 0f && bottom <= 0f;
+			if (m_grounded)
+				position.y -= bottom;
+			transform.position = position;
+			return m_grounded ? CollisionFlags.Below : CollisionFlags.None;
+		}
+	}
+
+	public class Rigidbody : Component
+	{
+		[SerializeField] bool m_IsKinematic;
+		[SerializeField] bool m_UseGravity = true;
+		[SerializeField] bool m_DetectCollisions = true;
+
+		public bool isKinematic { get { return m_IsKinematic; } set { m_IsKinematic = value; } }
+		public bool useGravity { get { return m_UseGravity; } set { m_UseGravity = value; } }
+		public bool detectCollisions { get { return m_DetectCollisions; } set { m_DetectCollisions = value; } }
+
+		public Vector3 position { get { return transform.position; } set { transform.position = value; } }
+		public Quaternion rotation { get { return transform.rotation; } set { transform.rotation = value; } }
+		public void MovePosition(Vector3 position) { transform.position = position; }
+		public void MoveRotation(Quaternion rotation) { transform.rotation = rotation; }
+
+		// no simulation steps here, so forces move nothing
+		public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force) { }
+		public void AddTorque(Vector3 torque, ForceMode mode = ForceMode.Force) { }
+	}
+
+	public static class Physics
+	{
+		public const int DefaultRaycastLayers = ~4;
+
+		public static Vector3 gravity { get; set; } = new Vector3(0f, -9.81f, 0f);
+
+		// no colliders take part in queries here: nothing is ever hit
+		public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers) { return false; }
+		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
+		{
+			hitInfo = default(RaycastHit);
+			return false;
+		}
+		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
+		{
+			hitInfo = default(RaycastHit);
+			return false;
+		}
+		public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers) { return new RaycastHit[0]; }
+		public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask = ~0) { return new Collider[0]; }
+		public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true) { }
+	}
+}

@@ -1,0 +1,261 @@
+// Stand-in for Unity's rendering (renderers, materials, shaders, textures, sprites, meshes, cameras, particles,
+// the render and quality settings, the screen) and its immediate-mode GUI, written for this game's headless build.
+// Nothing is drawn: each keeps its state. The screen is a 1080 x 1920 portrait phone; a camera maps screen points
+// to the world with its perspective (field of view, the screen's aspect) and its transform.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public class Shader : Object
+	{
+		static readonly Dictionary<string, Shader> s_shaders = new Dictionary<string, Shader>();
+
+		// the same shader for the same name, as the build holds one of each
+		public static Shader Find(string name)
+		{
+			Shader shader;
+			if (!s_shaders.TryGetValue(name, out shader))
+				s_shaders[name] = shader = new Shader { name = name };
+			return shader;
+		}
+		// no shader runs here to read globals
+		public static void SetGlobalFloat(string name, float value) { }
+		public static void SetGlobalMatrix(string name, Matrix4x4 value) { }
+	}
+
+	public class Material : Object
+	{
+		[SerializeField] Shader m_Shader;
+		[SerializeField] Color m_Color = Color.white;
+
+		public Material(Shader shader) { m_Shader = shader; name = shader != null ? shader.name : ""; }
+		public Material(Material source)
+		{
+			m_Shader = source.m_Shader;
+			m_Color = source.m_Color;
+			name = source.name;
+		}
+		Material() { }
+
+		public Shader shader { get { return m_Shader; } set { m_Shader = value; } }
+		public Color color { get { return m_Color; } set { m_Color = value; } }
+	}
+
+	public class Texture : Object
+	{
+		public int width { get; protected set; }
+		public int height { get; protected set; }
+	}
+
+	public class Texture2D : Texture
+	{
+		public Texture2D(int width, int height) { this.width = width; this.height = height; }
+		Texture2D() { }
+	}
+
+	public sealed class Sprite : Object
+	{
+		public Texture2D texture { get; private set; }
+		public Rect rect { get; private set; }
+
+		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit)
+		{
+			return new Sprite { texture = texture, rect = rect, name = texture != null ? texture.name : "" };
+		}
+	}
+
+	public class Mesh : Object
+	{
+		Vector3[] m_vertices = new Vector3[0];
+
+		public Vector3[] vertices { get { return (Vector3[])m_vertices.Clone(); } set { m_vertices = value != null ? (Vector3[])value.Clone() : new Vector3[0]; } }
+	}
+
+	public sealed class MeshFilter : Component
+	{
+		[SerializeField] Mesh m_Mesh;
+		[NonSerialized] bool m_instanced;
+
+		// the filter's own copy of its mesh, made on first use, as in Unity
+		public Mesh mesh
+		{
+			get
+			{
+				if (!m_instanced)
+				{
+					Mesh copy = new Mesh { name = m_Mesh != null ? m_Mesh.name + " Instance" : "Mesh" };
+					if (m_Mesh != null)
+						copy.vertices = m_Mesh.vertices;
+					m_Mesh = copy;
+					m_instanced = true;
+				}
+				return m_Mesh;
+			}
+			set { m_Mesh = value; m_instanced = true; }
+		}
+	}
+
+	public class Renderer : Component
+	{
+		[SerializeField] Material m_Material;
+		[NonSerialized] bool m_instanced;
+
+		// the renderer's own copy of its material, made on first use, as in Unity
+		public Material material
+		{
+			get
+			{
+				if (!m_instanced)
+				{
+					m_Material = m_Material != null ? new Material(m_Material) : new Material(Shader.Find("Standard"));
+					m_instanced = true;
+				}
+				return m_Material;
+			}
+			set { m_Material = value; m_instanced = true; }
+		}
+	}
+
+	public class MeshRenderer : Renderer
+	{
+	}
+
+	public class SkinnedMeshRenderer : Renderer
+	{
+	}
+
+	public sealed class TextMesh : Component
+	{
+		[SerializeField] string m_Text = "";
+
+		public string text { get { return m_Text; } set { m_Text = value; } }
+	}
+
+	public sealed class Camera : Behaviour
+	{
+		[SerializeField] float m_FieldOfView = 60f;
+		[SerializeField] float m_NearClipPlane = 0.3f;
+		[SerializeField] float m_FarClipPlane = 1000f;
+
+		// the first enabled camera tagged "MainCamera"
+		public static Camera main
+		{
+			get
+			{
+				foreach (Camera c in FindObjectsOfType<Camera>())
+					if (c.enabled && c.CompareTag("MainCamera"))
+						return c;
+				return null;
+			}
+		}
+
+		public float fieldOfView { get { return m_FieldOfView; } set { m_FieldOfView = value; } }
+		public float nearClipPlane { get { return m_NearClipPlane; } set { m_NearClipPlane = value; } }
+		public float farClipPlane { get { return m_FarClipPlane; } set { m_FarClipPlane = value; } }
+		public float aspect { get { return (float)Screen.width / Screen.height; } }
+
+		// camera space looks down -z, as in Unity
+		public Matrix4x4 cameraToWorldMatrix { get { return Matrix4x4.TRS(transform.position, transform.rotation, new Vector3(1f, 1f, -1f)); } }
+		public Matrix4x4 worldToCameraMatrix { get { return cameraToWorldMatrix.inverse; } }
+
+		// a screen point (pixels, z = distance from the camera) to the world, through the perspective frustum
+		public Vector3 ScreenToWorldPoint(Vector3 position)
+		{
+			float h = 2f * position.z * (float)Math.Tan(m_FieldOfView * 0.5f * Mathf.Deg2Rad);
+			Vector3 local = new Vector3((position.x / Screen.width - 0.5f) * h * aspect, (position.y / Screen.height - 0.5f) * h, position.z);
+			return transform.position + transform.rotation * local;
+		}
+	}
+
+	public sealed class ParticleSystem : Component
+	{
+		[SerializeField] float m_StartSpeed = 5f;
+		[SerializeField] float m_StartLifetime = 5f;
+		[NonSerialized] bool m_playing;
+
+		public float startSpeed { get { return m_StartSpeed; } set { m_StartSpeed = value; } }
+		public float startLifetime { get { return m_StartLifetime; } set { m_StartLifetime = value; } }
+		public bool isPlaying { get { return m_playing; } }
+
+		public void Play() { m_playing = true; }
+		public void Stop() { m_playing = false; }
+		// no particles are simulated here
+		public void Emit(int count) { }
+	}
+
+	public static class RenderSettings
+	{
+		public static float fogStartDistance { get; set; } = 0f;
+		public static float fogEndDistance { get; set; } = 300f;
+	}
+
+	public static class QualitySettings
+	{
+		static readonly string[] s_names = { "Fastest", "Fast", "Simple", "Good", "Beautiful", "Fantastic" };
+
+		public static string[] names { get { return (string[])s_names.Clone(); } }
+		public static int GetQualityLevel() { return 0; }
+	}
+
+	public static class SleepTimeout
+	{
+		public const int NeverSleep = -1;
+		public const int SystemSetting = -2;
+	}
+
+	public static class Screen
+	{
+		public static int width { get { return 1080; } }
+		public static int height { get { return 1920; } }
+		public static bool fullScreen { get; set; } = true;
+		public static int sleepTimeout { get; set; } = SleepTimeout.SystemSetting;
+	}
+
+	public static class Gizmos
+	{
+		// the editor's scene view draws gizmos; there is none here
+		public static void DrawIcon(Vector3 center, string name) { }
+	}
+
+	[Serializable]
+	public class GUIStyleState
+	{
+		public Color textColor = Color.black;
+	}
+
+	[Serializable]
+	public class GUIStyle
+	{
+		[SerializeField] GUIStyleState m_Normal = new GUIStyleState();
+
+		public GUIStyleState normal { get { return m_Normal; } set { m_Normal = value; } }
+		public int fontSize { get; set; }
+	}
+
+	// immediate-mode GUI (OnGUI): nothing is shown or clicked here, so every control hands back the value it was given
+	public static class GUI
+	{
+		public static void Label(Rect position, string text) { }
+		public static void Label(Rect position, string text, GUIStyle style) { }
+		public static bool Button(Rect position, string text) { return false; }
+		public static bool Toggle(Rect position, bool value, string text) { return value; }
+		public static float HorizontalSlider(Rect position, float value, float leftValue, float rightValue) { return value; }
+		public static string TextField(Rect position, string text, int maxLength) { return text; }
+		public static void DrawTexture(Rect position, Texture image) { }
+	}
+
+	public static class GUILayout
+	{
+		public static void BeginArea(Rect screenRect) { }
+		public static void EndArea() { }
+		public static void BeginHorizontal() { }
+		public static void EndHorizontal() { }
+		public static void BeginVertical() { }
+		public static void EndVertical() { }
+		public static void Space(float pixels) { }
+		public static void Label(string text, GUIStyle style) { }
+		public static bool Button(string text) { return false; }
+		public static string TextArea(string text, GUIStyle style) { return text; }
+	}
+}
