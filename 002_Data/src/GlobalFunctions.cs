@@ -496,7 +496,7 @@ public class GlobalFunctions
         {
             return AnimalSpirit.EAGLE;
         }
-        if (type == PowerUpType.NONE)
+        if (type == PowerUpType.COUNT)
         {
             return ConvertMapTypeToRideAnAnimalSpirit(map);
         }

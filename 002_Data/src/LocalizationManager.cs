@@ -4,7 +4,7 @@ using SmartLocalization;
 public class LocalizationManager
 {
     private SmartCultureInfo m_culture;
-    public System.Globalization.CultureInfo culture { get { return System.Globalization.CultureInfo.GetCultureInfo(m_culture.languageCode); } }
+    public System.Globalization.CultureInfo culture { get { try { return System.Globalization.CultureInfo.GetCultureInfo(m_culture.languageCode); } catch (System.Globalization.CultureNotFoundException) { return System.Globalization.CultureInfo.InvariantCulture; } } }
 
     private static LocalizationManager mInstance = null;
 

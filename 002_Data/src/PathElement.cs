@@ -5,6 +5,7 @@ public class PathElement : Element {
 	protected bool m_isSkySegment;
 
 	protected LanePosition m_lane;
+	protected Vector2 m_limits = new Vector2(2, 2.5f);
     
 	public virtual bool isSkySegment
 

@@ -514,8 +514,8 @@ public class SegmentLoaderInGame : PSBehaviour
 			float size = 0;
 
 
-			// Only spline starts read a size attribute. Every other part gets 0.
-			if (type == SegmentPartType.SPLINE_START) {
+			// Only SEGMENT parts read a size attribute. Every other part gets 0.
+			if (type == SegmentPartType.SEGMENT) {
 				size = GlobalFunctions.ConvertStringToFloat (contentNodeList [i].Attributes ["size"].Value);
 			}
 

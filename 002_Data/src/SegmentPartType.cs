@@ -1,5 +1,5 @@
 /// <summary>
-/// Eight part kinds numbered 0 to 7, so COUNT equals 8.
+/// Ten part kinds numbered 0 to 9, so COUNT equals 10.
 /// </summary>
 public enum SegmentPartType
 {
@@ -11,5 +11,7 @@ public enum SegmentPartType
 	HOLE_END,
 	SUPERJUMP_BEGIN,
 	SUPERJUMP_END,
+	SEGMENT,
+	CONTAINER,
 	COUNT
 }

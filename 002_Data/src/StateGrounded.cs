@@ -53,11 +53,11 @@ public class StateGrounded : State
         {
             m_stateMachine.SendState<StateGrinding>();
 
-            EventServer.Grinding();
+            EventServer.Grinding(true);
         }
         else
         {
-            EventServer.Landing();
+            EventServer.Landing(true);
         }
 
         if (m_stateMachine.HasState(typeof(StateRideWolfPW)))

@@ -65,7 +65,7 @@ public class StateJumping : State
 
         if (curLane == PlayerInfo.Path.Down)
             EventServer.JumpingLeftLane();
-        if (curLane == PlayerInfo.Path.Middle)
+        if (curLane == PlayerInfo.Path.Center)
             EventServer.JumpingMiddleLane();
         if (curLane == PlayerInfo.Path.Right)
             EventServer.JumpingRightLane();

@@ -59,7 +59,7 @@ public class StateMovingLeft : StateMoving
         
         m_isSuperJump = false;
 
-        if (PlayerInfo.nextLane == PlayerInfo.Path.Middle || PlayerInfo.currentLane == PlayerInfo.Path.Middle)
+        if (PlayerInfo.nextLane == PlayerInfo.Path.Center || PlayerInfo.currentLane == PlayerInfo.Path.Center)
         {
             PlayerInfo.isGrindAvailable = false;
         }
@@ -75,7 +75,7 @@ public class StateMovingLeft : StateMoving
                 || m_stateMachine.HasState(typeof(StateRideWolfPW)))
             {
                 EventServer.AnimalMove(EventServer.MovementType.Left);
-                EventServer.MovingLeft();
+                EventServer.MovingLeft(true);
             }
             else if (m_stateMachine.HasState(typeof(StateGrounded)))
             {
@@ -84,11 +84,11 @@ public class StateMovingLeft : StateMoving
                     EventServer.ReduceCollider(CharacterScript.ColliderAnchor.TOP);
                     m_stateMachine.SendState<StateJumping>();
                 }
-                EventServer.MovingLeft();
+                EventServer.MovingLeft(true);
             }
             else
             {
-                EventServer.MoveLeftSuperJump();
+                EventServer.MoveLeftSuperJump(true);
                 m_isSuperJump = true;
             }
             

@@ -81,11 +81,11 @@ public class SuperJump : Jump, IJump {
 			break;
 		}
 
-		// The enum is incremented in place, so JUMPING leads to UP and FALLING leads to COMPLETED,
+		// The enum is incremented in place, so JUMPING leads to UP and FALLING leads to COUNT (completed),
 		// where no new phase length is set.
 		if(GetLocalProgress() >= 1.0f) {
 			nextState = ++m_state;
-			if(nextState < SuperJumpState.COMPLETED) {
+			if(nextState < SuperJumpState.COUNT) {
 				ChangeState(m_state);
 			}
 		}
@@ -100,7 +100,7 @@ public class SuperJump : Jump, IJump {
 	/// <param name="elapsedTime">The time passed from last update</param>
 	public void UpdateJump(float elapsedTime) {
 
-		if(m_state >= SuperJumpState.COMPLETED) {
+		if(m_state >= SuperJumpState.COUNT) {
 			return;
 		}
 

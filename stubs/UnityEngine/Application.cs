@@ -43,6 +43,12 @@ namespace UnityEngine
 
 		public static void OpenURL(string url) { Debug.Log("[Application] OpenURL " + url); }
 
+		// scenes are built by the start: loading one is only told
 		public static void LoadLevel(string name) { Debug.Log("[Application] LoadLevel " + name); }
+		public static AsyncOperation LoadLevelAsync(int index)
+		{
+			Debug.Log("[Application] LoadLevelAsync " + index);
+			return new AsyncOperation();
+		}
 	}
 }

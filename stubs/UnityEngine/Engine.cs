@@ -123,12 +123,13 @@ namespace UnityEngine
 			return found;
 		}
 
-		// calls the method of that name on the script (with the argument if it takes one); a method returning
-		// IEnumerator runs as a coroutine, as Unity does for Start. Exceptions are logged, as Unity does.
-		static bool Call(MonoBehaviour mb, string name, object arg = null)
+		// calls the script's method of that name taking no argument (or one, then given arg); for SendMessage (anyArity)
+		// either. A method returning IEnumerator runs as a coroutine, as Unity does for Start. Exceptions are logged.
+		static bool Call(MonoBehaviour mb, string name, object arg = null, bool anyArity = false)
 		{
-			MethodInfo m = arg != null ? FindMethod(mb.GetType(), name, 1) ?? FindMethod(mb.GetType(), name, 0)
-				: FindMethod(mb.GetType(), name, 0) ?? FindMethod(mb.GetType(), name, 1);
+			MethodInfo m = arg == null ? FindMethod(mb.GetType(), name, 0) : FindMethod(mb.GetType(), name, 1);
+			if (m == null && anyArity)
+				m = arg == null ? FindMethod(mb.GetType(), name, 1) : FindMethod(mb.GetType(), name, 0);
 			if (m == null)
 				return false;
 			try
@@ -164,7 +165,7 @@ namespace UnityEngine
 			{
 				MonoBehaviour mb = c as MonoBehaviour;
 				if (mb != null && !mb.m_destroyed)
-					received |= Call(mb, name, arg);
+					received |= Call(mb, name, arg, true);
 			}
 			return received;
 		}

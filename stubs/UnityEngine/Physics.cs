@@ -1,8 +1,10 @@
 // Stand-in for Unity's physics (colliders, Rigidbody, CharacterController, Physics queries), written for this game's
 // headless build. No physics engine runs: colliders keep their shape and report their world bounds, a Rigidbody's
-// moves are applied to its transform at once, forces do nothing, and the queries find nothing. A CharacterController
-// moves its transform by the motion asked, standing on a flat ground at y = 0 (the lanes' floor), so runs can land.
+// moves are applied to its transform at once, and forces do nothing. The queries (Raycast, RaycastAll, OverlapSphere)
+// test the enabled colliders of active objects by their world bounds and layer. A CharacterController moves its
+// transform by the motion asked, standing on a flat ground at y = 0 (the lanes' floor), so runs can land.
 using System;
+using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -22,6 +24,9 @@ namespace UnityEngine
 	{
 		public Collider collider { get; set; }
 		public Transform transform { get { return collider != null ? collider.transform : null; } }
+		public Vector3 point { get; set; }
+		public Vector3 normal { get; set; }
+		public float distance { get; set; }
 	}
 
 	public class Collision
@@ -59,10 +64,13 @@ namespace UnityEngine
 			return b;
 		}
 
+		// a ray that starts inside the collider doesn't hit it, as in Unity
 		public bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
 		{
 			hitInfo = default(RaycastHit);
-			return false;
+			if (!m_Enabled || !gameObject.activeInHierarchy)
+				return false;
+			return Physics.Hit(this, ray.origin, ray.direction, maxDistance, out hitInfo);
 		}
 	}
 
@@ -127,23 +135,111 @@ namespace UnityEngine
 	public static class Physics
 	{
 		public const int DefaultRaycastLayers = ~4;
+		public const int AllLayers = ~0;
 
 		public static Vector3 gravity { get; set; } = new Vector3(0f, -9.81f, 0f);
 
-		// no colliders take part in queries here: nothing is ever hit
-		public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers) { return false; }
+		// the enabled colliders of active scene objects on the layers of the mask
+		static List<Collider> Colliders(int layerMask)
+		{
+			List<Collider> found = new List<Collider>();
+			foreach (Collider c in Object.FindObjectsOfType<Collider>())
+				if (c.enabled && (layerMask & (1 << c.gameObject.layer)) != 0)
+					found.Add(c);
+			return found;
+		}
+
+		static float Axis(Vector3 v, int i) { return i == 0 ? v.x : i == 1 ? v.y : v.z; }
+
+		// a ray against the collider's world box (slab test): where it enters the box, if it does within maxDistance
+		internal static bool Hit(Collider collider, Vector3 origin, Vector3 direction, float maxDistance, out RaycastHit hit)
+		{
+			hit = default(RaycastHit);
+			Vector3 dir = direction.normalized;
+			if (dir == Vector3.zero)
+				return false;
+			Bounds b = collider.bounds;
+			float near = float.NegativeInfinity, far = float.PositiveInfinity;
+			int axis = 0;
+			for (int i = 0; i < 3; i++)
+			{
+				float o = Axis(origin, i), d = Axis(dir, i), min = Axis(b.min, i), max = Axis(b.max, i);
+				if (d == 0f)
+				{
+					if (o < min || o > max)
+						return false;
+					continue;
+				}
+				float t1 = (min - o) / d, t2 = (max - o) / d;
+				if (t1 > t2)
+				{
+					float t = t1;
+					t1 = t2;
+					t2 = t;
+				}
+				if (t1 > near)
+				{
+					near = t1;
+					axis = i;
+				}
+				far = Mathf.Min(far, t2);
+			}
+			if (near < 0f || near > far || near > maxDistance)
+				return false;
+			float side = Axis(dir, axis) > 0f ? -1f : 1f;
+			Vector3 normal = new Vector3(axis == 0 ? side : 0f, axis == 1 ? side : 0f, axis == 2 ? side : 0f);
+			hit = new RaycastHit { collider = collider, point = origin + dir * near, normal = normal, distance = near };
+			return true;
+		}
+
+		public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
+		{
+			RaycastHit hit;
+			return Raycast(origin, direction, out hit, maxDistance, layerMask);
+		}
+		// the nearest hit
 		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
 		{
 			hitInfo = default(RaycastHit);
-			return false;
+			bool found = false;
+			foreach (RaycastHit hit in RaycastAll(origin, direction, maxDistance, layerMask))
+				if (!found || hit.distance < hitInfo.distance)
+				{
+					hitInfo = hit;
+					found = true;
+				}
+			return found;
 		}
 		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
 		{
-			hitInfo = default(RaycastHit);
-			return false;
+			return Raycast(ray.origin, ray.direction, out hitInfo, maxDistance, layerMask);
 		}
-		public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers) { return new RaycastHit[0]; }
-		public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask = ~0) { return new Collider[0]; }
+		// every hit, in no particular order, as in Unity
+		public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
+		{
+			List<RaycastHit> hits = new List<RaycastHit>();
+			foreach (Collider c in Colliders(layerMask))
+			{
+				RaycastHit hit;
+				if (Hit(c, origin, direction, maxDistance, out hit))
+					hits.Add(hit);
+			}
+			return hits.ToArray();
+		}
+		// the colliders whose world box the sphere touches
+		public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask = AllLayers)
+		{
+			List<Collider> found = new List<Collider>();
+			foreach (Collider c in Colliders(layerMask))
+			{
+				Bounds b = c.bounds;
+				Vector3 closest = new Vector3(Mathf.Clamp(position.x, b.min.x, b.max.x), Mathf.Clamp(position.y, b.min.y, b.max.y), Mathf.Clamp(position.z, b.min.z, b.max.z));
+				if ((closest - position).sqrMagnitude <= radius * radius)
+					found.Add(c);
+			}
+			return found.ToArray();
+		}
+		// no simulation here, so no collisions to ignore
 		public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true) { }
 	}
 }

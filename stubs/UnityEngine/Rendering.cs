@@ -98,22 +98,31 @@ namespace UnityEngine
 
 	public class Renderer : Component
 	{
-		[SerializeField] Material m_Material;
+		[SerializeField] Material[] m_Materials = new Material[0];
 		[NonSerialized] bool m_instanced;
 
-		// the renderer's own copy of its material, made on first use, as in Unity
+		public Material[] sharedMaterials
+		{
+			get { return (Material[])m_Materials.Clone(); }
+			set { m_Materials = value != null ? (Material[])value.Clone() : new Material[0]; m_instanced = false; }
+		}
+		// the renderer's own copy of its first material, made on first use, as in Unity
 		public Material material
 		{
 			get
 			{
 				if (!m_instanced)
-				{
-					m_Material = m_Material != null ? new Material(m_Material) : new Material(Shader.Find("Standard"));
-					m_instanced = true;
-				}
-				return m_Material;
+					SetFirst(m_Materials.Length > 0 && m_Materials[0] != null ? new Material(m_Materials[0]) : new Material(Shader.Find("Standard")));
+				return m_Materials[0];
 			}
-			set { m_Material = value; m_instanced = true; }
+			set { SetFirst(value); }
+		}
+		void SetFirst(Material material)
+		{
+			if (m_Materials.Length == 0)
+				m_Materials = new Material[1];
+			m_Materials[0] = material;
+			m_instanced = true;
 		}
 	}
 
@@ -188,6 +197,8 @@ namespace UnityEngine
 	{
 		public static float fogStartDistance { get; set; } = 0f;
 		public static float fogEndDistance { get; set; } = 300f;
+		public static Color fogColor { get; set; } = new Color(0.5f, 0.5f, 0.5f, 1f);
+		public static Color ambientLight { get; set; } = new Color(0.2f, 0.2f, 0.2f, 1f);
 	}
 
 	public static class QualitySettings
@@ -243,6 +254,11 @@ namespace UnityEngine
 		public static float HorizontalSlider(Rect position, float value, float leftValue, float rightValue) { return value; }
 		public static string TextField(Rect position, string text, int maxLength) { return text; }
 		public static void DrawTexture(Rect position, Texture image) { }
+	}
+
+	public static class GUIUtility
+	{
+		public static void RotateAroundPivot(float angle, Vector2 pivotPoint) { }
 	}
 
 	public static class GUILayout
