@@ -109,7 +109,7 @@ public class LifeForce : PSBehaviour
 
 	private void Refill()
 	{
-		GameDataManager gameDataManager = GameLogic.GetInstance().gameDataManager;
+		GameDataManager gameDataManager = GameLogic.GetInstance().GetComponent<GameDataManager>();
 
 		if (!LifeForceEnabled || gameDataManager.GetLifeCurrency() >= gameDataManager.GetLifeCapacity())
 		{

@@ -1,0 +1,32 @@
+// The start: builds the game's scene in code (Scene.cs), starts the backend stand-in, runs frames and plays the
+// commands typed on standard input as the device would:
+//   click <button> [true|false]   swipe left|right|up|down   tap [n]   wait <seconds>   screen   quit
+using System;
+using System.Globalization;
+
+public static class Program
+{
+	public static int Main(string[] args)
+	{
+		CultureInfo.DefaultThreadCurrentCulture = CultureInfo.InvariantCulture;
+		CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
+		GameServer.BackendServer server = Scene.StartBackend();
+		Scene.Build();
+		Device.Wait(3f);
+		Console.WriteLine("ready: click <button> | swipe left|right|up|down | tap [n] | wait <seconds> | screen | quit");
+		string line;
+		while ((line = Console.ReadLine()) != null)
+		{
+			line = line.Trim();
+			if (line.Length == 0 || line.StartsWith("#"))
+				continue;
+			Console.WriteLine("> " + line);
+			if (!Device.Command(line))
+				break;
+		}
+		Device.Quit();
+		if (server != null)
+			server.Stop();
+		return 0;
+	}
+}

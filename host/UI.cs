@@ -1,0 +1,117 @@
+// The start's stand-in for what the game's UI prefabs held beyond blank placeholders: the store's categories and item
+// rows, the mission frames' steps, the characters to choose from, and the events the prefabs wired.
+using System;
+using UnityEngine;
+using static SceneBuilder;
+
+public static class UI
+{
+	public static void Wire(GameObject prefab, Type screen)
+	{
+		if (screen == typeof(UpgradeScreen))
+			Store(prefab);
+		foreach (PrimaryMissionFrame frame in prefab.GetComponentsInChildren<PrimaryMissionFrame>(true))
+			frame.m_steps = new MissionStep[] { Part<BuyStep>(frame, "BuyStep"), Part<TimeStep>(frame, "TimeStep"), Part<FindStep>(frame, "FindStep") };
+		ChooseCharacterScreen choose = prefab.GetComponent<ChooseCharacterScreen>();
+		if (choose != null)
+			choose.m_characters = new[] { Character(choose, CharacterType.ROCCO), Character(choose, CharacterType.RICCI) };
+		CountDownWindow countDown = prefab.GetComponent<CountDownWindow>();
+		if (countDown != null)
+		{
+			countDown.m_initialTime = 3;
+			countDown.m_countDown.onFinish.AddPersistentListener(countDown, "OnContinueGame");
+		}
+		MissionCompletedWindow completed = prefab.GetComponent<MissionCompletedWindow>();
+		if (completed != null)
+			completed.m_countDown.onFinish.AddPersistentListener(completed, "Finish");
+	}
+
+	static T Part<T>(Component owner, string name) where T : MonoBehaviour
+	{
+		GameObject go = new GameObject(name);
+		go.transform.SetParent(owner.transform, false);
+		T part = go.AddComponent<T>();
+		Fill(go);
+		return part;
+	}
+
+	static CharacterScreenInfo Character(Component owner, CharacterType type)
+	{
+		GameObject model = new GameObject(type.ToString(), typeof(BoxCollider));
+		model.transform.SetParent(owner.transform, false);
+		return new CharacterScreenInfo { characterType = type, characterTransform = model.transform, characterName = type.ToString() };
+	}
+
+	// the store's five categories (UIStoreMenu.Categories), each with its item rows, named after what they sell
+	static void Store(GameObject prefab)
+	{
+		UIStoreMenu menu = prefab.GetComponent<UIStoreMenu>();
+		UpgradeScreen store = prefab.GetComponent<UpgradeScreen>();
+		UIStoreMenuCategory[] categories = new UIStoreMenuCategory[5];
+		for (int i = 0; i < categories.Length; i++)
+		{
+			UIStoreMenu.Categories category = (UIStoreMenu.Categories)i;
+			categories[i] = Part<UIStoreMenuCategory>(menu, category.ToString());
+			categories[i].category = category;
+			categories[i].StoreMenu = menu;
+			UIStoreScrollList list = categories[i].ScrollParent;
+			switch (category)
+			{
+				case UIStoreMenu.Categories.Boosters:
+					list.m_affordableItems = new AffordableItem[] {
+						Item<BoosterItem>(list, store, "SHIELD", b => b.m_booster = PowerUpType.SHIELD),
+						Item<BoosterItem>(list, store, "SUPER_START", b => b.m_booster = PowerUpType.SUPER_START),
+						Item<BoosterItem>(list, store, "COINMAGNET", b => b.m_booster = PowerUpType.COINMAGNET),
+						Item<BoosterItem>(list, store, "COINS_MULTIPLIER", b => b.m_booster = PowerUpType.COINS_MULTIPLIER),
+						Item<PurchasableItem>(list, store, "MYSTERYBOX", p => p.m_itemType = ItemType.MYSTERYBOX),
+						Item<PurchasableItem>(list, store, "REINCARNATETOKEN_PACK_1", p => p.m_itemType = ItemType.REINCARNATETOKEN_PACK_1) };
+					break;
+				case UIStoreMenu.Categories.Animals:
+					list.m_affordableItems = new AffordableItem[] {
+						Item<AnimalItem>(list, store, "BUFFALO", a => a.m_animal = AnimalSpirit.BUFFALO),
+						Item<AnimalItem>(list, store, "EAGLE", a => a.m_animal = AnimalSpirit.EAGLE),
+						Item<AnimalItem>(list, store, "WOLF", a => a.m_animal = AnimalSpirit.WOLF) };
+					break;
+				case UIStoreMenu.Categories.Currencies:
+					list.m_affordableItems = new AffordableItem[] {
+						Item<CurrencyItem>(list, store, "WARRIOR_CRYSTALS_PACK_1", c => c.m_currencyPackType = CurrencyPackType.WARRIOR_CRYSTALS_PACK_1),
+						Item<CurrencyItem>(list, store, "HEART_CRYSTALS_PACK_1", c => c.m_currencyPackType = CurrencyPackType.HEART_CRYSTALS_PACK_1) };
+					break;
+				case UIStoreMenu.Categories.Characters:
+					list.m_affordableItems = new AffordableItem[] {
+						Item<CharacterItem>(list, store, "ROCCO", c => c.m_characterModel = CharacterType.ROCCO),
+						Item<CharacterItem>(list, store, "RICCI", c => c.m_characterModel = CharacterType.RICCI),
+						Item<CharacterItem>(list, store, "SKATEBOARD_DEFAULT", c => c.m_characterModel = CharacterType.SKATEBOARD_DEFAULT),
+						Item<CharacterItem>(list, store, "SKATEBOARD_FLAME", c => c.m_characterModel = CharacterType.SKATEBOARD_FLAME) };
+					break;
+				case UIStoreMenu.Categories.IAPS:
+					list.m_affordableItems = new AffordableItem[] {
+						Item<CurrencyItem>(list, store, "PREMIUM_CRYSTALS_PACK_1", c => c.m_currencyPackType = PremiumPack()),
+						Item<PurchasableItem>(list, store, "DOUBLE_COINS_FOREVER", p => p.m_itemType = ItemType.DOUBLE_COINS_FOREVER) };
+					break;
+			}
+		}
+		Set(menu, "CategoriesObjects", categories);
+		menu.CurrentCategory = UIStoreMenu.Categories.Boosters;
+	}
+
+	// the first pack of the premium currency, sold for real money
+	static CurrencyPackType PremiumPack()
+	{
+		foreach (CurrencyPackType t in Enum.GetValues(typeof(CurrencyPackType)))
+			if (t.ToString().StartsWith("BLACK"))
+				return t;
+		return CurrencyPackType.WARRIOR_CRYSTALS_PACK_1;
+	}
+
+	static T Item<T>(UIStoreScrollList list, UpgradeScreen store, string name, Action<T> setup) where T : AffordableItem
+	{
+		GameObject go = new GameObject(name);
+		go.transform.SetParent(list.transform, false);
+		T item = go.AddComponent<T>();
+		item.m_store = store;
+		setup(item);
+		Fill(go);
+		return item;
+	}
+}
