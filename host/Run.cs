@@ -15,23 +15,54 @@ public static class Run
 	public static List<GameObject> BuildWorld()
 	{
 		List<GameObject> roots = new List<GameObject>();
-		Prefab("Prefabs/CharacterEffects", typeof(CharacterEffectsController));
-		Prefab("Prefabs/ObstructionTrigger", typeof(ObstructionTrigger));
+		Effects();
+		Obstruction();
 		Prefab("Prefabs/DistanceHUD", typeof(Billboard), typeof(CrystalHudScript));
 		Resources.Register("Materials/ObjectTransparency", new Material((Shader)null));
 
-		roots.Add(Make("Environment", null, typeof(EnvironmentColorController), typeof(BlobShadowManager)));
+		GameObject environment = Make("Environment", null, typeof(EnvironmentColorController), typeof(BlobShadowManager));
+		environment.GetComponent<BlobShadowManager>().shadow = Make("BlobShadow", environment.transform).transform;
+		environment.GetComponent<BlobShadowManager>().shadow.gameObject.SetActive(true);
+		roots.Add(environment);
 		roots.Add(Paths());
 		WorldContainer = Make("GameWorldContainer", null, typeof(GameWorldContainer));
 		roots.Add(WorldContainer);
-		GameObject floor = Make("InitialFloor", null, typeof(InitialFloor));
+		GameObject floor = Make("InitialFloor", null, typeof(InitialFloor), typeof(BoxCollider));
+		floor.tag = "Floor";
+		floor.layer = LayerMask.NameToLayer("Floor");
+		floor.GetComponent<BoxCollider>().size = new Vector3(12f, 0.2f, 50f);
+		floor.GetComponent<BoxCollider>().center = new Vector3(0f, -0.1f, 25f);
 		InitialFloor = floor.GetComponent<InitialFloor>();
-		InitialFloor.eagle = Make("Eagle", floor.transform);
+		InitialFloor.eagle = Make("Eagle", floor.transform, typeof(Animator));
 		roots.Add(floor);
 		roots.Add(Pool());
 		Player = BuildPlayer();
 		roots.Add(Player);
 		return roots;
+	}
+
+	// CharacterScript.Awake instantiates the effects: coin bursts with animators, the pickup particles
+	static void Effects()
+	{
+		GameObject effects = Prefab("Prefabs/CharacterEffects");
+		CharacterEffectsController controller = effects.AddComponent<CharacterEffectsController>();
+		GameObject[] bursts = new GameObject[4];
+		for (int i = 0; i < bursts.Length; i++)
+			bursts[i] = Part(effects, "CoinBurst" + i, Vector3.zero, typeof(Animator));
+		Set(controller, "m_coinBursts", bursts);
+		foreach (string field in new[] { "m_magnetEffect", "m_multiplierEffect", "m_objectCollectionEffect" })
+			Set(controller, field, Part(effects, field, Vector3.zero, typeof(ParticleSystem)).GetComponent<ParticleSystem>());
+	}
+
+	// ObstructionHandler instantiates it at the first run: a trigger with a sub-trigger child
+	static void Obstruction()
+	{
+		GameObject trigger = Prefab("Prefabs/ObstructionTrigger");
+		Trigger(trigger, Vector3.one);
+		trigger.AddComponent<Rigidbody>().isKinematic = true;
+		GameObject sub = Part(trigger, "SubTrigger", Vector3.zero, typeof(ObstructionSubTrigger));
+		Trigger(sub, Vector3.one);
+		trigger.AddComponent<ObstructionTrigger>().subTrigger = sub.GetComponent<ObstructionSubTrigger>();
 	}
 
 	// one LeanTweenPath per animation id, four points each
@@ -61,15 +92,25 @@ public static class Run
 			typeof(PlayerPowerUps));
 		player.tag = "Player";
 		player.layer = LayerMask.NameToLayer("Player");
-		GameObject magnet = Make("CoinMagnet", player.transform, typeof(BoxCollider));
+		CharacterController controller = player.GetComponent<CharacterController>();
+		controller.center = new Vector3(0f, 0.9f, 0f);
+		controller.height = 1.8f;
+		controller.radius = 0.5f;
+		GameObject magnet = Part(player, "CoinMagnet", Vector3.zero, typeof(Rigidbody));
 		magnet.layer = LayerMask.NameToLayer("CoinMagnet");
-		magnet.SetActive(true);
+		magnet.GetComponent<Rigidbody>().isKinematic = true;
+		Trigger(magnet, new Vector3(8f, 3f, 8f));
 		PlayerPowerUps powerUps = player.GetComponent<PlayerPowerUps>();
 		powerUps.m_shield = Make("Shield", player.transform, typeof(Animator));
 		powerUps.m_coinMagnet = magnet;
 		CharacterScript script = player.GetComponent<CharacterScript>();
-		script.characterParent = Make("CharacterParent", player.transform).transform;
-		script.characterParent.gameObject.SetActive(true);
+		script.characterParent = Part(player, "CharacterParent", Vector3.zero).transform;
+		script.topFocusPoint = Part(player, "TopFocusPoint", new Vector3(0f, 1.8f, 0f)).transform;
+		script.highTopFocusPoint = Part(player, "HighTopFocusPoint", new Vector3(0f, 3f, 0f)).transform;
+		script.midFocusPoint = Part(player, "MidFocusPoint", new Vector3(0f, 0.9f, 0f)).transform;
+		script.forwardFocusPoint = Part(player, "ForwardFocusPoint", new Vector3(0f, 0.9f, 5f)).transform;
+		script.bottomFocusPoint = Part(player, "BottomFocusPoint", Vector3.zero).transform;
+		script.m_effectsPositionForEagle = Part(player, "EffectsPositionForEagle", new Vector3(0f, 1f, 0f)).transform;
 
 		SwapPlayerEquipment swap = player.GetComponent<SwapPlayerEquipment>();
 		swap.m_characterModels = new[] { Character(player, "Rocco"), Character(player, "Ricci") };
@@ -81,13 +122,39 @@ public static class Run
 		return player;
 	}
 
+	// a character model: its skateboard container, low-poly model (with the mesh exploder) and shadow targets
 	static GameObject Character(GameObject player, string name)
 	{
 		GameObject model = Make(name, player.transform, typeof(Animator), typeof(CharacterAnimation), typeof(CharacterAnimationEventHandler));
-		GameObject board = Make("Skateboard", model.transform, typeof(Skateboard));
-		board.SetActive(true);
-		model.GetComponent<CharacterAnimation>().skateboardContainer = board;
+		CharacterAnimation animation = model.GetComponent<CharacterAnimation>();
+		GameObject board = Part(model, "Skateboard", Vector3.zero, typeof(Skateboard));
+		// the dummy is the model's bone the board moves onto at Start
+		board.GetComponent<Skateboard>().skateboardDummy = Part(model, "SkateboardDummy", Vector3.zero).transform;
+		animation.skateboardContainer = board;
+		animation.lowPoly01 = Part(model, "LowPoly01", Vector3.zero, typeof(Animator), typeof(LODManager));
+		animation.lowPoly01.GetComponent<LODManager>().meshExploder = Part(animation.lowPoly01, "Exploder", Vector3.zero, typeof(MeshExploder))
+			.GetComponent<MeshExploder>();
+		animation.fullDetail = Part(model, "FullDetail", Vector3.zero);
+		animation.blobShadowTargets = new List<BlobShadowTarget>();
+		foreach (BlobShadowTarget.TargetType type in new[] { BlobShadowTarget.TargetType.SKATEBOARD, BlobShadowTarget.TargetType.TORSO,
+			BlobShadowTarget.TargetType.CENTER })
+		{
+			BlobShadowTarget target = Part(model, type.ToString(), new Vector3(0f, type == BlobShadowTarget.TargetType.SKATEBOARD ? 0f : 1f, 0f),
+				typeof(BlobShadowTarget)).GetComponent<BlobShadowTarget>();
+			target.targetType = type;
+			animation.blobShadowTargets.Add(target);
+		}
 		return model;
+	}
+
+	// a pool kind: the components on the prefab's root and its collider (trigger or solid), tag and layer
+	class Kind
+	{
+		public Type[] components;
+		public Vector3 size, center;
+		public bool trigger = true;
+		public string tag, layer;
+		public Action<GameObject> wire;
 	}
 
 	// the pool: one prefab per key the segment files name, with the components its kind needs
@@ -98,20 +165,133 @@ public static class Run
 		pool.objectPoolContainer = Make("ObjectPool", go.transform).transform;
 		pool.objectPoolContainer.gameObject.SetActive(true);
 		List<PooledResource> resources = new List<PooledResource>();
-		foreach (KeyValuePair<string, Type[]> kind in PoolKinds())
+		foreach (KeyValuePair<string, Kind> kind in PoolKinds())
 		{
-			List<Type> components = new List<Type> { typeof(BoxCollider), typeof(Visibility) };
-			components.AddRange(kind.Value);
-			GameObject prefab = Prefab("Prefabs/Pool/" + kind.Key, components.ToArray());
+			List<Type> components = new List<Type> { typeof(BoxCollider) };
+			components.AddRange(kind.Value.components);
+			components.Add(typeof(Visibility));
+			GameObject prefab = new GameObject(kind.Key);
+			Resources.Register("Prefabs/Pool/" + kind.Key, prefab);
+			foreach (Type t in components)
+				prefab.AddComponent(t);
+			BoxCollider box = prefab.GetComponent<BoxCollider>();
+			box.size = kind.Value.size;
+			box.center = kind.Value.center;
+			box.isTrigger = kind.Value.trigger;
+			if (kind.Value.tag != null)
+				prefab.tag = kind.Value.tag;
+			if (kind.Value.layer != null)
+				prefab.layer = LayerMask.NameToLayer(kind.Value.layer);
+			Rigidbody body = prefab.GetComponent<Rigidbody>();
+			if (body != null)
+			{
+				body.isKinematic = true;
+				body.useGravity = false;
+			}
+			if (kind.Value.wire != null)
+				kind.Value.wire(prefab);
+			Fill(prefab);
 			resources.Add(new PooledResource { key = kind.Key, resource = prefab, initialCount = 2 });
 		}
 		pool.segmentResources = resources.ToArray();
+		GameObject desert = Prefab("Prefabs/OpenDesertScene", typeof(Visibility));
+		pool.additionalResources = new[] { new PooledResource { key = "OPENDESERTSCENE", resource = desert, initialCount = 1 } };
 		return go;
 	}
 
-	// filled from the segment files' pool keys
-	static Dictionary<string, Type[]> PoolKinds()
+	// an active child of the prefab with the components, at the local position
+	static GameObject Part(GameObject parent, string name, Vector3 position, params Type[] components)
 	{
-		return new Dictionary<string, Type[]>();
+		GameObject go = Make(name, parent.transform, components);
+		go.transform.localPosition = position;
+		go.SetActive(true);
+		return go;
+	}
+
+	static BoxCollider Trigger(GameObject go, Vector3 size)
+	{
+		BoxCollider box = go.GetComponent<BoxCollider>() ?? go.AddComponent<BoxCollider>();
+		box.isTrigger = true;
+		box.size = size;
+		return box;
+	}
+
+	// the pool keys the segment files name (run-scene.md)
+	static Dictionary<string, Kind> PoolKinds()
+	{
+		Vector3 item = new Vector3(1.5f, 1.5f, 1.5f), tunnel = new Vector3(12f, 4f, 60f);
+		return new Dictionary<string, Kind> {
+			{ "ROAD", new Kind { components = new Type[0], size = new Vector3(12f, 0.2f, 12.5f), center = new Vector3(0f, -0.1f, 0f),
+				trigger = false, tag = "Floor", layer = "Floor" } },
+			{ "BARRIER", new Kind { components = new[] { typeof(HitableObstacles), typeof(Rigidbody) }, size = new Vector3(2f, 1f, 0.5f),
+				center = new Vector3(0f, 0.5f, 0f), tag = "Breakable", layer = "Obstacle", wire = go => Part(go, "Shatter", Vector3.zero, typeof(MeshExploder)) } },
+			{ "BEAM", new Kind { components = new[] { typeof(HitableObstacles), typeof(Rigidbody) }, size = new Vector3(2f, 1.2f, 0.5f),
+				center = new Vector3(0f, 1.6f, 0f), tag = "Breakable", layer = "Obstacle" } },
+			{ "ROCK", new Kind { components = new[] { typeof(HitableObstacles), typeof(Rigidbody) }, size = new Vector3(2f, 3f, 2f),
+				center = new Vector3(0f, 1.5f, 0f), tag = "Breakable", layer = "Obstacle" } },
+			{ "HOLE", new Kind { components = new[] { typeof(HitableHoles) }, size = new Vector3(12f, 1f, 50f), center = new Vector3(0f, -0.5f, 0f),
+				layer = "Obstacle" } },
+			{ "CURRENCY", new Kind { components = new[] { typeof(CurrencyBehaviour), typeof(Rigidbody) }, size = Vector3.one, layer = "Collectable",
+				wire = go => go.GetComponent<CurrencyBehaviour>().m_currencyMesh = Part(go, "Mesh", Vector3.zero) } },
+			{ "POWERUP", new Kind { components = new[] { typeof(PowerUpBehaviour), typeof(Rigidbody) }, size = item, layer = "Collectable" } },
+			{ "MYSTERYBOX", new Kind { components = new[] { typeof(ItemBehaviour), typeof(Animator) }, size = item, layer = "Collectable",
+				wire = go => go.GetComponent<ItemBehaviour>().itemType = ItemType.MYSTERYBOX } },
+			{ "GRIND", new Kind { components = new[] { typeof(HitableGrinds) }, size = new Vector3(2f, 2f, 45f), center = new Vector3(0f, 1f, 22.5f) } },
+			{ "GRINDEND", new Kind { components = new[] { typeof(HitableEndGrind) }, size = new Vector3(2f, 2f, 1f) } },
+			{ "RAMP", new Kind { components = new[] { typeof(HitableRamp) }, size = new Vector3(2f, 1f, 2f) } },
+			{ "DOUBLERAMP", new Kind { components = new[] { typeof(HitableDoubleRamp), typeof(Rigidbody) }, size = new Vector3(2f, 1f, 4f),
+				layer = "Obstacle" } },
+			{ "SUPERJUMP", new Kind { components = new[] { typeof(HitableSuperJump) }, size = new Vector3(12f, 2f, 2f) } },
+			{ "TUNNEL", new Kind { components = new[] { typeof(HitableDoubleSegmentTrigger) }, size = tunnel, center = new Vector3(0f, 2f, 30f) } },
+			{ "HIGHTUNNEL", new Kind { components = new[] { typeof(HitableDoubleHighSegmentTrigger) }, size = tunnel, center = new Vector3(0f, 2f, 30f) } },
+			{ "WATER", new Kind { components = new[] { typeof(HitableWater) }, size = new Vector3(12f, 2f, 30f), center = new Vector3(0f, 0f, 15f) } },
+			{ "BUFFALO", new Kind { components = new[] { typeof(BuffaloPowerUp), typeof(Rigidbody) }, size = new Vector3(2f, 2f, 3f), wire = Buffalo } },
+			{ "WOLF", new Kind { components = new[] { typeof(WolfPowerUp), typeof(Rigidbody) }, size = new Vector3(2f, 2f, 3f), wire = Wolf } },
+			{ "EAGLE", new Kind { components = new[] { typeof(EaglePowerUp), typeof(Rigidbody) }, size = new Vector3(3f, 2f, 3f), wire = Eagle } },
+			{ "SPIRITGATE", new Kind { components = new[] { typeof(SpiritJumpGateTrigger), typeof(SpiritGate) }, size = new Vector3(12f, 4f, 2f),
+				wire = Gate } },
+		};
+	}
+
+	static void Buffalo(GameObject go)
+	{
+		BuffaloPowerUp buffalo = go.GetComponent<BuffaloPowerUp>();
+		buffalo.m_type = PowerUpType.INVINCIBLE;
+		buffalo.m_buffalo = Part(go, "Buffalo", Vector3.zero, typeof(Animator), typeof(LandAnimalAnimation)).transform;
+		buffalo.animalAnimation = buffalo.m_buffalo.GetComponent<LandAnimalAnimation>();
+		buffalo.friendsContainer = Part(go, "Friends", Vector3.zero);
+		buffalo.friendsOfTheBuffalo = new[] { Part(buffalo.friendsContainer, "Friend0", new Vector3(-2f, 0f, 0f)),
+			Part(buffalo.friendsContainer, "Friend1", new Vector3(2f, 0f, 0f)) };
+		Trigger(Part(go, "Demolition", Vector3.zero, typeof(DemolitionAnimal)), new Vector3(2f, 2f, 3f));
+	}
+
+	static void Wolf(GameObject go)
+	{
+		WolfPowerUp wolf = go.GetComponent<WolfPowerUp>();
+		wolf.m_type = PowerUpType.HIGH_JUMP;
+		wolf.animalAnimation = Part(go, "Wolf", Vector3.zero, typeof(Animator), typeof(WolfAnimation)).GetComponent<WolfAnimation>();
+		GameObject height = Part(go, "HeightAdjustment", new Vector3(0f, 0.5f, 1f), typeof(HeightAdjustmentTrigger));
+		Trigger(height, Vector3.one);
+		wolf.m_heightAdjustmentTrigger = height.GetComponent<HeightAdjustmentTrigger>();
+	}
+
+	static void Eagle(GameObject go)
+	{
+		EaglePowerUp eagle = go.GetComponent<EaglePowerUp>();
+		eagle.m_type = PowerUpType.SHOOT_UP_AND_FLY;
+		FlyingAnimalAnimation animation = Part(go, "Eagle", Vector3.zero, typeof(Animator), typeof(FlyingAnimalAnimation)).GetComponent<FlyingAnimalAnimation>();
+		eagle.animalAnimation = animation;
+		animation.coinTrigger = Trigger(Part(animation.gameObject, "CoinTrigger", Vector3.zero), new Vector3(3f, 3f, 3f));
+	}
+
+	static void Gate(GameObject go)
+	{
+		SpiritJumpGateTrigger gate = go.GetComponent<SpiritJumpGateTrigger>();
+		gate.phase = StateGiftToSpirit.SpiritJumpPhase.GOING_UP;
+		gate.gateTransform = Part(go, "Gate", Vector3.zero).transform;
+		GameObject end = Part(go, "EndPoint", new Vector3(0f, 40f, 60f), typeof(SpiritJumpGateTrigger));
+		Trigger(end, new Vector3(12f, 4f, 2f));
+		end.GetComponent<SpiritJumpGateTrigger>().phase = StateGiftToSpirit.SpiritJumpPhase.ARRIVAL;
+		gate.endPoint = end.transform;
 	}
 }

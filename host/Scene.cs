@@ -41,13 +41,16 @@ public static class Scene
 
 	static GameObject BuildCamera()
 	{
-		GameObject rig = Make("CameraRig", null, typeof(SmoothFollowCamera), typeof(CameraAnimation));
+		GameObject rig = Make("CameraRig", null, typeof(SmoothFollowCamera), typeof(CameraAnimation), typeof(ObstructionHandler));
 		GameObject container = Make("CameraContainer", rig.transform, typeof(CameraShake), typeof(Waver));
 		GameObject camera = Make("Main Camera", container.transform, typeof(Camera));
 		camera.tag = "MainCamera";
 		camera.SetActive(true);
 		container.SetActive(true);
+		container.GetComponent<CameraShake>().shakeTransform = camera.transform;
 		rig.GetComponent<CameraAnimation>().cameraContainer = container;
+		rig.GetComponent<CameraAnimation>().m_cameraFlash = Make("CameraFlash", rig.transform, typeof(Image), typeof(CameraFlash));
+		rig.GetComponent<CameraAnimation>().m_cameraFlash.SetActive(true);
 		return rig;
 	}
 

@@ -12,6 +12,33 @@ public static class UI
 			Store(prefab);
 		foreach (PrimaryMissionFrame frame in prefab.GetComponentsInChildren<PrimaryMissionFrame>(true))
 			frame.m_steps = new MissionStep[] { Part<BuyStep>(frame, "BuyStep"), Part<TimeStep>(frame, "TimeStep"), Part<FindStep>(frame, "FindStep") };
+		if (screen == typeof(MainScreen))
+		{
+			Part<StarterSaleFrame>(prefab.transform, "StarterSaleFrame");
+			Prefab("Prefabs/UISparkles", typeof(SparksUI));
+		}
+		foreach (SecondaryMissionFrame frame in prefab.GetComponentsInChildren<SecondaryMissionFrame>(true))
+		{
+			// one model per kind of mission event
+			GameObject[] models = new GameObject[Enum.GetValues(typeof(GenericMission.EventTypes)).Length];
+			for (int i = 0; i < models.Length; i++)
+				models[i] = Child(frame, "m_models" + i).gameObject;
+			Set(frame, "m_models", models);
+		}
+		UnlockScreen unlock = prefab.GetComponent<UnlockScreen>();
+		if (unlock != null)
+		{
+			// one picture per RewardItem, each in its own frame, with its name
+			unlock.m_RewardImages = new GameObject[10];
+			unlock.m_RewardNames = new string[10];
+			for (int i = 0; i < 10; i++)
+			{
+				unlock.m_RewardNames[i] = ((RewardItem)i).ToString();
+				unlock.m_RewardImages[i] = Child(Child(unlock, "Frame" + i), unlock.m_RewardNames[i]).gameObject;
+			}
+			unlock.m_RewardImages[(int)RewardItem.UNLOCKED_MULTIPLIER].AddComponent<ScoreMultiplierNumber>();
+			Fill(unlock.m_RewardImages[(int)RewardItem.UNLOCKED_MULTIPLIER]);
+		}
 		ChooseCharacterScreen choose = prefab.GetComponent<ChooseCharacterScreen>();
 		if (choose != null)
 			choose.m_characters = new[] { Character(choose, CharacterType.ROCCO), Character(choose, CharacterType.RICCI) };
@@ -21,15 +48,52 @@ public static class UI
 			countDown.m_initialTime = 3;
 			countDown.m_countDown.onFinish.AddPersistentListener(countDown, "OnContinueGame");
 		}
+		ConfirmationWindow confirmation = prefab.GetComponent<ConfirmationWindow>();
+		if (confirmation != null)
+		{
+			confirmation.m_cost.AddComponent<TextsAndImagePanel>();
+			Fill(confirmation.m_cost);
+		}
+		SettingsScreen settings = prefab.GetComponent<SettingsScreen>();
+		if (settings != null)
+		{
+			Toggle(settings.m_sound, SettingsScreen.SettingsMenuType.TOGGLE_SOUND, "Sound");
+			Toggle(settings.m_music, SettingsScreen.SettingsMenuType.TOGGLE_MUSIC, "Music");
+			Toggle(settings.m_notifications, SettingsScreen.SettingsMenuType.TOGGLE_NOTIFICATIONS, "Notifications");
+			Toggle(settings.m_invincible, SettingsScreen.SettingsMenuType.TOOGLE_INVINCIBLE, "Invincible");
+			Part<SettingsGoogleServices>(settings.m_gameServices.transform, "GoogleServices");
+			Part<SettingsIAPRestoreButton>(settings, "RestorePurchases");
+			Part<FTESettings>(settings.m_debugMenu.transform, "FTE");
+		}
+		foreach (SettingsFacebookButton facebook in prefab.GetComponentsInChildren<SettingsFacebookButton>(true))
+			facebook.m_facebookTextLogin.gameObject.AddComponent<InternationalLabel>();
 		MissionCompletedWindow completed = prefab.GetComponent<MissionCompletedWindow>();
 		if (completed != null)
 			completed.m_countDown.onFinish.AddPersistentListener(completed, "Finish");
 	}
 
+	// a 3-D backdrop of the menus: the screen it stands behind, and the camera's place (the target's first child)
+	public static void Backdrop(UIBackgroundScene backdrop)
+	{
+		backdrop.backgroundType = backdrop is PyramidUIBackground ? UIBackgroundType.LEVEL_UP
+			: backdrop is LifeForceUIBackground ? UIBackgroundType.LIFE_FORCE
+			: backdrop is DreidelUIBackground ? UIBackgroundType.MYSTERY_BOX
+			: backdrop is HighScoreUIBackground ? UIBackgroundType.HIGH_SCORE : UIBackgroundType.UNLOCK;
+		backdrop.cameraTarget = Child(backdrop, "cameraTarget");
+		Child(backdrop.cameraTarget, "camera");
+	}
+
+	// a settings toggle: what it sets, named for the device, its change wired to the button's OnClick
+	static void Toggle(SettingsToggleButton button, SettingsScreen.SettingsMenuType type, string name)
+	{
+		button.m_toggleButton = type;
+		button.m_toggle.name = name;
+		button.m_toggle.onValueChanged.AddPersistentListener(button, "OnClick");
+	}
+
 	static T Part<T>(Component owner, string name) where T : MonoBehaviour
 	{
-		GameObject go = new GameObject(name);
-		go.transform.SetParent(owner.transform, false);
+		GameObject go = Child(owner, name).gameObject;
 		T part = go.AddComponent<T>();
 		Fill(go);
 		return part;
@@ -106,12 +170,23 @@ public static class UI
 
 	static T Item<T>(UIStoreScrollList list, UpgradeScreen store, string name, Action<T> setup) where T : AffordableItem
 	{
-		GameObject go = new GameObject(name);
-		go.transform.SetParent(list.transform, false);
+		GameObject go = Child(list, name).gameObject;
 		T item = go.AddComponent<T>();
 		item.m_store = store;
 		setup(item);
 		Fill(go);
+		// the row's buttons, named after what it sells: buy, upgrade, equip
+		Press(go, name, item, "BuyItem");
+		if (item is BoosterItem)
+			Press(Child(item, name + "Upgrade").gameObject, name + "Upgrade", item, "BuyUpgrade");
+		if (item is CharacterItem)
+			Press(Child(item, name + "Equip").gameObject, name + "Equip", item, "OnClickEquipObject");
 		return item;
+	}
+
+	static void Press(GameObject go, string name, Component target, string method)
+	{
+		go.name = name;
+		go.AddComponent<UnityEngine.UI.Button>().onClick.AddPersistentListener(target, method);
 	}
 }

@@ -1,6 +1,7 @@
 // Starts the game for a test as the start does: a fresh save folder, the engine cleared, the scene built, frames run.
 using System;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 
 [assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
@@ -17,11 +18,27 @@ public static class Boot
 		Directory.CreateDirectory(dataPath);
 		Environment.SetEnvironmentVariable("GAME_DATA_PATH", dataPath);
 		Engine.Reset();
+		ForgetLastLaunch();
 		if (s_server == null)
 			s_server = Scene.StartBackend();
 		Scene.Build();
 		Device.Wait(3f);
 		return dataPath;
+	}
+
+	// a new launch is a new process: the game's static events, singletons and references to the last launch's
+	// objects start empty again
+	static void ForgetLastLaunch()
+	{
+		foreach (Type type in typeof(GameLogic).Assembly.GetTypes())
+		{
+			if (type.ContainsGenericParameters)
+				continue;
+			foreach (FieldInfo f in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+				if (!f.IsInitOnly && !f.IsLiteral && (typeof(Delegate).IsAssignableFrom(f.FieldType)
+					|| typeof(UnityEngine.Object).IsAssignableFrom(f.FieldType) || f.FieldType == type))
+					f.SetValue(null, null);
+		}
 	}
 
 	// the app going to the background, as the start's quit does

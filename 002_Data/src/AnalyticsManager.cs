@@ -233,6 +233,12 @@ public class AnalyticsManager : MonoBehaviour {
                 return KEY_POLAR_BEAR_LEVEL;
             case "dolphin_id":
                 return KEY_DOLPHIN_LEVEL;
+            case "shield_id":
+                return KEY_SHEILD_LEVEL;
+            case "superStart_id":
+                return KEY_SUPER_START_LEVEL;
+            case "coinMagnet_id":
+                return KEY_COIN_MAGNET_LEVEL;
         }
         return string.Empty;
     }

@@ -72,9 +72,6 @@ public class HitableObject : MonoBehaviour {
 
 	private void CacheReferences() {
 		m_visibility = GetComponent<Visibility>();
-		if(m_visibility == null) {
-			m_visibility = GetComponentInParent<Visibility>();
-		}
 		m_rigidbody = GetComponent<Rigidbody>();
 	}
 	#endregion

@@ -1,6 +1,6 @@
 /*
- * Ramp trigger that starts the player's ramp movement on contact, unless the player is already
- * dead.
+ * Ramp trigger that starts the player's ramp movement on contact and the jump off the ramp when the
+ * player leaves it, unless the player is already dead.
  */
 using UnityEngine;
 
@@ -9,6 +9,12 @@ public class HitableRamp : HitableObject {
 	public override void OnHitEnter(PlayerInfo player) {
 		if (!player.isDead) {
 			player.StartRamp();
+		}
+	}
+
+	public override void OnHitExit(PlayerInfo player) {
+		if (!player.isDead) {
+			GameLogic.GetInstance().stateMachine.SendState<StateJumpingRamp>();
 		}
 	}
 }

@@ -18,6 +18,7 @@ public class ItemBehaviour : HitableObject
         {
             case ItemType.MYSTERYBOX:
                 ITEM_COOLDOWN = 4;
+                SIGManager.purchaseModule.GiveProduct(GlobalFunctions.ConvertItemTypeToItemID(ItemType.MYSTERYBOX), 1);
                 EventServer.MysteryBoxCollected();
                 break;
             case ItemType.REINCARNATETOKEN:

@@ -56,10 +56,6 @@ public class MovingObstaclesBehaviour : HitableObject {
 		}
 	}
 
-	public bool isActive {
-		get { return m_active; }
-	}
-
 	#region HitableObject
 	protected override void OnAwake() {
 		base.OnAwake();

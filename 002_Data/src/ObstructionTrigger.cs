@@ -1,8 +1,8 @@
 /*
  * Trigger box stretched each frame between the camera and the player, so that it overlaps the
  * scenery hiding the player. ObstructionHandler sets the two transforms and the callbacks; the
- * enter and exit of solid colliders are handed to them, and the sub-trigger (a box around the
- * player's end of the line) is switched on while the box follows.
+ * enter and exit of solid colliders are handed to them, and the sub-trigger (a child box) is
+ * switched on while the box follows.
  */
 using UnityEngine;
 using System;

@@ -95,7 +95,10 @@ namespace UnityEngine
 					if (type.IsInstanceOfType(c) && !c.m_destroyed)
 						found.Add(c);
 			}
-			return found.ToArray();
+			// an array of the asked type, as Unity's (callers cast it with `as T[]`)
+			Object[] result = (Object[])Array.CreateInstance(type, found.Count);
+			found.CopyTo(result);
+			return result;
 		}
 		public static T[] FindObjectsOfType<T>() where T : Object
 		{

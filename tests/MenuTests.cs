@@ -1,0 +1,349 @@
+// Jobs 7-20 (menus and screens), through the start's scene: the main menu's buttons open each screen, and what they do.
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class MenuTests
+{
+	static SIInapPurchaseModule Store { get { return SIGManager.purchaseModule; } }
+	static GameDataManager Data { get { return GameLogic.GetInstance().gameDataManager; } }
+	static string Currency(CurrenciesType type) { return GlobalFunctions.ConvertGameCurrencyToCurrencyID(type); }
+
+	// a player past the first-time experience on the main menu: the character chosen, the tutorial done, the game restarted
+	static string Menu()
+	{
+		string data = Boot.Start();
+		GameLogic.GetInstance().fte.CompleteStep(FTEStep.Complete);
+		Assert.True(Device.Click("ChooseCharacter"));
+		GameLogic.GetInstance().fte.CompleteStep(FTEStep.Complete);
+		Boot.Background();
+		Boot.Start(data);
+		Assert.Contains("[MainScreen]", Device.Screen());
+		return data;
+	}
+
+	static void Click(params string[] buttons)
+	{
+		foreach (string b in buttons)
+		{
+			Assert.True(Device.Click(b), "no button " + b);
+			Device.Wait(0.5f);
+		}
+	}
+
+	[Fact]
+	public void ChoosingTheSecondCharacterEquipsIt()
+	{
+		Boot.Start();
+		GameLogic.GetInstance().fte.CompleteStep(FTEStep.Complete);
+		Click("SelectRight");
+		Assert.Contains("m_characterName: RICCI", Device.Screen());
+		Click("ChooseCharacter");
+		Assert.True(Store.IsObjectEquipped(GlobalFunctions.ConvertCharacterTypeToCharacterID(CharacterType.RICCI)));
+		Assert.DoesNotContain("[ChooseCharacterScreen]", Device.Screen());
+	}
+
+	[Fact]
+	public void BuyingABoosterSpendsCrystalsAndIsKept()
+	{
+		Menu();
+		string booster = GlobalFunctions.ConvertPowerUpToPowerUpID(PowerUpType.SHIELD);
+		string currency = Currency(StorePrices.GetInstance().GetPowerUPCurrency(PowerUpType.SHIELD));
+		Store.GiveProduct(currency, 5000);
+		int before = Store.GetBalance(booster);
+		Click("UpgradesButton.OnClick", "SHIELD");
+		Assert.Equal(before + 1, Store.GetBalance(booster));
+		Assert.True(Store.GetBalance(currency) < 5000);
+	}
+
+	[Fact]
+	public void BuyingWithoutEnoughCrystalsShowsTheMessageAndTakesNothing()
+	{
+		Menu();
+		string booster = GlobalFunctions.ConvertPowerUpToPowerUpID(PowerUpType.SHIELD);
+		int before = Store.GetBalance(booster);
+		Click("UpgradesButton.OnClick", "SHIELD");
+		Assert.Contains("Not enough crystals to buy this booster", Device.Screen());
+		Assert.Equal(before, Store.GetBalance(booster));
+	}
+
+	[Fact]
+	public void UpgradingABoosterRaisesItsLevel()
+	{
+		Menu();
+		string booster = GlobalFunctions.ConvertPowerUpToPowerUpID(PowerUpType.SHIELD);
+		foreach (CurrenciesType t in new[] { CurrenciesType.ICOSA, CurrenciesType.OCTA, CurrenciesType.TETRA, CurrenciesType.PREMIUM })
+			Store.GiveProduct(Currency(t), 50000);
+		Click("UpgradesButton.OnClick", "SHIELDUpgrade");
+		Assert.Equal(1, Store.GetObjectUpgradeLevel(booster));
+	}
+
+	[Fact]
+	public void SettingsToggleSavesTheChoice()
+	{
+		Menu();
+		Click("OnStartSettingsScreen");
+		bool music = Data.IsSettingsEnable(SettingsScreen.SettingsMenuType.TOGGLE_MUSIC);
+		Toggle toggle = GameObject.Find("Music").GetComponent<Toggle>();
+		toggle.isOn = !toggle.isOn;
+		Click("OnBackButton");
+		Assert.Equal(!music, Data.IsSettingsEnable(SettingsScreen.SettingsMenuType.TOGGLE_MUSIC));
+		Assert.Contains("[MainScreen]", Device.Screen());
+	}
+
+	[Fact]
+	public void SettingsSignInsFailWithNobodyToSignIn()
+	{
+		Menu();
+		Click("OnStartSettingsScreen", "SettingsFacebookButton.OnClick", "SettingsGoogleServices.OnClick");
+		Device.Wait(2f);
+		string screen = Device.Screen();
+		Assert.Contains("m_facebookTextLogin: Connect", screen);
+		Assert.Contains("GooglePlayText: Connect", screen);
+		Assert.False(Object.FindObjectOfType<SettingsFacebookButton>().isConnecting);
+	}
+
+	[Fact]
+	public void LeaderboardsShowThePathChosen()
+	{
+		Menu();
+		Click("OnStartLeaderBoardScreen");
+		Assert.Contains("currentPathText: Warrior", Device.Screen());
+		Click("OnNextPathClicked");
+		Assert.DoesNotContain("currentPathText: Warrior", Device.Screen());
+	}
+
+	[Fact]
+	public void PlayingWithoutLifeForceShowsTheErrorAndStartsNoRun()
+	{
+		Menu();
+		Data.SetLifeCurrency(-Data.GetLifeCurrency());
+		Click("DropInPanel.OnStartGame");
+		Assert.Contains("[ErrorWindow]", Device.Screen());
+		Assert.Equal(GameLogic.GameState.MENUS, GameLogic.GetInstance().gameState);
+	}
+
+	[Fact]
+	public void SpentLifeForceRefillsWhenItsTimeHasCome()
+	{
+		Menu();
+		Data.SetLifeCurrency(-Data.GetLifeCurrency());
+		Device.Wait(0.1f);
+		Assert.Equal(0, Data.GetLifeCurrency());
+		Assert.True(PlayerPrefs.HasKey("LifeForceNextRefill"));
+		// the refill time a session of two refill periods ago recorded
+		PlayerPrefs.SetString("LifeForceNextRefill", System.DateTime.Now.AddMinutes(-LifeForce.GetInstance().RefillMinutes - 1).ToBinary().ToString());
+		Device.Wait(0.1f);
+		Assert.Equal(2, Data.GetLifeCurrency());
+	}
+
+	[Fact]
+	public void LifeForceCapacityUpgradeIsBoughtWithPremiumCrystals()
+	{
+		Menu();
+		string premium = Currency(CurrenciesType.PREMIUM);
+		int capacity = Data.GetLifeCapacity(), crystals = Store.GetBalance(premium);
+		Click("LifeForceButton.OnClick");
+		Assert.Contains("m_maxLifeForce: " + capacity, Device.Screen());
+		Click("LifeForceStore.OnClickShowStore", "UILifeForceUpgradeItem.BuyUpgrade");
+		Assert.True(Data.GetLifeCapacity() > capacity);
+		Assert.True(Store.GetBalance(premium) < crystals);
+	}
+
+	[Fact]
+	public void LifeForceCapacityUpgradeWithoutCrystalsShowsTheError()
+	{
+		Menu();
+		string premium = Currency(CurrenciesType.PREMIUM);
+		Store.TakeProduct(premium, Store.GetBalance(premium));
+		int capacity = Data.GetLifeCapacity();
+		Click("LifeForceButton.OnClick", "LifeForceStore.OnClickShowStore", "UILifeForceUpgradeItem.BuyUpgrade");
+		Assert.Contains("[ErrorWindow]", Device.Screen());
+		Assert.Equal(capacity, Data.GetLifeCapacity());
+	}
+
+	[Fact]
+	public void BuyingWithRealMoneyIsCancelledAndGivesNothing()
+	{
+		Menu();
+		string item = GlobalFunctions.ConvertItemTypeToItemID(ItemType.DOUBLE_COINS_FOREVER);
+		Click("UpgradesButton.OnClick", "DOUBLE_COINS_FOREVER");
+		Assert.Equal(0, Store.GetBalance(item));
+		IAPScreenLock screenLock = Object.FindObjectOfType<IAPScreenLock>();
+		Assert.Contains("message: The purchase was cancelled.", Device.Screen());
+		Assert.True(screenLock.background.activeSelf);
+		Click("OnClickDismiss");
+		Assert.False(screenLock.background.activeSelf);
+	}
+
+	[Fact]
+	public void RestoringPurchasesFromSettingsGivesNothing()
+	{
+		Menu();
+		string item = GlobalFunctions.ConvertItemTypeToItemID(ItemType.DOUBLE_COINS_FOREVER);
+		Click("OnStartSettingsScreen", "SettingsIAPRestoreButton.OnClick");
+		Assert.Equal(0, Store.GetBalance(item));
+		Assert.False(Object.FindObjectOfType<SettingsIAPRestoreButton>().isRestoring);
+	}
+
+	[Fact]
+	public void EquippingAnOwnedCharacterInTheStore()
+	{
+		Menu();
+		string ricci = GlobalFunctions.ConvertCharacterTypeToCharacterID(CharacterType.RICCI);
+		Store.GiveProduct(ricci, 1);
+		Click("UpgradesButton.OnClick", "RICCIEquip");
+		Assert.True(Store.IsObjectEquipped(ricci));
+		Assert.False(Store.IsObjectEquipped(GlobalFunctions.ConvertCharacterTypeToCharacterID(CharacterType.ROCCO)));
+	}
+
+	[Fact]
+	public void MissionsScreenShowsThePrimaryAndSecondaryMissions()
+	{
+		Menu();
+		Click("MissionsButton.OnClick");
+		string screen = Device.Screen();
+		Assert.Contains("[MissionScreen]", screen);
+		Assert.Contains("Step 1: Buy grass for the Buffalo", screen);
+		Assert.Contains("m_mainText: ", screen);
+		Click("OnBackButton");
+		Assert.Contains("[MainScreen]", Device.Screen());
+	}
+
+	[Fact]
+	public void WisdomCrystalScreenShowsTheLevelAndCloses()
+	{
+		Menu();
+		Click("OnStartCrystalScreen");
+		Assert.Contains("[WisdomCrystalScreen]", Device.Screen());
+		Click("WisdomCrystalScreen.OnClick");
+		Device.Wait(2f);
+		Assert.DoesNotContain("[WisdomCrystalScreen]", Device.Screen());
+	}
+
+	[Fact]
+	public void LevelUpShowsAnUnlockScreenPerRewardOfTheLevel()
+	{
+		Menu();
+		ItemManager items = GameLogic.GetInstance().ItemManager;
+		while (!items.IsWaitingForCrystalReward())
+			Data.SetAmountCrystals();
+		items.WisdomCrystalLevelUp();
+		// as a run's end queues it after the crystal screen's level-up
+		newUIManager.GetInstance().GetComponent<ModalQueue>().EnqueueModal(ModalViewGUIPrefab.LoadModalView<UnlockScreen>(6));
+		Device.Wait(1f);
+		Assert.Contains("m_name: UNLOCKED_BUFFALO", Device.Screen());
+		Click("UnlockScreen.OnClick");
+		Assert.Contains("m_name: UNLOCKED_MULTIPLIER x2", Device.Screen());
+		Click("UnlockScreen.OnClick");
+		Assert.DoesNotContain("[UnlockScreen]", Device.Screen());
+		Assert.Equal(2, items.GetCurrentCrystalLevel());
+	}
+
+	[Fact]
+	public void WatchingAnAdGivesItsReward()
+	{
+		Menu();
+		Click("WatchAdButton.OnClick");
+		string screen = Device.Screen();
+		Assert.True(screen.Contains("[WatchAdRewardScreen]") || screen.Contains("[MysteryBoxScreen]"), screen);
+	}
+
+	[Fact]
+	public void AskingFriendsForLifeForceOpensTheShareScreen()
+	{
+		Menu();
+		Click("LifeForceButton.OnClick", "AskForLifeForceRequest");
+		Assert.Contains("m_titleText: Ask for life force", Device.Screen());
+		Click("ShareEnergyScreen.Submit");
+		Assert.Contains("[LifeForceScreen]", Device.Screen());
+	}
+
+	[Fact]
+	public void BuyingACrystalPackAsksForConfirmationFirst()
+	{
+		Menu();
+		string premium = Currency(CurrenciesType.PREMIUM), warrior = Currency(CurrenciesType.ICOSA);
+		Store.GiveProduct(premium, 1000);
+		Click("UpgradesButton.OnClick", "WARRIOR_CRYSTALS_PACK_1");
+		Assert.Contains("[ConfirmationWindow]", Device.Screen());
+		Assert.Equal(0, Store.GetBalance(warrior));
+		Click("OnUserConfirmation true");
+		Assert.True(Store.GetBalance(warrior) > 0);
+		Assert.True(Store.GetBalance(premium) < 1010);
+		Assert.DoesNotContain("[ConfirmationWindow]", Device.Screen());
+	}
+
+	[Fact]
+	public void MysteryBoxFromTheStoreOpensAndGivesAPrize()
+	{
+		Menu();
+		string box = GlobalFunctions.ConvertItemTypeToItemID(ItemType.MYSTERYBOX);
+		Store.GiveProduct(Currency(CurrenciesType.PREMIUM), 1000);
+		Click("UpgradesButton.OnClick", "MYSTERYBOX");
+		Assert.Contains("m_message: Tap the box to open it", Device.Screen());
+		for (int i = 0; i < 10 && Device.Click("MysteryBoxScreen.OnClick"); i++)
+			Device.Wait(1f);
+		Device.Wait(3f);
+		Assert.DoesNotContain("[MysteryBoxScreen]", Device.Screen());
+		Assert.Equal(0, Store.GetBalance(box));
+	}
+
+	[Fact]
+	public void StarterSaleTimerOpensTheOfferWhichCannotBePaidHere()
+	{
+		string data = Menu();
+		Data.SetStarterSaleShownTime();
+		Boot.Background();
+		Boot.Start(data);
+		Assert.Contains("timerText: 23:59:", Device.Screen());
+		Click("StarterSaleTimer.OnClick");
+		Assert.Contains("[StarterSaleWindow]", Device.Screen());
+		Click("OnClickBuy");
+		Assert.Equal(0, Store.GetBalance(GlobalFunctions.ConvertCharacterTypeToCharacterID(CharacterType.SKATEBOARD_FIRE)));
+		Click("OnClickClose");
+		Assert.DoesNotContain("[StarterSaleWindow]", Device.Screen());
+	}
+
+	[Fact]
+	public void FifthLaunchAsksToConnectForASocialReward()
+	{
+		string data = Boot.Start();
+		for (int i = 0; i < 4; i++)
+		{
+			Boot.Background();
+			Boot.Start(data);
+		}
+		Assert.Contains("[SocialRewardScreen]", Device.Screen());
+		Click("SocialRewardScreen.OnBackButton");
+		Assert.DoesNotContain("[SocialRewardScreen]", Device.Screen());
+	}
+
+	[Fact]
+	public void FirstLaunchLeadsIntoTheTutorialRun()
+	{
+		Boot.Start();
+		Click("ChooseCharacter");
+		Assert.Contains("[EagleDropInPanel]", Device.Screen());
+		Click("OnButtonPress");
+		Device.Wait(5f);
+		string screen = Device.Screen();
+		Assert.Contains("message: Swipe left and right to change lanes", screen);
+		Assert.Equal(GameLogic.GameState.GAME, GameLogic.GetInstance().gameState);
+		Assert.False(GameLogic.GetInstance().fte.CanDisplayStore());
+	}
+
+	[Fact]
+	public void ClaimingACompletedMissionGivesItsReward()
+	{
+		Menu();
+		GenericMission mission = GameLogic.GetInstance().GetComponent<MissionsHandler>().GetSecondaryMission(0);
+		while (!mission.isCompleted)
+			mission.OnEvent();
+		Click("MissionsButton.OnClick");
+		SecondaryMissionFrame frame = System.Array.Find(Object.FindObjectsOfType<SecondaryMissionFrame>(), f => f.mission == mission);
+		frame.CollectReward();
+		Device.Wait(1f);
+		Assert.NotSame(mission, GameLogic.GetInstance().GetComponent<MissionsHandler>().GetSecondaryMission(0));
+	}
+}

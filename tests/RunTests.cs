@@ -1,0 +1,325 @@
+// Jobs 21-32 (the run), through the start's scene: a run started from the main menu and played with swipes, taps and
+// time. Trigger contacts are the engine's part: the tests raise them as Unity would (OnTriggerEnter on the player).
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class RunTests
+{
+	static GameLogic Logic { get { return GameLogic.GetInstance(); } }
+	static PlayerInfo Player { get { return Logic.playerInfo; } }
+
+	static bool Has<T>() where T : State
+	{
+		return Logic.stateMachine.HasState(typeof(T));
+	}
+
+	// boots, chooses the first character (a veteran has done the tutorial), starts a run and waits for the drop-in
+	internal static void StartRun(bool veteran = true)
+	{
+		Launch(veteran);
+		Play();
+	}
+
+	static void Launch(bool veteran = true)
+	{
+		Boot.Start();
+		Assert.True(Device.Click("ChooseCharacter"));
+		if (veteran)
+			Logic.fte.CompleteStep(FTEStep.Complete);
+		Device.Wait(1f);
+	}
+
+	static void Play()
+	{
+		Assert.True(Device.Click("OnButtonPress") || Device.Click("DropInPanel.OnStartGame"));
+		Device.Wait(6f);
+	}
+
+	// the engine's part: the player's trigger touches the nearest object of the kind ahead
+	static T Hit<T>() where T : Component
+	{
+		T target = Object.FindObjectsOfType<T>().Where(o => o.transform.position.z > Player.Position.z).OrderBy(o => o.transform.position.z).First();
+		Logic.player.SendMessage("OnTriggerEnter", target.GetComponent<Collider>());
+		return target;
+	}
+
+	// the engine's part: the shown character model's animation raises the event
+	static void AnimationEvent(string method, string argument = null)
+	{
+		CharacterAnimationEventHandler handler = Object.FindObjectsOfType<CharacterAnimationEventHandler>().Single();
+		if (argument == null)
+			handler.SendMessage(method);
+		else
+			handler.SendMessage(method, argument);
+	}
+
+	static void Die()
+	{
+		Hit<HitableObstacles>();
+		Device.Wait(5f);
+		Assert.Equal(GameLogic.GameState.DEATH, Logic.gameState);
+	}
+
+	#region Starting and input (jobs 21, 22)
+	[Fact]
+	public void FirstRunDropsInToTheTutorialWithTheHud()
+	{
+		StartRun(veteran: false);
+		Assert.Equal(GameLogic.GameState.GAME, Logic.gameState);
+		string screen = Device.Screen();
+		Assert.Contains("[HUDScreen]", screen);
+		Assert.Contains("Swipe left and right", screen);
+		Assert.True(Has<StateMovingForward>() && Has<StateGrounded>());
+		Assert.True(Player.Position.z > 0f);
+	}
+
+	[Fact]
+	public void AVeteranRunCostsLifeForce()
+	{
+		Launch();
+		GameDataManager gdm = Logic.GetComponent<GameDataManager>();
+		int before = gdm.GetLifeCurrency();
+		Play();
+		Assert.Equal(GameLogic.GameState.GAME, Logic.gameState);
+		Assert.Equal(before - LifeForce.GetInstance().GetCostToPlay(Logic.mapManager.GetMapType()), gdm.GetLifeCurrency());
+	}
+
+	[Fact]
+	public void SwipesAndTapsMoveThePlayer()
+	{
+		StartRun();
+		Device.Swipe("left");
+		Device.Wait(1f);
+		Assert.Equal(PlayerInfo.Path.Left, Player.currentLane);
+		Assert.Equal(-2f, Player.Position.x, 1);
+		Device.Swipe("up");
+		Device.Wait(0.1f);
+		Assert.True(Has<StateJumping>());
+		Device.Wait(2f);
+		Device.Swipe("down");
+		Device.Wait(0.1f);
+		Assert.True(Has<StateCrouching>());
+		Device.Wait(2f);
+		Shields().GiveProduct(ShieldId, 1);
+		Device.Tap();
+		Device.Tap();
+		Device.Wait(0.2f);
+		Assert.True(Has<StateShieldPW>());
+	}
+
+	static SIInapPurchaseModule Shields() { return SIGManager.GetInstance().GetModule<SIInapPurchaseModule>(); }
+	static string ShieldId { get { return GlobalFunctions.ConvertPowerUpToPowerUpID(PowerUpType.SHIELD); } }
+
+	[Fact]
+	public void ADoubleTapWithoutAShieldRaisesNone()
+	{
+		StartRun();
+		Assert.Equal(0, Shields().GetBalance(ShieldId));
+		Device.Tap();
+		Device.Tap();
+		Device.Wait(0.2f);
+		Assert.False(Has<StateShieldPW>());
+	}
+
+	[Fact]
+	public void ALaneChangeAtTheEdgeGoesNowhere()
+	{
+		StartRun();
+		Device.Swipe("right");
+		Device.Wait(1f);
+		Device.Swipe("right");
+		Device.Wait(1f);
+		Assert.Equal(PlayerInfo.Path.Right, Player.currentLane);
+		Assert.Equal(2f, Player.Position.x, 1);
+	}
+	#endregion
+
+	#region The track, score and pick-ups (jobs 23, 24, 28)
+	[Fact]
+	public void SegmentsStreamAndRecycleWhileScoreAndDistanceGrow()
+	{
+		StartRun();
+		float distance = Player.distance, speed = Player.speed;
+		Device.Wait(20f);
+		int roads = Object.FindObjectsOfType<Visibility>().Count(v => v.name.StartsWith("ROAD"));
+		Device.Wait(20f);
+		Assert.True(Player.SegmentsFinished >= 2);
+		Assert.True(Player.distance > distance + 100f);
+		Assert.Equal((int)Player.distance, Player.score);
+		Assert.True(Player.speed > speed);
+		Assert.True(Object.FindObjectsOfType<Visibility>().Count(v => v.name.StartsWith("ROAD")) <= roads + 8);
+		Assert.NotNull(MapManager.currentSegment);
+	}
+
+	[Fact]
+	public void CoinsAndPowerUpsAreCollected()
+	{
+		StartRun();
+		Hit<CurrencyBehaviour>();
+		Device.Wait(1f);
+		Assert.True(Player.coins >= 1);
+		Device.Wait(1f);
+		PowerUpBehaviour powerUp = Object.FindObjectsOfType<PowerUpBehaviour>().Where(o => o.transform.position.z > Player.Position.z).OrderBy(o => o.transform.position.z).First();
+		powerUp.m_powerUp = PowerUpType.COINMAGNET;
+		Logic.player.SendMessage("OnTriggerEnter", powerUp.GetComponent<Collider>());
+		Device.Wait(0.2f);
+		Assert.True(Has<StateCoinMagnet>());
+	}
+	#endregion
+
+	#region Death, reincarnation and the end of the run (jobs 27, 30)
+	[Fact]
+	public void AHitKillsThenAReincarnateTokenRevives()
+	{
+		StartRun();
+		Assert.Equal(1, Logic.ItemManager.GetReincarnateTokensBalance());
+		Die();
+		Assert.True(Player.isDead);
+		Assert.Contains("[ReincarnateWindow]", Device.Screen());
+		Assert.True(Device.Click("ReincarnateButton.OnClick"));
+		Device.Wait(5f);
+		Assert.Equal(GameLogic.GameState.GAME, Logic.gameState);
+		Assert.False(Player.isDead);
+		Assert.Equal(0, Logic.ItemManager.GetReincarnateTokensBalance());
+	}
+
+	[Fact]
+	public void WithoutTokensTheRunEndsInTheSummary()
+	{
+		StartRun();
+		Logic.ItemManager.TakeReincarnateTokens(Logic.ItemManager.GetReincarnateTokensBalance());
+		Die();
+		Device.Click("ReincarnateButton.OnClick");
+		Device.Wait(15f);
+		int score = Player.score;
+		Assert.Contains("[HighScoreScreen]", Device.Screen());
+		Assert.True(Device.Click("OnMenuPressed"));
+		Device.Wait(3f);
+		string screen = Device.Screen();
+		Assert.Contains("[SummaryScreen]", screen);
+		Assert.Contains("Best: " + score, screen);
+		Assert.Equal(GameLogic.GameState.MENUS, Logic.gameState);
+		Assert.True(Device.Click("OnDropInButton"));
+		Device.Wait(1f);
+		AnimationEvent("DropInWalk");
+		Device.Wait(6f);
+		Assert.True(GameLogic.GameState.GAME == Logic.gameState, Device.Screen());
+		Assert.True(Player.score < score);
+	}
+
+	[Fact]
+	public void AShieldBreaksInsteadOfThePlayer()
+	{
+		StartRun();
+		Player.executePowerUp(PowerUpType.SHIELD);
+		Device.Wait(0.2f);
+		Hit<HitableObstacles>();
+		Device.Wait(0.5f);
+		Assert.False(Player.isDead);
+		Assert.False(Has<StateShieldPW>());
+		Assert.Equal(GameLogic.GameState.GAME, Logic.gameState);
+	}
+	#endregion
+
+	#region Pause (job 31)
+	[Fact]
+	public void PauseShowsQuitGameAndBackResumes()
+	{
+		StartRun();
+		Assert.True(Device.Click("HUDScreen.OnStartPause true"));
+		Device.Wait(1f);
+		Assert.Equal(GameLogic.GameState.PAUSE, Logic.gameState);
+		Assert.Contains("[QuitGame]", Device.Screen());
+		float z = Player.Position.z;
+		Device.Wait(1f);
+		Assert.Equal(z, Player.Position.z, 1);
+		Assert.True(Device.Click("QuitGame.OnBackButton"));
+		Device.Wait(5f);
+		Assert.Equal(GameLogic.GameState.GAME, Logic.gameState);
+		Assert.True(Player.Position.z > z + 10f);
+	}
+
+	[Fact]
+	public void QuittingARunEndsIt()
+	{
+		StartRun();
+		Device.Click("HUDScreen.OnStartPause true");
+		Device.Wait(1f);
+		Assert.True(Device.Click("QuitGame.OnUserAcknowledgement true"));
+		Device.Wait(1f);
+		Assert.Equal(GameLogic.GameState.DEATH, Logic.gameState);
+		Assert.DoesNotContain("[ReincarnateWindow]", Device.Screen());
+	}
+	#endregion
+
+	#region Animals, ramps, the spirit gate, the camera (jobs 25, 26, 29, 32)
+	// MapManager's part for a test: a pooled object of the kind placed ahead of the player, as a segment places it
+	static GameObject Place(string key, float ahead)
+	{
+		GameObject go = ((Component)ObjectsPoolManager.GetInstance().GetObject(key)).gameObject;
+		go.transform.position = Player.Position + new Vector3(0f, 0f, ahead);
+		go.SetActive(true);
+		MovingObstaclesBehaviour animal = go.GetComponent<MovingObstaclesBehaviour>();
+		if (animal != null)
+			animal.m_PlayerDistance = 30f;
+		Device.Wait(0.1f);
+		return go;
+	}
+
+	static void Touch(GameObject go)
+	{
+		Logic.player.SendMessage("OnTriggerEnter", go.GetComponent<Collider>());
+	}
+
+	[Fact]
+	public void TheBuffaloIsMountedOnContact()
+	{
+		StartRun();
+		GameObject buffalo = Place("BUFFALO", 15f);
+		Touch(buffalo);
+		Device.Wait(0.5f);
+		AnimationEvent("AnimalMountFinish", "BUFFALO");
+		Device.Wait(0.5f);
+		Assert.True(Has<StateRideBuffaloPW>());
+		Assert.True(Player.isInvincible);
+	}
+
+	[Fact]
+	public void RampsAndTheSuperJumpLiftThePlayer()
+	{
+		StartRun();
+		Touch(Place("RAMP", 3f));
+		Device.Wait(0.2f);
+		Assert.True(Has<StateOnRamp>());
+		Device.Wait(2f);
+		Touch(Place("SUPERJUMP", 3f));
+		Device.Wait(0.5f);
+		Assert.True(Has<StateSuperJump>());
+		Assert.True(Player.Position.y > 3f);
+	}
+
+	[Fact]
+	public void TheSpiritGateStartsTheGiftToTheSpirit()
+	{
+		StartRun();
+		Touch(Place("SPIRITGATE", 3f));
+		Device.Wait(0.5f);
+		Assert.True(Has<StateGiftToSpirit>());
+		Assert.True(Player.Position.y > 1f);
+	}
+
+	[Fact]
+	public void TheCameraFollowsThePlayer()
+	{
+		StartRun();
+		Vector3 camera = Camera.main.transform.position;
+		Device.Wait(3f);
+		Vector3 now = Camera.main.transform.position;
+		Assert.True(now.z > camera.z + 20f);
+		Assert.InRange(Player.Position.z - now.z, 0f, 10f);
+		Assert.True(now.y > Player.Position.y);
+	}
+	#endregion
+}
