@@ -136,10 +136,16 @@ public static class Device
 				b.onClick.Invoke();
 				return true;
 			}
+		foreach (Toggle toggle in UnityEngine.Object.FindObjectsOfType<Toggle>())
+			if (toggle.isActiveAndEnabled && toggle.name == target)
+			{
+				toggle.isOn = !toggle.isOn;
+				return true;
+			}
 		string type = target.Contains('.') ? target.Substring(0, target.IndexOf('.')) : null;
 		string method = type != null ? target.Substring(type.Length + 1) : target;
 		foreach (MonoBehaviour mb in Shown())
-			if (type == null || mb.GetType().Name == type)
+			if (type == null || mb.GetType().Name == type || mb.name == type)
 				foreach (MethodInfo m in Buttons(mb))
 					if (m.Name == method && m.GetParameters().Length == args.Length)
 					{

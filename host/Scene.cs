@@ -99,6 +99,7 @@ public static class Scene
 		foreach (Type t in s_modals)
 			Screen(t);
 
+		Make("EventSystem", ui.transform, typeof(UnityEngine.EventSystems.EventSystem)).SetActive(true);
 		Make("IAPScreenLock", ui.transform, typeof(IAPScreenLock)).SetActive(true);
 		GameObject loader = Make("InitialLoadDisplay", ui.transform, typeof(InitialLoadDisplay));
 		loader.SetActive(true);

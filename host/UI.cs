@@ -1,5 +1,6 @@
 // The start's stand-in for what the game's UI prefabs held beyond blank placeholders: the store's categories and item
-// rows, the mission frames' steps, the characters to choose from, and the events the prefabs wired.
+// rows (with buttons named after what they sell), the mission frames' steps and models, the characters to choose from,
+// the settings' toggles and buttons, the unlock screen's pictures, the menus' 3-D backdrops and the events the prefabs wired.
 using System;
 using UnityEngine;
 using static SceneBuilder;
@@ -81,6 +82,14 @@ public static class UI
 			: backdrop is HighScoreUIBackground ? UIBackgroundType.HIGH_SCORE : UIBackgroundType.UNLOCK;
 		backdrop.cameraTarget = Child(backdrop, "cameraTarget");
 		Child(backdrop.cameraTarget, "camera");
+		if (backdrop is PyramidUIBackground)
+		{
+			// the pyramid's liquid is a mesh it ripples
+			GameObject liquid = Child(backdrop, "liquid").gameObject;
+			liquid.AddComponent<MeshFilter>();
+			liquid.AddComponent<MeshRenderer>();
+			Set(backdrop, "liquid", liquid.AddComponent<PyramidLiquidAnimation>());
+		}
 	}
 
 	// a settings toggle: what it sets, named for the device, its change wired to the button's OnClick

@@ -32,18 +32,6 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void ChoosingTheSecondCharacterEquipsIt()
-	{
-		Boot.Start();
-		GameLogic.GetInstance().fte.CompleteStep(FTEStep.Complete);
-		Click("SelectRight");
-		Assert.Contains("m_characterName: RICCI", Device.Screen());
-		Click("ChooseCharacter");
-		Assert.True(Store.IsObjectEquipped(GlobalFunctions.ConvertCharacterTypeToCharacterID(CharacterType.RICCI)));
-		Assert.DoesNotContain("[ChooseCharacterScreen]", Device.Screen());
-	}
-
-	[Fact]
 	public void BuyingABoosterSpendsCrystalsAndIsKept()
 	{
 		Menu();
@@ -68,14 +56,15 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void UpgradingABoosterRaisesItsLevel()
+	public void UpgradingABoosterAndAnAnimalRaisesTheirLevels()
 	{
 		Menu();
 		string booster = GlobalFunctions.ConvertPowerUpToPowerUpID(PowerUpType.SHIELD);
 		foreach (CurrenciesType t in new[] { CurrenciesType.ICOSA, CurrenciesType.OCTA, CurrenciesType.TETRA, CurrenciesType.PREMIUM })
 			Store.GiveProduct(Currency(t), 50000);
-		Click("UpgradesButton.OnClick", "SHIELDUpgrade");
+		Click("UpgradesButton.OnClick", "SHIELDUpgrade", "BUFFALO");
 		Assert.Equal(1, Store.GetObjectUpgradeLevel(booster));
+		Assert.Equal(1, Store.GetObjectUpgradeLevel(GlobalFunctions.ConvertAnimalSpiritToAnimalID(AnimalSpirit.BUFFALO)));
 	}
 
 	[Fact]
@@ -320,10 +309,13 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void FirstLaunchLeadsIntoTheTutorialRun()
+	public void FirstLaunchChoosesACharacterAndLeadsIntoTheTutorialRun()
 	{
 		Boot.Start();
+		Click("SelectRight");
+		Assert.Contains("m_characterName: RICCI", Device.Screen());
 		Click("ChooseCharacter");
+		Assert.True(Store.IsObjectEquipped(GlobalFunctions.ConvertCharacterTypeToCharacterID(CharacterType.RICCI)));
 		Assert.Contains("[EagleDropInPanel]", Device.Screen());
 		Click("OnButtonPress");
 		Device.Wait(5f);
