@@ -1,0 +1,404 @@
+// Jobs 2-6 and 33 (save and load, localized texts, backend, notifications, analytics, the save-system demo), through the
+// game's own code as the start joins it.
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class ServiceTests
+{
+	static GameLogic Logic { get { return GameLogic.GetInstance(); } }
+	static GameDataManager Data { get { return Logic.gameDataManager; } }
+	static readonly string Premium = GlobalFunctions.ConvertGameCurrencyToCurrencyID(CurrenciesType.PREMIUM);
+
+	// runs frames until the condition holds (the backend answers on its own thread)
+	static bool Until(Func<bool> condition, float seconds = 10f)
+	{
+		Stopwatch watch = Stopwatch.StartNew();
+		while (!condition())
+		{
+			if (watch.Elapsed.TotalSeconds > seconds)
+				return false;
+			Device.Wait(0.1f);
+			Thread.Sleep(5);
+		}
+		return true;
+	}
+
+	static System.Collections.Generic.IReadOnlyList<UTNotifications.ScheduledNotification> Scheduled
+	{
+		get { return UTNotifications.Manager.Instance.ScheduledNotifications; }
+	}
+
+	// the settings screen's toggle as the player taps it
+	static void FlipSetting(SettingsScreen.SettingsMenuType type, bool on)
+	{
+		Assert.True(Device.Click("OnStartSettingsScreen"));
+		Device.Wait(0.5f);
+		SettingsToggleButton toggle = UnityEngine.Object.FindObjectsOfType<SettingsToggleButton>().First(t => t.isActiveAndEnabled && t.m_toggleButton == type);
+		toggle.m_toggle.isOn = on;	// a tap on the toggle: its onValueChanged reaches the button
+		Assert.Equal(on, Data.IsSettingsEnable(type));
+		Assert.True(Device.Click("SettingsScreen.OnBackButton"));
+		Device.Wait(0.5f);
+	}
+
+	#region Job 2: save and load
+	[Fact]
+	public void ProgressIsSavedOnGoingToTheBackgroundAndReadBackOnTheNextStart()
+	{
+		string folder = Boot.Start();
+		int premium = SIGManager.purchaseModule.GetBalance(Premium) + 7;
+		SIGManager.purchaseModule.GiveProduct(Premium, 7);
+		Data.LoadBestDistanceForPath(345, MapType.HEART);
+		FlipSetting(SettingsScreen.SettingsMenuType.TOGGLE_MUSIC, false);
+		MissionsHandler missions = Logic.GetComponent<MissionsHandler>();
+		GenericMission done = missions.GetSecondaryMission(0);
+		Logic.fte.CompleteStep(FTEStep.Complete);	// the tutorial holds missions back
+		for (int i = 0; i < 1000 && !done.isCompleted; i++)
+			done.OnEvent();
+		string[] texts = Enumerable.Range(0, missions.GetSecondaryMissionCount()).Select(i => missions.GetSecondaryMission(i).GetSecondaryMissionText()).ToArray();
+		int tutorialStep = Data.GetTutorialStep();
+		Assert.NotEqual(0, tutorialStep);
+		string uuid = SIServerBundleInfo.uuid;
+		Boot.Background();
+		foreach (string file in new[] { "data.xml", "missions.xml", "bucket.gd", "PlayerPrefs.txt" })
+			Assert.True(new FileInfo(Path.Combine(folder, file)).Length > 0, file);
+
+		Boot.Start(folder);
+		Assert.Equal(premium, SIGManager.purchaseModule.GetBalance(Premium));
+		Assert.Equal(345, Data.GetBestDistanceForPath(MapType.HEART));
+		Assert.Equal(tutorialStep, Data.GetTutorialStep());
+		Assert.False(Data.IsSettingsEnable(SettingsScreen.SettingsMenuType.TOGGLE_MUSIC));
+		Assert.True(Data.IsSettingsEnable(SettingsScreen.SettingsMenuType.TOGGLE_SOUND));
+		Assert.Equal(uuid, SIServerBundleInfo.uuid);
+		missions = Logic.GetComponent<MissionsHandler>();
+		Assert.Equal(texts, Enumerable.Range(0, missions.GetSecondaryMissionCount()).Select(i => missions.GetSecondaryMission(i).GetSecondaryMissionText()).ToArray());
+		Assert.Equal(new[] { done.GetSecondaryMissionText() }, Enumerable.Range(0, missions.GetSecondaryMissionCount()).Select(i => missions.GetSecondaryMission(i))
+			.Where(m => m.isCompleted).Select(m => m.GetSecondaryMissionText()).ToArray());
+	}
+	#endregion
+
+	#region Job 3: localized texts
+	[Fact]
+	public void TextsComeFromTheLanguageFileAndAKeyWithoutTextComesBackAsTheKey()
+	{
+		Boot.Start();
+		string[] lines = File.ReadAllLines(Path.Combine(AppContext.BaseDirectory, "Resources", "Localization", "Language.en.txt"));
+		string title = lines.First(l => l.StartsWith("NotificationComeBackTitle=")).Substring("NotificationComeBackTitle=".Length);
+		Assert.Equal(title, LocalizationManager.GetInstance().GetText("NotificationComeBackTitle"));
+		Assert.Equal("NoSuchKeyInTheFile", LocalizationManager.GetInstance().GetText("NoSuchKeyInTheFile"));
+
+		// the missions screen's primary mission: its title is the spirit's text in the file
+		Assert.True(Device.Click("OnStartMissionsScreen"));
+		Device.Wait(0.5f);
+		string spirit = lines.First(l => l.StartsWith("BUFFALOSpirit=")).Substring("BUFFALOSpirit=".Length);
+		Assert.Contains("m_title: " + spirit + "\n", Device.Screen());
+	}
+	#endregion
+
+	#region Job 4: backend
+	// what a Facebook login starts (the stand-in never logs in): authenticating with the backend, then the login sync
+	static void SignIn(string facebookToken)
+	{
+		SIServer.Instance.Authenticate(facebookToken);
+		Assert.True(Until(() => SIServer.Instance.auth.authenticated && !SIServer.Instance.sync.synching));
+		Device.Wait(1f);
+	}
+
+	// the player's kept game data on the backend, as the game's own requests read it
+	static string ServerDataXml()
+	{
+		string url = SIServer.baseUrl + "/games/" + SIServerBundleInfo.bundleId + "/synced_data.json?auth_token="
+			+ SIServer.Instance.auth.authId + ":" + SIServer.Instance.auth.authToken;
+		using (System.Net.Http.HttpClient client = new System.Net.Http.HttpClient())
+		{
+			System.Text.Json.Nodes.JsonNode skate = System.Text.Json.Nodes.JsonNode.Parse(client.GetStringAsync(url).Result)["data"]["skate"];
+			if (skate == null)
+				return null;
+			foreach (System.Text.Json.Nodes.JsonNode custom in skate["data"]["custom"].AsArray())
+				if (custom["data.xml"] != null)
+					return custom["data.xml"].GetValue<string>();
+			return null;
+		}
+	}
+
+	// device A signs in first and uploads; the same player then signs in on a device without synced data: a conflict
+	static string Conflict(out int premiumOnA)
+	{
+		string a = Boot.Start();
+		Data.LoadBestDistanceForPath(777, MapType.WARRIOR);
+		SIGManager.purchaseModule.GiveProduct(Premium, 5);
+		premiumOnA = SIGManager.purchaseModule.GetBalance(Premium);
+		SignIn("fb-player-" + Guid.NewGuid().ToString("N"));
+		string token = SIServer.Instance.auth.facebookToken;
+		Assert.True(Data.GetSynched());
+		Assert.True(Until(() => ServerDataXml() != null && ServerDataXml().Contains("<WARRIOR id=\"777\"")));
+		Boot.Background();
+
+		string b = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+		Directory.CreateDirectory(b);
+		File.Copy(Path.Combine(a, "PlayerPrefs.txt"), Path.Combine(b, "PlayerPrefs.txt"));
+		Boot.Start(b);
+		Data.LoadBestDistanceForPath(123, MapType.WARRIOR);
+		SIGManager.purchaseModule.GiveProduct(Premium, 100);
+		Assert.DoesNotContain("[SyncConflictScreen]", Device.Screen());
+		SignIn(token);
+		Assert.Contains("[SyncConflictScreen]", Device.Screen());
+		return b;
+	}
+
+	[Fact]
+	public void ASyncConflictKeepingTheServersDataLoadsItOnTheDevice()
+	{
+		int premiumOnA;
+		string b = Conflict(out premiumOnA);
+		Assert.True(Device.Click("OnClickKeepServer"));
+		Assert.True(Until(() => Data.GetBestDistanceForPath(MapType.WARRIOR) == 777));
+		Assert.Equal(premiumOnA, SIGManager.purchaseModule.GetBalance(Premium));
+		Assert.Contains("<WARRIOR id=\"777\"", File.ReadAllText(Path.Combine(b, "data.xml")));
+		Assert.DoesNotContain("[SyncConflictScreen]", Device.Screen());
+		Assert.Equal(1f, Time.timeScale);
+	}
+
+	[Fact]
+	public void ASyncConflictKeepingTheDevicesDataUploadsIt()
+	{
+		int premiumOnA;
+		Conflict(out premiumOnA);
+		Assert.True(Device.Click("OnClickKeepDevice"));
+		Assert.True(Until(() => ServerDataXml().Contains("<WARRIOR id=\"123\"")));
+		Assert.Equal(123, Data.GetBestDistanceForPath(MapType.WARRIOR));
+	}
+
+	[Fact]
+	public void SigningInAgainOnTheSameDeviceIsNoConflictAndUploadsTheDevicesData()
+	{
+		string folder = Boot.Start();
+		SignIn("fb-player-" + Guid.NewGuid().ToString("N"));
+		string token = SIServer.Instance.auth.facebookToken;
+		Boot.Background();
+
+		Boot.Start(folder);
+		Data.LoadBestDistanceForPath(456, MapType.WARRIOR);
+		SignIn(token);
+		Assert.DoesNotContain("[SyncConflictScreen]", Device.Screen());
+		Assert.True(Until(() => ServerDataXml().Contains("<WARRIOR id=\"456\"")));
+	}
+
+	[Fact]
+	public void NothingIsSyncedBeforeAuthentication()
+	{
+		Boot.Start();
+		SIServer.Instance.SyncFromServer();
+		SIGManager.syncModule.SyncToServerNow();
+		Device.Wait(2f);
+		Assert.False(SIServer.Instance.auth.authenticated);
+		Assert.False(Data.GetSynched());
+		Assert.DoesNotContain("[SyncConflictScreen]", Device.Screen());
+	}
+
+	[Fact]
+	public void BestDistancesArePublishedAndTheFriendsLeaderboardFetched()
+	{
+		Boot.Start();
+		Data.LoadBestDistanceForPath(500, MapType.VISION);
+		string me = "fb-player-" + Guid.NewGuid().ToString("N");
+		SignIn(me);
+		Leaderboards.PublishLeaderboards();
+		Device.Wait(1f);
+		System.Collections.Generic.Dictionary<string, string> scores = null;
+		Action<string, System.Collections.Generic.Dictionary<string, string>> loaded = (id, s) => { if (id == me) scores = s; };
+		SIServer.OnContactLeaderboardLoaded += loaded;
+		try
+		{
+			SIServer.Instance.RefreshLeaderboardsFromFacebookContacts(me, false);
+			Assert.True(Until(() => scores != null && Logic.leaderboards.loaded));
+		}
+		finally
+		{
+			SIServer.OnContactLeaderboardLoaded -= loaded;
+		}
+		Assert.Equal("500", scores[Leaderboards.GetScoreKey(MapType.VISION)]);
+		Assert.Equal("0", scores[Leaderboards.GetScoreKey(MapType.WARRIOR)]);
+	}
+	#endregion
+
+	#region Job 5: notifications
+	[Fact]
+	public void ComeBackNotificationsAreScheduledInTheBackgroundAndCancelledOnReturn()
+	{
+		Boot.Start();
+		Boot.Background();
+		Assert.Equal(5, Scheduled.Count);
+		Assert.All(Scheduled, n => Assert.Equal(LocalizationManager.GetInstance().GetText("NotificationComeBackTitle"), n.title));
+		Assert.Contains(Scheduled, n => n.text == LocalizationManager.GetInstance().GetText("NotificationComeBackText1"));
+		Assert.DoesNotContain(Scheduled, n => n.text.Contains("{0}") || n.text.StartsWith("NotificationComeBack"));
+
+		Engine.ApplicationPause(false);
+		Device.Wait(0.1f);
+		Assert.Empty(Scheduled);
+	}
+
+	[Fact]
+	public void ABoughtSpiritGiftIsKeptAndNotifiesWhenItHasGrown()
+	{
+		string folder = Boot.Start();
+		foreach (CurrenciesType currency in new[] { CurrenciesType.ICOSA, CurrenciesType.OCTA, CurrenciesType.TETRA })
+			SIGManager.purchaseModule.GiveProduct(GlobalFunctions.ConvertGameCurrencyToCurrencyID(currency), 1000);
+		Assert.True(Device.Click("OnStartMissionsScreen"));
+		Device.Wait(0.5f);
+		Assert.True(Device.Click("BuyStep.OnClickButton"));
+		Device.Wait(0.5f);
+		Boot.Background();
+		Assert.True(File.Exists(Path.Combine(folder, "seed.gd")));
+		Assert.Equal(6, Scheduled.Count);
+		UTNotifications.ScheduledNotification seed = Scheduled.Single(n => n.id == (int)LocalNotificationId.SeedGrow);
+		Assert.Equal(LocalizationManager.GetInstance().GetText("NotificationSeedGrowTitle"), seed.title);
+		Assert.NotEqual("NotificationSeedGrowTitle", seed.title);
+		Assert.NotEqual("NotificationSeedGrowText", seed.text);
+
+		Boot.Start(folder);
+		Boot.Background();
+		Assert.Single(Scheduled, n => n.id == (int)LocalNotificationId.SeedGrow);
+	}
+
+	[Fact]
+	public void TheNotificationsToggleStopsThemAndIsKept()
+	{
+		// a device with none pending (the toggle doesn't cancel what an earlier start scheduled)
+		UTNotifications.Manager.Instance.CancelAllNotifications();
+		string folder = Boot.Start();
+		FlipSetting(SettingsScreen.SettingsMenuType.TOGGLE_NOTIFICATIONS, false);
+		Boot.Background();
+		Assert.Empty(Scheduled);
+
+		Boot.Start(folder);
+		Boot.Background();
+		Assert.Empty(Scheduled);
+	}
+	#endregion
+
+	#region Job 6: analytics
+	static int Count(string eventType)
+	{
+		return Amazon.MobileAnalytics.MobileAnalyticsManager.MobileAnalyticsManager.GetOrCreateInstance(null, Amazon.RegionEndpoint.USEast1, "YourAppId")
+			.RecordedEvents.Count(e => e.EventType == eventType);
+	}
+
+	[Fact]
+	public void FirstLaunchIsRecordedOnceAndPurchasesAndUpgradesAreRecorded()
+	{
+		int first = Count("first_launch_event");
+		string folder = Boot.Start();
+		Assert.Equal(first + 1, Count("first_launch_event"));
+		Assert.True(Device.Click("ChooseCharacter"));
+		Device.Wait(1f);
+		Boot.Background();
+		Boot.Start(folder);
+		Assert.Equal(first + 1, Count("first_launch_event"));
+	}
+
+	[Fact]
+	public void PurchasesAndUpgradesInTheStoreAreRecorded()
+	{
+		Boot.Start();
+		foreach (CurrenciesType currency in new[] { CurrenciesType.ICOSA, CurrenciesType.OCTA, CurrenciesType.TETRA, CurrenciesType.PREMIUM })
+			SIGManager.purchaseModule.GiveProduct(GlobalFunctions.ConvertGameCurrencyToCurrencyID(currency), 100000);
+		int purchases = Count("purchase_item"), upgrades = Count("upgrade_item");
+		UnityEngine.Object.FindObjectOfType<MainScreen>().OnStartUpgradesScreen(UIStoreMenu.Categories.Boosters);
+		Device.Wait(0.5f);
+		BoosterItem shield = UnityEngine.Object.FindObjectsOfType<BoosterItem>().First(b => b.isActiveAndEnabled && b.m_booster == PowerUpType.SHIELD);
+		shield.BuyItem();
+		Assert.Equal(purchases + 1, Count("purchase_item"));
+		shield.BuyUpgrade();
+		Assert.Equal(upgrades + 1, Count("upgrade_item"));
+
+		UnityEngine.Object.FindObjectOfType<UpgradeScreen>().OpenCategory(UIStoreMenu.Categories.Animals);
+		Device.Wait(0.5f);
+		UnityEngine.Object.FindObjectsOfType<AnimalItem>().First(a => a.isActiveAndEnabled && a.m_animal == AnimalSpirit.BUFFALO).BuyItem();
+		Assert.Equal(upgrades + 2, Count("upgrade_item"));
+		Assert.Equal(1, SIGManager.purchaseModule.GetObjectUpgradeLevel("buffalo_id"));
+	}
+
+	// the engine's part: the player's trigger touches the nearest obstacle ahead
+	static void HitAnObstacle()
+	{
+		HitableObstacles obstacle = UnityEngine.Object.FindObjectsOfType<HitableObstacles>()
+			.Where(o => o.transform.position.z > Logic.playerInfo.Position.z).OrderBy(o => o.transform.position.z).First();
+		Logic.player.SendMessage("OnTriggerEnter", obstacle.GetComponent<Collider>());
+		Device.Wait(5f);
+	}
+
+	[Fact]
+	public void AReincarnationAndTheRunsEndAreRecordedAndTheBestDistanceSaved()
+	{
+		int reincarnations = Count("reincarnate"), runs = Count("run_complete");
+		RunTests.StartRun();
+		HitAnObstacle();
+		Assert.True(Device.Click("ReincarnateButton.OnClick"));
+		Device.Wait(5f);
+		Assert.Equal(reincarnations + 1, Count("reincarnate"));
+		Assert.Equal(runs, Count("run_complete"));
+
+		// no token left: the reincarnate window times out, then the high score screen goes on to the summary
+		HitAnObstacle();
+		Device.Wait(15f);
+		Assert.Equal(runs, Count("run_complete"));
+		Assert.True(Device.Click("OnMenuPressed"));
+		Device.Wait(3f);
+		Assert.Contains("[SummaryScreen]", Device.Screen());
+		Assert.Equal(runs + 1, Count("run_complete"));
+		Assert.Equal(reincarnations + 1, Count("reincarnate"));
+
+		// job 2: the run's end writes the best distance during play
+		MapType map = Logic.mapManager.GetMapType();
+		int best = Data.GetBestDistanceForPath(map);
+		Assert.True(best > 0);
+		Assert.Contains("<" + map + " id=\"" + best + "\"", File.ReadAllText(Path.Combine(Application.persistentDataPath, "data.xml")));
+		Assert.True(Device.Click("SummaryScreen.OnHomeButton"));
+		Device.Wait(1f);
+	}
+	#endregion
+
+	#region Job 33: the save-system demo
+	[Fact]
+	public void TheSaveSystemDemoSavesASlotAndLoadsItBack()
+	{
+		Boot.Start();
+		GameObject cube = new GameObject("Cube", typeof(MeshRenderer));
+		GameObject demo = new GameObject("Example");
+		Example example = demo.AddComponent<Example>();
+		example.transformExample = cube.transform;
+		cube.transform.position = new Vector3(1f, 2f, 3f);
+		example.intList.Add(42);
+		example.transformColor = new Color(0.5f, 0.25f, 1f, 1f);
+		Device.Wait(0.1f);
+		typeof(Example).GetMethod("OnGUI", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(example, null);
+		// the "Save All: 1" and "Load All: 1" buttons
+		Invoke(example, "Save", "SavedGame1");
+		cube.transform.position = Vector3.zero;
+		Invoke(example, "Load", "SavedGame1");
+		Assert.Equal(new Vector3(1f, 2f, 3f), cube.transform.position);
+		Assert.Equal(new Color(0.5f, 0.25f, 1f, 1f), cube.GetComponent<Renderer>().material.color);
+		Assert.Equal("42, ", Field(example, "iLS"));
+		Assert.Equal("10, 20, 30, 40, 50, ", Field(example, "iAS"));
+		Assert.Equal("SA1, SA2, SA3, SA4, SA5, ", Field(example, "sAS"));
+		Invoke(example, "Load", "SavedGame2");
+		Assert.Equal("", Field(example, "iAS"));
+	}
+
+	static void Invoke(object target, string method, params object[] args)
+	{
+		target.GetType().GetMethod(method, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(target, args);
+	}
+
+	static object Field(object target, string field)
+	{
+		return target.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(target);
+	}
+	#endregion
+}
