@@ -15,6 +15,7 @@
  * for the player's facebook uid on the leaderboards.
  */
 using System;
+using System.Linq;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
@@ -157,13 +158,17 @@ namespace GameServer
 		{
 			string uuid = form["device[uuid]"];
 			if (string.IsNullOrEmpty(uuid)) throw new InvalidDataException("device[uuid] missing");
-			if (!m_usersByUuid.TryGetValue(uuid, out User user))
+			// the player is the Facebook account when one signs in (the same player on another device), else the device
+			string facebookToken = form["facebook_access_token"];
+			User user = null;
+			if (!string.IsNullOrEmpty(facebookToken))
+				user = m_users.Values.FirstOrDefault(u => u.facebookUid == facebookToken);
+			if (user == null && !m_usersByUuid.TryGetValue(uuid, out user))
 			{
 				user = new User { id = m_users.Count + 1, token = Guid.NewGuid().ToString("N") };
-				m_usersByUuid[uuid] = user;
 				m_users[user.id] = user;
 			}
-			string facebookToken = form["facebook_access_token"];
+			m_usersByUuid[uuid] = user;
 			if (!string.IsNullOrEmpty(facebookToken)) user.facebookUid = facebookToken;
 			return new JsonObject { ["id"] = user.id, ["authentication_token"] = user.token }.ToJsonString(s_json);
 		}
