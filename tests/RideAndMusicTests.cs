@@ -1,0 +1,182 @@
+// Jobs 25, 26 (the wolf, the eagle, grinds, double ramps), 32 (music and sound), 13 (the missions window and reminder) and
+// 20 (the tutorial's steps), through the start's scene. The tests play only the engine's part: trigger contacts on the
+// player and the character model's animation events.
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class RideAndMusicTests
+{
+	static GameLogic Logic { get { return GameLogic.GetInstance(); } }
+	static PlayerInfo Player { get { return Logic.playerInfo; } }
+
+	static bool Has<T>() where T : State
+	{
+		return Logic.stateMachine.HasState(typeof(T));
+	}
+
+	// MapManager's part for a test: a pooled object of the kind placed ahead of the player, as a segment places it
+	static GameObject Place(string key, float ahead, float x = 0f)
+	{
+		GameObject go = ((Component)ObjectsPoolManager.GetInstance().GetObject(key)).gameObject;
+		go.transform.position = new Vector3(x, 0f, Player.Position.z + ahead);
+		go.SetActive(true);
+		MovingObstaclesBehaviour animal = go.GetComponent<MovingObstaclesBehaviour>();
+		if (animal != null)
+			animal.m_PlayerDistance = 30f;
+		Device.Wait(0.1f);
+		return go;
+	}
+
+	static void Touch(GameObject go)
+	{
+		Logic.player.SendMessage("OnTriggerEnter", go.GetComponent<Collider>());
+	}
+
+	static void AnimationEvent(string method, string argument)
+	{
+		Object.FindObjectsOfType<CharacterAnimationEventHandler>().Single().SendMessage(method, argument);
+	}
+
+	#region The wolf and the eagle (job 25)
+	[Fact]
+	public void TheWolfIsRiddenAfterItsMount()
+	{
+		RunTests.StartRun();
+		Touch(Place("WOLF", 15f));
+		Device.Wait(0.5f);
+		AnimationEvent("AnimalMountFinish", "WOLF");
+		Device.Wait(0.5f);
+		StateRideWolfPW wolf = Logic.stateMachine.GetState<StateRideWolfPW>();
+		Assert.Equal(StatePW.RidingState.RIDING, wolf.state);
+	}
+
+	[Fact]
+	public void TheEagleFliesOverSkySegments()
+	{
+		RunTests.StartRun();
+		Touch(Place("EAGLE", 15f));
+		Device.Wait(2f);
+		Assert.True(Has<StateFlyingPW>());
+		Assert.Equal(24f, Player.Position.y, 0);
+		Assert.Contains(Object.FindObjectsOfType<Visibility>(), v => v.gameObject.activeInHierarchy && v.transform.position.y > 19f);
+	}
+	#endregion
+
+	#region Grinds and double ramps (job 26)
+	[Fact]
+	public void AGrindTouchedLetsTheRailBeGround()
+	{
+		RunTests.StartRun();
+		Device.Swipe("left");
+		Device.Wait(1f);
+		Touch(Place("GRIND", 2f, -4f));
+		Device.Swipe("left");
+		Device.Wait(1.5f);
+		Assert.True(Has<StateGrinding>());
+		Assert.Equal(PlayerInfo.Path.LeftRail, Player.currentLane);
+		Assert.Equal(-4f, Player.Position.x, 0);
+	}
+
+	[Fact]
+	public void ADoubleRampFlipsThePlayerUpAndBackDown()
+	{
+		RunTests.StartRun();
+		Touch(Place("DOUBLERAMP", 3f));
+		Device.Wait(0.5f);
+		Assert.True(Has<StateOnDoubleRamp>());
+		Assert.True(Player.Position.y > 3f);
+		Device.Wait(3f);
+		Assert.False(Has<StateOnDoubleRamp>());
+		Assert.True(Has<StateGrounded>() && Has<StateMovingForward>());
+		Assert.Equal(0f, Player.Position.y, 0);
+	}
+	#endregion
+
+	#region Music and sound (job 32)
+	static float Mixer(string parameter)
+	{
+		float value;
+		Assert.True(((UnityEngine.Audio.AudioMixer)SceneBuilder.Get(MusicManager.Instance, "mixer")).GetFloat(parameter, out value));
+		return value;
+	}
+
+	static AudioSource Music()
+	{
+		return ((AudioSource[])SceneBuilder.Get(MusicManager.Instance, "m_sources")).Single(s => s.isPlaying);
+	}
+
+	[Fact]
+	public void MusicAndSoundFollowTheRun()
+	{
+		RunTests.StartRun();
+		AudioClip[] musics = (AudioClip[])SceneBuilder.Get(MusicManager.Instance, "musics");
+		Assert.Same(musics[(int)MusicManager.Music.Game], Music().clip);
+		AudioSource magnet = ((AudioSource[])SceneBuilder.Get(AudioManager.Instance, "sourcesLoop"))[(int)AudioManager.Loop.POWERUP_Magnet];
+		GameObject powerUp = Place("POWERUP", 3f);
+		powerUp.GetComponent<PowerUpBehaviour>().m_powerUp = PowerUpType.COINMAGNET;
+		Touch(powerUp);
+		Device.Wait(0.2f);
+		Assert.True(magnet.enabled);
+		Assert.True(Device.Click("HUDScreen.OnStartPause true"));
+		Device.Wait(1f);
+		Assert.Equal(300f, Mixer("LowPassFreq"));
+		Assert.True(Device.Click("QuitGame.OnBackButton"));
+		Device.Wait(1f);
+		Assert.Equal(22000f, Mixer("LowPassFreq"));
+		Assert.True(Music().loop);
+		Touch(Place("ROCK", 3f));
+		Device.Wait(5f);
+		Assert.Equal(GameLogic.GameState.DEATH, Logic.gameState);
+		Assert.Equal(300f, Mixer("LowPassFreq"));
+		Assert.False(magnet.enabled);
+	}
+	#endregion
+
+	#region Missions at a run's start and the reminder (job 13), the tutorial's steps (job 20)
+	[Fact]
+	public void TheMissionsWindowShowsTheMissionsEarlyInARun()
+	{
+		RunTests.StartRun();
+		Device.Wait(1f);
+		string screen = Device.Screen();
+		Assert.Contains("[MissionsWindow]", screen);
+		Assert.Contains(Logic.ThisMissionHandler.GetSecondaryMission(0).GetGenericText(), screen);
+		Device.Wait(5f);
+		Assert.DoesNotContain("[MissionsWindow]", Device.Screen());
+		Assert.Equal(GameLogic.GameState.GAME, Logic.gameState);
+	}
+
+	[Fact]
+	public void ACompletedMissionIsRemindedAfterTheRun()
+	{
+		RunTests.StartRun();
+		GenericMission mission = Logic.ThisMissionHandler.GetSecondaryMission(0);
+		while (!mission.isCompleted)
+			mission.OnEvent();
+		Logic.ItemManager.TakeReincarnateTokens(Logic.ItemManager.GetReincarnateTokensBalance());
+		Touch(Place("ROCK", 3f));
+		Device.Wait(5f);
+		Device.Click("ReincarnateButton.OnClick");
+		Device.Wait(15f);
+		Assert.True(Device.Click("OnMenuPressed"));
+		Device.Wait(3f);
+		string screen = Device.Screen();
+		Assert.Contains("[SummaryScreen]", screen);
+		Assert.Contains("Visit the mission screen to collect mission rewards.", screen);
+	}
+
+	[Fact]
+	public void TheTutorialGoesOnToJumpingAfterTheSwipingSegment()
+	{
+		RunTests.StartRun(veteran: false);
+		Assert.Equal(FTEStep.FirstRun, Logic.fte.currentStep);
+		Assert.Contains("Swipe left and right", Device.Screen());
+		for (int i = 0; i < 60 && Logic.fte.currentStep == FTEStep.FirstRun; i++)
+			Device.Wait(0.5f);
+		Assert.Equal(FTEStep.Jump, Logic.fte.currentStep);
+		Assert.Equal("SwipingTutorial", MapManager.currentSegment.name);
+		Assert.True(Logic.mapManager.GetCurrentSegmentPosition() >= 105f);
+	}
+	#endregion
+}
