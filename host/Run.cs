@@ -127,6 +127,9 @@ public static class Run
 	{
 		GameObject model = Make(name, player.transform, typeof(Animator), typeof(CharacterAnimation), typeof(CharacterAnimationEventHandler));
 		CharacterAnimation animation = model.GetComponent<CharacterAnimation>();
+		// the drop-in clip's animation events: the camera follows, then the character walks onto the ramp
+		model.GetComponent<Animator>().AddClipEvent("BeginDropIn", 0.5f, "DropInCamera");
+		model.GetComponent<Animator>().AddClipEvent("BeginDropIn", 1f, "DropInWalk");
 		GameObject board = Part(model, "Skateboard", Vector3.zero, typeof(Skateboard));
 		// the dummy is the model's bone the board moves onto at Start
 		board.GetComponent<Skateboard>().skateboardDummy = Part(model, "SkateboardDummy", Vector3.zero).transform;
