@@ -76,12 +76,18 @@ public class RunTests
 	}
 
 	[Fact]
-	public void AVeteranRunCostsLifeForce()
+	public void AVeteranRunFromTheMainMenuDropsInAndCostsLifeForce()
 	{
-		Launch();
+		string folder = Boot.Start();
+		Assert.True(Device.Click("ChooseCharacter"));
+		Logic.fte.CompleteStep(FTEStep.Complete);
+		Device.Wait(1f);
+		Boot.Background();
+		Boot.Start(folder);
 		GameDataManager gdm = Logic.GetComponent<GameDataManager>();
 		int before = gdm.GetLifeCurrency();
-		Play();
+		Assert.True(Device.Click("DropInPanel.OnStartGame"));
+		Device.Wait(8f);
 		Assert.Equal(GameLogic.GameState.GAME, Logic.gameState);
 		Assert.Equal(before - LifeForce.GetInstance().GetCostToPlay(Logic.mapManager.GetMapType()), gdm.GetLifeCurrency());
 	}
@@ -202,9 +208,7 @@ public class RunTests
 		Assert.Contains("Best: " + score, screen);
 		Assert.Equal(GameLogic.GameState.MENUS, Logic.gameState);
 		Assert.True(Device.Click("OnDropInButton"));
-		Device.Wait(1f);
-		AnimationEvent("DropInWalk");
-		Device.Wait(6f);
+		Device.Wait(7f);
 		Assert.True(GameLogic.GameState.GAME == Logic.gameState, Device.Screen());
 		Assert.True(Player.score < score);
 	}
