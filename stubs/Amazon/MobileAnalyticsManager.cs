@@ -72,14 +72,12 @@ namespace Amazon.MobileAnalytics.MobileAnalyticsManager
 		static readonly Dictionary<string, MobileAnalyticsManager> s_instances = new Dictionary<string, MobileAnalyticsManager>();
 		readonly List<CustomEvent> m_events = new List<CustomEvent>();
 
-		public string AppId { get; private set; }
-		public bool SessionPaused { get; private set; }
 		public IReadOnlyList<CustomEvent> RecordedEvents { get { return m_events; } }
 
 		public static MobileAnalyticsManager GetOrCreateInstance(CognitoAWSCredentials credentials, RegionEndpoint region, string appId)
 		{
 			if (!s_instances.TryGetValue(appId, out MobileAnalyticsManager manager))
-				s_instances[appId] = manager = new MobileAnalyticsManager { AppId = appId };
+				s_instances[appId] = manager = new MobileAnalyticsManager();
 			return manager;
 		}
 
@@ -93,7 +91,7 @@ namespace Amazon.MobileAnalytics.MobileAnalyticsManager
 			Console.WriteLine("[analytics] " + e.EventType + " " + string.Join(" ", line));
 		}
 
-		public void PauseSession() { SessionPaused = true; }
-		public void ResumeSession() { SessionPaused = false; }
+		public void PauseSession() { }
+		public void ResumeSession() { }
 	}
 }

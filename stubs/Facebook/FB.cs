@@ -8,8 +8,6 @@ using System.Collections.Generic;
 
 namespace Facebook.Unity
 {
-	public delegate void InitDelegate();
-	public delegate void HideUnityDelegate(bool isUnityShown);
 	public delegate void FacebookDelegate<T>(T result) where T : IResult;
 
 	public enum HttpMethod { GET, POST, DELETE }
@@ -50,22 +48,8 @@ namespace Facebook.Unity
 	{
 		const string NotLoggedIn = "Not logged in to Facebook";
 
-		public static bool IsInitialized { get; private set; }
 		public static bool IsLoggedIn { get { return false; } }
 		public static string AppId { get { return string.Empty; } }
-
-		public static void Init(InitDelegate onInitComplete = null, HideUnityDelegate onHideUnity = null)
-		{
-			IsInitialized = true;
-			if (onInitComplete != null) onInitComplete();
-		}
-
-		public static void LogInWithReadPermissions(IEnumerable<string> permissions = null, FacebookDelegate<ILoginResult> callback = null)
-		{
-			if (callback != null) callback(new Result { Cancelled = true, RawResult = "{\"cancelled\":true}" });
-		}
-
-		public static void LogOut() { }
 
 		public static void API(string query, HttpMethod method, FacebookDelegate<IGraphResult> callback = null, IDictionary<string, string> formData = null)
 		{

@@ -9,7 +9,6 @@ namespace InControl
 {
 	public class InputControl
 	{
-		public bool IsPressed { get; internal set; }
 		public bool WasPressed { get; internal set; }
 	}
 

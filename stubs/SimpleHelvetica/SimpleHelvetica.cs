@@ -1,7 +1,7 @@
 /*
  * Stand-in for the SimpleHelvetica 3D-text asset-store script, written for this game's headless build
- * from its caller (SpiritGateMessageGenerator). Building letter meshes is rendering: GenerateText keeps
- * the text it made (generatedText) and makes no meshes.
+ * from its caller (SpiritGateMessageGenerator). Building letter meshes is rendering: GenerateText makes
+ * no meshes.
  */
 using UnityEngine;
 
@@ -9,10 +9,7 @@ public class SimpleHelvetica : MonoBehaviour
 {
 	public string Text = string.Empty;
 
-	public string generatedText { get; private set; }
-
 	public void GenerateText()
 	{
-		generatedText = Text;
 	}
 }

@@ -14,17 +14,11 @@ namespace UTNotifications
 		public int id;
 		public string title;
 		public string text;
-		public DateTime triggerAt;
-		public IDictionary<string, string> userData;
-		public string notificationProfile;
 	}
 
 	public class ReceivedNotification
 	{
-		public int id;
-		public string title;
 		public string text;
-		public IDictionary<string, string> userData;
 	}
 
 	public class Manager
@@ -37,12 +31,10 @@ namespace UTNotifications
 		public event Action<string, string> OnSendRegistrationId;
 		public event Action<ReceivedNotification> OnNotificationClicked;
 
-		public bool Initialized { get; private set; }
 		public IReadOnlyList<ScheduledNotification> ScheduledNotifications { get { return m_scheduled; } }
 
 		public bool Initialize(bool willHandleReceivedNotifications, int startId = 0, bool incrementalId = false)
 		{
-			Initialized = true;
 			return true;
 		}
 
@@ -51,7 +43,7 @@ namespace UTNotifications
 		public void ScheduleNotification(int triggerInSeconds, string title, string text, int id, IDictionary<string, string> userData = null, string notificationProfile = null)
 		{
 			m_scheduled.RemoveAll(n => n.id == id);
-			m_scheduled.Add(new ScheduledNotification { id = id, title = title, text = text, triggerAt = DateTime.Now.AddSeconds(triggerInSeconds), userData = userData, notificationProfile = notificationProfile });
+			m_scheduled.Add(new ScheduledNotification { id = id, title = title, text = text });
 			Console.WriteLine("[notifications] scheduled #" + id + " in " + triggerInSeconds + " s: " + title + " / " + text);
 		}
 

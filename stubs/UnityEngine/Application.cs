@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine's Application, written for this game's headless build: the data folders come from
-// settings (environment variables), the platform is a desktop player, and Quit only raises a flag the start reads.
+// settings (environment variables), the platform is a desktop player, and Quit is only told.
 using System;
 using System.IO;
 
@@ -26,19 +26,14 @@ namespace UnityEngine
 
 		public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
 		public static bool isPlaying { get { return true; } }
-		public static bool isEditor { get { return false; } }
 		public static bool isWebPlayer { get { return false; } }
 		public static string identifier { get; set; } = "com.endlessrunner.game";
 		public static string version { get; set; } = "1.0";
 		public static int loadedLevel { get; private set; }
 
-		// stand-in only: set by Quit(); the start stops when it sees it
-		public static bool isQuitting { get; set; }
-
 		public static void Quit()
 		{
 			Debug.Log("[Application] Quit");
-			isQuitting = true;
 		}
 
 		public static void OpenURL(string url) { Debug.Log("[Application] OpenURL " + url); }

@@ -96,14 +96,14 @@ namespace UnityEngine.Audio
 		{
 			AudioMixerSnapshot snapshot;
 			if (!m_snapshots.TryGetValue(name, out snapshot))
-				m_snapshots[name] = snapshot = new AudioMixerSnapshot { name = name, audioMixer = this };
+				m_snapshots[name] = snapshot = new AudioMixerSnapshot { name = name };
 			return snapshot;
 		}
 		public AudioMixerGroup[] FindMatchingGroups(string subPath)
 		{
 			AudioMixerGroup group;
 			if (!m_groups.TryGetValue(subPath, out group))
-				m_groups[subPath] = group = new AudioMixerGroup { name = subPath.TrimStart('/'), audioMixer = this };
+				m_groups[subPath] = group = new AudioMixerGroup { name = subPath.TrimStart('/') };
 			return new[] { group };
 		}
 		// no mixing happens here: the blend is not kept
@@ -112,11 +112,9 @@ namespace UnityEngine.Audio
 
 	public class AudioMixerGroup : Object
 	{
-		public AudioMixer audioMixer { get; internal set; }
 	}
 
 	public class AudioMixerSnapshot : Object
 	{
-		public AudioMixer audioMixer { get; internal set; }
 	}
 }

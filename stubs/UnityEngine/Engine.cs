@@ -1,7 +1,7 @@
 // Stand-in for the Unity engine's player loop, written for this game's headless build. Not a Unity type: the start and
 // the tests call Engine.RunFrame(deltaTime) to run one frame and Engine.Reset() to clear everything. It sends the messages
 // Unity sends (Awake, OnEnable, Start, FixedUpdate, Update, LateUpdate, OnDisable, OnDestroy, OnApplicationPause), found
-// by name as Unity does, runs coroutines and Invoke, clones objects for Instantiate and destroys them for Destroy.
+// by name as Unity does, runs coroutines, clones objects for Instantiate and destroys them for Destroy.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -14,22 +14,14 @@ namespace UnityEngine
 		static readonly List<GameObject> s_scene = new List<GameObject>();             // every GameObject in the scene
 		static readonly List<MonoBehaviour> s_behaviours = new List<MonoBehaviour>();  // awake scripts, in creation order
 		static readonly List<Coroutine> s_coroutines = new List<Coroutine>();
-		static readonly List<Invocation> s_invokes = new List<Invocation>();
 		static readonly List<Object> s_destroyQueue = new List<Object>();
 		static readonly List<KeyValuePair<Object, float>> s_destroyTimed = new List<KeyValuePair<Object, float>>();
 		static readonly Dictionary<(Type, string, int), MethodInfo> s_methods = new Dictionary<(Type, string, int), MethodInfo>();
 		static float s_fixedTime;
 
-		class Invocation
-		{
-			public MonoBehaviour owner;
-			public string method;
-			public float time, repeatRate;
-		}
-
 		#region Frames
 		// one frame of deltaTime seconds (unscaled): Start of the new scripts, FixedUpdate for each fixed step that fits,
-		// Update, Invoke, coroutines, LateUpdate, end-of-frame coroutines, Destroy, and the input's one-frame flags
+		// Update, coroutines, LateUpdate, end-of-frame coroutines, Destroy, and the input's one-frame flags
 		public static void RunFrame(float deltaTime)
 		{
 			Time.BeginFrame(deltaTime);
@@ -43,7 +35,6 @@ namespace UnityEngine
 				Time.s_inFixedUpdate = false;
 			}
 			CallAll("Update");
-			RunInvokes();
 			ResumeCoroutines(Coroutine.Wait.Frame);
 			CallAll("LateUpdate");
 			ResumeCoroutines(Coroutine.Wait.EndOfFrame);
@@ -51,7 +42,7 @@ namespace UnityEngine
 			Input.EndFrame();
 		}
 
-		// destroys every object (scene and DontDestroyOnLoad), clears coroutines, invokes, Time, Input, the quit flag,
+		// destroys every object (scene and DontDestroyOnLoad), clears coroutines, Time, Input,
 		// the registered and loaded resources, and the PlayerPrefs read (read again from the file when next used)
 		public static void Reset()
 		{
@@ -64,13 +55,11 @@ namespace UnityEngine
 			s_scene.Clear();
 			s_behaviours.Clear();
 			s_coroutines.Clear();
-			s_invokes.Clear();
 			s_destroyQueue.Clear();
 			s_destroyTimed.Clear();
 			s_fixedTime = 0f;
 			Time.Reset();
 			Input.Reset();
-			Application.isQuitting = false;
 			PlayerPrefs.Unload();
 			Resources.Reset();
 		}
@@ -525,11 +514,10 @@ namespace UnityEngine
 				Call(mb, "OnDestroy");
 				s_behaviours.Remove(mb);
 			}
-			CancelInvoke(mb, null);
 		}
 		#endregion
 
-		#region Coroutines and Invoke
+		#region Coroutines
 		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
 		{
 			if (routine == null)
@@ -569,36 +557,6 @@ namespace UnityEngine
 			foreach (Coroutine c in s_coroutines.ToArray())
 				if (!c.m_done && c.IsWaitingOn(finished))
 					c.Step();
-		}
-
-		internal static void AddInvoke(MonoBehaviour owner, string method, float time, float repeatRate)
-		{
-			s_invokes.Add(new Invocation { owner = owner, method = method, time = Time.time + time, repeatRate = repeatRate });
-		}
-
-		internal static void CancelInvoke(MonoBehaviour owner, string method)
-		{
-			s_invokes.RemoveAll(i => i.owner == (object)owner && (method == null || i.method == method));
-		}
-
-		internal static bool IsInvoking(MonoBehaviour owner, string method)
-		{
-			return s_invokes.Exists(i => i.owner == (object)owner && (method == null || i.method == method));
-		}
-
-		static void RunInvokes()
-		{
-			foreach (Invocation i in s_invokes.ToArray())
-			{
-				if (i.time > Time.time || !s_invokes.Contains(i))
-					continue;
-				if (i.repeatRate > 0f)
-					i.time += i.repeatRate;
-				else
-					s_invokes.Remove(i);
-				if (!Call(i.owner, i.method))
-					Debug.LogError("Trying to Invoke method: " + i.owner.GetType().Name + "." + i.method + " couldn't be called.");
-			}
 		}
 		#endregion
 	}

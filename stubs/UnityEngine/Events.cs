@@ -142,7 +142,6 @@ namespace UnityEngine.Events
 		List<PersistentCall> Persistent { get { return m_PersistentCalls ?? (m_PersistentCalls = new List<PersistentCall>()); } }
 		List<Delegate> Calls { get { return m_calls ?? (m_calls = new List<Delegate>()); } }
 		protected void AddCall(Delegate call) { if (call != null) Calls.Add(call); }
-		protected void RemoveCall(Delegate call) { Calls.Remove(call); }
 		// a listener added or removed while invoking takes effect from the next Invoke
 		protected Delegate[] CurrentCalls() { return Calls.ToArray(); }
 		public void RemoveAllListeners() { Calls.Clear(); }
@@ -176,7 +175,6 @@ namespace UnityEngine.Events
 	public class UnityEvent : UnityEventBase
 	{
 		public void AddListener(UnityAction call) { AddCall(call); }
-		public void RemoveListener(UnityAction call) { RemoveCall(call); }
 		protected override object[] SampleArguments() { return new object[0]; }
 		public void Invoke()
 		{
@@ -190,7 +188,6 @@ namespace UnityEngine.Events
 	public abstract class UnityEvent<T0> : UnityEventBase
 	{
 		public void AddListener(UnityAction<T0> call) { AddCall(call); }
-		public void RemoveListener(UnityAction<T0> call) { RemoveCall(call); }
 		protected override object[] SampleArguments() { return new object[] { default(T0) }; }
 		public void Invoke(T0 arg0)
 		{

@@ -13,25 +13,21 @@ namespace UnityEngine
 		public int fingerId { get; set; }
 		public Vector2 position { get; set; }
 		public Vector2 deltaPosition { get; set; }
-		public float deltaTime { get; set; }
-		public int tapCount { get; set; }
 		public TouchPhase phase { get; set; }
 	}
 
 	public static class Input
 	{
-		static readonly HashSet<KeyCode> s_held = new HashSet<KeyCode>(), s_down = new HashSet<KeyCode>(), s_up = new HashSet<KeyCode>();
+		static readonly HashSet<KeyCode> s_held = new HashSet<KeyCode>(), s_down = new HashSet<KeyCode>();
 		static Touch[] s_touches = new Touch[0];
 		static bool s_mouseHeld, s_mouseDown, s_mouseUp;
 
 		public static Vector3 mousePosition { get; private set; }
 		public static Touch[] touches { get { return (Touch[])s_touches.Clone(); } }
 		public static int touchCount { get { return s_touches.Length; } }
-		public static Touch GetTouch(int index) { return s_touches[index]; }
 
 		public static bool GetKey(KeyCode key) { return s_held.Contains(key); }
 		public static bool GetKeyDown(KeyCode key) { return s_down.Contains(key); }
-		public static bool GetKeyUp(KeyCode key) { return s_up.Contains(key); }
 		public static bool GetMouseButton(int button) { return button == 0 && s_mouseHeld; }
 		public static bool GetMouseButtonDown(int button) { return button == 0 && s_mouseDown; }
 		public static bool GetMouseButtonUp(int button) { return button == 0 && s_mouseUp; }
@@ -57,19 +53,10 @@ namespace UnityEngine
 			s_mouseHeld = held;
 		}
 
-		public static void SetKey(KeyCode key, bool held)
-		{
-			if (held && s_held.Add(key))
-				s_down.Add(key);
-			else if (!held && s_held.Remove(key))
-				s_up.Add(key);
-		}
-
 		// end of frame: Down/Up flags clear; ended touches go, the others stay as stationary
 		internal static void EndFrame()
 		{
 			s_down.Clear();
-			s_up.Clear();
 			s_mouseDown = s_mouseUp = false;
 			List<Touch> left = new List<Touch>();
 			foreach (Touch t in s_touches)

@@ -275,7 +275,6 @@ namespace UnityEngine
 		public static float Cos(float f) { return (float)Math.Cos(f); }
 		public static float Pow(float f, float p) { return (float)Math.Pow(f, p); }
 		public static float Abs(float f) { return Math.Abs(f); }
-		public static int Abs(int i) { return Math.Abs(i); }
 		public static float Sign(float f) { return f >= 0f ? 1f : -1f; }
 		public static float Min(float a, float b) { return a < b ? a : b; }
 		public static int Min(int a, int b) { return a < b ? a : b; }
@@ -393,18 +392,6 @@ namespace UnityEngine
 			Encapsulate(bounds.max);
 		}
 
-		public bool Contains(Vector3 point)
-		{
-			Vector3 lo = min, hi = max;
-			return point.x >= lo.x && point.x <= hi.x && point.y >= lo.y && point.y <= hi.y && point.z >= lo.z && point.z <= hi.z;
-		}
-
-		public bool Intersects(Bounds bounds)
-		{
-			Vector3 lo = min, hi = max, blo = bounds.min, bhi = bounds.max;
-			return lo.x <= bhi.x && hi.x >= blo.x && lo.y <= bhi.y && hi.y >= blo.y && lo.z <= bhi.z && hi.z >= blo.z;
-		}
-
 		public override string ToString() { return string.Format("Center: {0}, Extents: {1}", m_center, m_extents); }
 	}
 
@@ -494,8 +481,6 @@ namespace UnityEngine
 			}
 		}
 
-		public int length { get { return m_keys.Length; } }
-
 		public float Evaluate(float time)
 		{
 			int n = m_keys.Length;
@@ -522,20 +507,16 @@ namespace UnityEngine
 	public static class Random
 	{
 		static uint s_x, s_y, s_z, s_w;
-		static int s_seed;
 
 		static Random() { InitState(Environment.TickCount); }
 
 		public static void InitState(int seed)
 		{
-			s_seed = seed;
 			s_x = (uint)seed;
 			s_y = s_x * 1812433253u + 1u;
 			s_z = s_y * 1812433253u + 1u;
 			s_w = s_z * 1812433253u + 1u;
 		}
-
-		public static int seed { get { return s_seed; } set { InitState(value); } }
 
 		static uint Next()
 		{
@@ -594,11 +575,6 @@ namespace UnityEngine
 		public static int NameToLayer(string layerName)
 		{
 			return string.IsNullOrEmpty(layerName) ? -1 : Array.IndexOf(s_names, layerName);
-		}
-
-		public static string LayerToName(int layer)
-		{
-			return layer >= 0 && layer < s_names.Length ? s_names[layer] : "";
 		}
 
 		public static int GetMask(params string[] layerNames)

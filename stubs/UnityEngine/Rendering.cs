@@ -56,12 +56,9 @@ namespace UnityEngine
 
 	public sealed class Sprite : Object
 	{
-		public Texture2D texture { get; private set; }
-		public Rect rect { get; private set; }
-
 		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit)
 		{
-			return new Sprite { texture = texture, rect = rect, name = texture != null ? texture.name : "" };
+			return new Sprite { name = texture != null ? texture.name : "" };
 		}
 	}
 
@@ -181,14 +178,12 @@ namespace UnityEngine
 	{
 		[SerializeField] float m_StartSpeed = 5f;
 		[SerializeField] float m_StartLifetime = 5f;
-		[NonSerialized] bool m_playing;
 
 		public float startSpeed { get { return m_StartSpeed; } set { m_StartSpeed = value; } }
 		public float startLifetime { get { return m_StartLifetime; } set { m_StartLifetime = value; } }
-		public bool isPlaying { get { return m_playing; } }
 
-		public void Play() { m_playing = true; }
-		public void Stop() { m_playing = false; }
+		public void Play() { }
+		public void Stop() { }
 		// no particles are simulated here
 		public void Emit(int count) { }
 	}

@@ -16,7 +16,6 @@ namespace UnityEngine
 
 		internal TextAsset(byte[] bytes) { m_bytes = bytes; }
 
-		public byte[] bytes { get { return m_bytes; } }
 		public string text
 		{
 			get

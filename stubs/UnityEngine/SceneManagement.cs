@@ -1,5 +1,5 @@
 // Stand-in for Unity's scene loading (UnityEngine.SceneManagement, AsyncOperation), written for this game's headless
-// build. Loading a scene by name is the same as Application.LoadLevel here, and a load is done at once.
+// build. A load is done at once. The game imports UnityEngine.SceneManagement but calls nothing in it.
 namespace UnityEngine
 {
 	public class AsyncOperation : YieldInstruction
@@ -13,6 +13,5 @@ namespace UnityEngine.SceneManagement
 {
 	public static class SceneManager
 	{
-		public static void LoadScene(string sceneName) { Application.LoadLevel(sceneName); }
 	}
 }

@@ -4,14 +4,13 @@ namespace UnityEngine
 {
 	public static class Time
 	{
-		static float s_deltaTime, s_unscaledDeltaTime, s_time, s_unscaledTime, s_smoothDeltaTime;
+		static float s_deltaTime, s_unscaledDeltaTime, s_time, s_unscaledTime;
 		internal static bool s_inFixedUpdate;
 
 		public static float timeScale { get; set; } = 1f;
 		public static float fixedDeltaTime { get; set; } = 0.02f;
 		public static float deltaTime { get { return s_inFixedUpdate ? fixedDeltaTime : s_deltaTime; } }
 		public static float unscaledDeltaTime { get { return s_unscaledDeltaTime; } }
-		public static float smoothDeltaTime { get { return s_smoothDeltaTime; } }
 		public static float time { get { return s_time; } }
 		public static float unscaledTime { get { return s_unscaledTime; } }
 		public static float realtimeSinceStartup { get { return s_unscaledTime; } }
@@ -22,14 +21,13 @@ namespace UnityEngine
 			frameCount++;
 			s_unscaledDeltaTime = unscaledDelta;
 			s_deltaTime = unscaledDelta * timeScale;
-			s_smoothDeltaTime = frameCount == 1 ? s_deltaTime : s_smoothDeltaTime + (s_deltaTime - s_smoothDeltaTime) * 0.2f;
 			s_unscaledTime += unscaledDelta;
 			s_time += s_deltaTime;
 		}
 
 		internal static void Reset()
 		{
-			s_deltaTime = s_unscaledDeltaTime = s_time = s_unscaledTime = s_smoothDeltaTime = 0f;
+			s_deltaTime = s_unscaledDeltaTime = s_time = s_unscaledTime = 0f;
 			s_inFixedUpdate = false;
 			timeScale = 1f;
 			fixedDeltaTime = 0.02f;
