@@ -5,12 +5,12 @@ using Xunit;
 
 public class MenuTests
 {
-	static SIInapPurchaseModule Store { get { return SIGManager.purchaseModule; } }
-	static GameDataManager Data { get { return GameLogic.GetInstance().gameDataManager; } }
-	static string Currency(CurrenciesType type) { return GlobalFunctions.ConvertGameCurrencyToCurrencyID(type); }
+	internal static SIInapPurchaseModule Store { get { return SIGManager.purchaseModule; } }
+	internal static GameDataManager Data { get { return GameLogic.GetInstance().gameDataManager; } }
+	internal static string Currency(CurrenciesType type) { return GlobalFunctions.ConvertGameCurrencyToCurrencyID(type); }
 
 	// a player past the first-time experience on the main menu: the character chosen, the tutorial done, the game restarted
-	static string Menu()
+	internal static string Menu()
 	{
 		string data = Boot.Start();
 		GameLogic.GetInstance().fte.CompleteStep(FTEStep.Complete);
@@ -22,7 +22,7 @@ public class MenuTests
 		return data;
 	}
 
-	static void Click(params string[] buttons)
+	internal static void Click(params string[] buttons)
 	{
 		foreach (string b in buttons)
 		{

@@ -3,35 +3,11 @@ using System.Xml;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static MenuTests;
 
 public class PaidTests
 {
-	static SIInapPurchaseModule Store { get { return SIGManager.purchaseModule; } }
-	static GameDataManager Data { get { return GameLogic.GetInstance().gameDataManager; } }
-	static string Currency(CurrenciesType type) { return GlobalFunctions.ConvertGameCurrencyToCurrencyID(type); }
 	static string Origin { get { return GlobalFunctions.ConvertCharacterTypeToCharacterID(CharacterType.SKATEBOARD_ORIGIN); } }
-
-	// a player past the first-time experience on the main menu: the character chosen, the tutorial done, the game restarted
-	static string Menu()
-	{
-		string data = Boot.Start();
-		GameLogic.GetInstance().fte.CompleteStep(FTEStep.Complete);
-		Assert.True(Device.Click("ChooseCharacter"));
-		GameLogic.GetInstance().fte.CompleteStep(FTEStep.Complete);
-		Boot.Background();
-		Boot.Start(data);
-		Assert.Contains("[MainScreen]", Device.Screen());
-		return data;
-	}
-
-	static void Click(params string[] buttons)
-	{
-		foreach (string b in buttons)
-		{
-			Assert.True(Device.Click(b), "no button " + b);
-			Device.Wait(0.5f);
-		}
-	}
 
 	// The game counts as bought when a save exists from before the free version recorded IsPaidPlayer: the save a
 	// paid install left. A new install is not paid. The only way in is that save, written here by the test.

@@ -4,17 +4,10 @@
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static RunTests;
 
 public class RideAndMusicTests
 {
-	static GameLogic Logic { get { return GameLogic.GetInstance(); } }
-	static PlayerInfo Player { get { return Logic.playerInfo; } }
-
-	static bool Has<T>() where T : State
-	{
-		return Logic.stateMachine.HasState(typeof(T));
-	}
-
 	// MapManager's part for a test: a pooled object of the kind placed ahead of the player, as a segment places it
 	static GameObject Place(string key, float ahead, float x = 0f)
 	{

@@ -7,10 +7,10 @@ using Xunit;
 
 public class RunTests
 {
-	static GameLogic Logic { get { return GameLogic.GetInstance(); } }
-	static PlayerInfo Player { get { return Logic.playerInfo; } }
+	internal static GameLogic Logic { get { return GameLogic.GetInstance(); } }
+	internal static PlayerInfo Player { get { return Logic.playerInfo; } }
 
-	static bool Has<T>() where T : State
+	internal static bool Has<T>() where T : State
 	{
 		return Logic.stateMachine.HasState(typeof(T));
 	}
