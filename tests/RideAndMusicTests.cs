@@ -8,29 +8,6 @@ using static RunTests;
 
 public class RideAndMusicTests
 {
-	// MapManager's part for a test: a pooled object of the kind placed ahead of the player, as a segment places it
-	static GameObject Place(string key, float ahead, float x = 0f)
-	{
-		GameObject go = ((Component)ObjectsPoolManager.GetInstance().GetObject(key)).gameObject;
-		go.transform.position = new Vector3(x, 0f, Player.Position.z + ahead);
-		go.SetActive(true);
-		MovingObstaclesBehaviour animal = go.GetComponent<MovingObstaclesBehaviour>();
-		if (animal != null)
-			animal.m_PlayerDistance = 30f;
-		Device.Wait(0.1f);
-		return go;
-	}
-
-	static void Touch(GameObject go)
-	{
-		Logic.player.SendMessage("OnTriggerEnter", go.GetComponent<Collider>());
-	}
-
-	static void AnimationEvent(string method, string argument)
-	{
-		Object.FindObjectsOfType<CharacterAnimationEventHandler>().Single().SendMessage(method, argument);
-	}
-
 	#region The wolf and the eagle (job 25)
 	[Fact]
 	public void TheWolfIsRiddenAfterItsMount()

@@ -46,7 +46,7 @@ public class RunTests
 	}
 
 	// the engine's part: the shown character model's animation raises the event
-	static void AnimationEvent(string method, string argument = null)
+	internal static void AnimationEvent(string method, string argument = null)
 	{
 		CharacterAnimationEventHandler handler = Object.FindObjectsOfType<CharacterAnimationEventHandler>().Single();
 		if (argument == null)
@@ -260,10 +260,11 @@ public class RunTests
 
 	#region Animals, ramps, the spirit gate, the camera (jobs 25, 26, 29, 32)
 	// MapManager's part for a test: a pooled object of the kind placed ahead of the player, as a segment places it
-	static GameObject Place(string key, float ahead)
+	// (in the player's lane, or on the ground at x)
+	internal static GameObject Place(string key, float ahead, float? x = null)
 	{
 		GameObject go = ((Component)ObjectsPoolManager.GetInstance().GetObject(key)).gameObject;
-		go.transform.position = Player.Position + new Vector3(0f, 0f, ahead);
+		go.transform.position = x == null ? Player.Position + new Vector3(0f, 0f, ahead) : new Vector3(x.Value, 0f, Player.Position.z + ahead);
 		go.SetActive(true);
 		MovingObstaclesBehaviour animal = go.GetComponent<MovingObstaclesBehaviour>();
 		if (animal != null)
@@ -272,7 +273,7 @@ public class RunTests
 		return go;
 	}
 
-	static void Touch(GameObject go)
+	internal static void Touch(GameObject go)
 	{
 		Logic.player.SendMessage("OnTriggerEnter", go.GetComponent<Collider>());
 	}
