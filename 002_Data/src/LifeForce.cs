@@ -109,7 +109,7 @@ public class LifeForce : PSBehaviour
 
 	private void Refill()
 	{
-		GameDataManager gameDataManager = GameLogic.GetInstance().GetComponent<GameDataManager>();
+		GameDataManager gameDataManager = GameLogic.GetInstance().gameDataManager;
 
 		if (!LifeForceEnabled || gameDataManager.GetLifeCurrency() >= gameDataManager.GetLifeCapacity())
 		{
