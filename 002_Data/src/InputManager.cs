@@ -1,15 +1,16 @@
 /*
  * Reads the player's input on the GameLogic object (GameLogic enables it once start-up is done).
- * It receives TouchGestures' gestures, and the arrow keys, Space, Return and Escape stand for
- * swipes, a tap or submit, the menu button and the back button. During a run the swipes move the
- * player (PlayerInfo.Swipe*), and the moves the player asked for while another one was under way
- * are played once it is over; elsewhere the swipes, submit and menu go to the menus through
- * newUIManager. Taps are counted into runs of quick taps (a double tap raises the shield), which
- * GameLogic.SetTap receives; RestTapCount starts the count again. The back button goes to the
- * modal on top, else to the panel on top.
+ * It receives TouchGestures' gestures, and UISelectGraph's presses (the arrow keys, Space and Return,
+ * or a game controller) and Escape stand for swipes, a tap or submit, the menu button and the back
+ * button. During a run the swipes move the player (PlayerInfo.Swipe*), and the moves the player
+ * asked for while another one was under way are played once it is over; elsewhere the swipes,
+ * submit and menu go to the menus through newUIManager. Taps are counted into runs of quick taps
+ * (a double tap raises the shield), which GameLogic.SetTap receives; RestTapCount starts the count
+ * again. The back button goes to the modal on top, else to the panel on top.
  */
 using UnityEngine;
 
+[RequireComponent(typeof(UISelectGraph))]
 public class InputManager : TouchReceiver {
 
 	// Longest pause, in seconds, between two taps of one run of taps.
@@ -17,9 +18,11 @@ public class InputManager : TouchReceiver {
 
 	private int m_tapCount;
 	private float m_lastTapTime = float.NegativeInfinity;
+	private UISelectGraph m_selectGraph;
 
 	void Start() {
 		GetComponent<TouchGestures>().AddReceiver(this);
+		m_selectGraph = GetComponent<UISelectGraph>();
 	}
 
 	public void RestTapCount() {
@@ -36,26 +39,26 @@ public class InputManager : TouchReceiver {
 	}
 
 	void Update() {
-		if(Input.GetKeyDown(KeyCode.LeftArrow)) {
+		if(m_selectGraph.LeftPressed()) {
 			Swipe(new Vector2(-1.0f, 0.0f));
 		}
-		if(Input.GetKeyDown(KeyCode.RightArrow)) {
+		if(m_selectGraph.RightPressed()) {
 			Swipe(new Vector2(1.0f, 0.0f));
 		}
-		if(Input.GetKeyDown(KeyCode.UpArrow)) {
+		if(m_selectGraph.UpPressed()) {
 			Swipe(new Vector2(0.0f, 1.0f));
 		}
-		if(Input.GetKeyDown(KeyCode.DownArrow)) {
+		if(m_selectGraph.DownPressed()) {
 			Swipe(new Vector2(0.0f, -1.0f));
 		}
-		if(Input.GetKeyDown(KeyCode.Space)) {
+		if(m_selectGraph.SelectPressed()) {
 			if(IsPlaying()) {
 				Tap();
 			} else {
 				newUIManager.GetInstance().SubmitPressed();
 			}
 		}
-		if(Input.GetKeyDown(KeyCode.Return)) {
+		if(m_selectGraph.MenuPressed()) {
 			newUIManager.GetInstance().MenuPressed();
 		}
 		if(Input.GetKeyDown(KeyCode.Escape)) {
@@ -69,36 +72,30 @@ public class InputManager : TouchReceiver {
 
 	#region Swipes
 	private void Swipe(Vector2 direction) {
-		bool horizontal = Mathf.Abs(direction.x) > Mathf.Abs(direction.y);
 		if(IsPlaying()) {
 			PlayerInfo playerInfo = GameLogic.GetInstance().playerInfo;
-			if(horizontal) {
-				if(direction.x < 0.0f) {
-					playerInfo.SwipeLeft();
-				} else {
-					playerInfo.SwipeRight();
-				}
-			} else {
-				if(direction.y > 0.0f) {
-					playerInfo.SwipeUp();
-				} else {
-					playerInfo.SwipeDown();
-				}
-			}
+			Swipe(direction, () => playerInfo.SwipeLeft(), () => playerInfo.SwipeRight(), () => playerInfo.SwipeUp(), () => playerInfo.SwipeDown());
 		} else {
 			newUIManager uiManager = newUIManager.GetInstance();
-			if(horizontal) {
-				if(direction.x < 0.0f) {
-					uiManager.SwipeLeft();
-				} else {
-					uiManager.SwipeRight();
-				}
+			Swipe(direction, uiManager.SwipeLeft, uiManager.SwipeRight, uiManager.SwipeUp, uiManager.SwipeDown);
+		}
+	}
+
+	/// <summary>
+	/// Calls the move of the swipe's main axis and sign.
+	/// </summary>
+	private static void Swipe(Vector2 direction, System.Action left, System.Action right, System.Action up, System.Action down) {
+		if(Mathf.Abs(direction.x) > Mathf.Abs(direction.y)) {
+			if(direction.x < 0.0f) {
+				left();
 			} else {
-				if(direction.y > 0.0f) {
-					uiManager.SwipeUp();
-				} else {
-					uiManager.SwipeDown();
-				}
+				right();
+			}
+		} else {
+			if(direction.y > 0.0f) {
+				up();
+			} else {
+				down();
 			}
 		}
 	}
