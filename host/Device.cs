@@ -131,7 +131,7 @@ public static class Device
 		string target = words[0];
 		object[] args = words.Length > 1 ? new object[] { bool.Parse(words[1]) } : new object[0];
 		foreach (Button b in UnityEngine.Object.FindObjectsOfType<Button>())
-			if (b.isActiveAndEnabled && b.name == target && b.onClick.GetPersistentEventCount() + b.onClick.ListenerCount > 0)
+			if (b.isActiveAndEnabled && b.name == target && b.onClick.ListenerCount > 0)
 			{
 				b.onClick.Invoke();
 				return true;

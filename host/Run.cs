@@ -173,8 +173,7 @@ public static class Run
 			List<Type> components = new List<Type> { typeof(BoxCollider) };
 			components.AddRange(kind.Value.components);
 			components.Add(typeof(Visibility));
-			GameObject prefab = new GameObject(kind.Key);
-			Resources.Register("Prefabs/Pool/" + kind.Key, prefab);
+			GameObject prefab = Prefab("Prefabs/Pool/" + kind.Key);
 			foreach (Type t in components)
 				prefab.AddComponent(t);
 			BoxCollider box = prefab.GetComponent<BoxCollider>();

@@ -185,17 +185,16 @@ public static class UI
 		setup(item);
 		Fill(go);
 		// the row's buttons, named after what it sells: buy, upgrade, equip
-		Press(go, name, item, "BuyItem");
+		Press(go, item, "BuyItem");
 		if (item is BoosterItem)
-			Press(Child(item, name + "Upgrade").gameObject, name + "Upgrade", item, "BuyUpgrade");
+			Press(Child(item, name + "Upgrade").gameObject, item, "BuyUpgrade");
 		if (item is CharacterItem)
-			Press(Child(item, name + "Equip").gameObject, name + "Equip", item, "OnClickEquipObject");
+			Press(Child(item, name + "Equip").gameObject, item, "OnClickEquipObject");
 		return item;
 	}
 
-	static void Press(GameObject go, string name, Component target, string method)
+	static void Press(GameObject go, Component target, string method)
 	{
-		go.name = name;
 		go.AddComponent<UnityEngine.UI.Button>().onClick.AddPersistentListener(target, method);
 	}
 }
