@@ -14,7 +14,7 @@ public static class Boot
 	public static string Start(string dataPath = null)
 	{
 		System.Globalization.CultureInfo.CurrentCulture = System.Globalization.CultureInfo.InvariantCulture;
-		dataPath = dataPath ?? Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+		dataPath = dataPath ?? NewFolder();
 		Directory.CreateDirectory(dataPath);
 		Environment.SetEnvironmentVariable("GAME_DATA_PATH", dataPath);
 		Engine.Reset();
@@ -24,6 +24,14 @@ public static class Boot
 		Scene.Build();
 		Device.Wait(3f);
 		return dataPath;
+	}
+
+	// a new, empty save folder
+	public static string NewFolder()
+	{
+		string path = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+		Directory.CreateDirectory(path);
+		return path;
 	}
 
 	// a new launch is a new process: the game's static events, singletons and references to the last launch's

@@ -60,7 +60,7 @@ public class PaidTests
 		string screen = Device.Screen();
 		Assert.Contains("m_titleText: Accept life force", screen);
 		Assert.Empty(Object.FindObjectsOfType<FriendManager>());
-		Button submit = (Button)typeof(ShareEnergyScreen).GetField("m_button", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(ShareEnergyScreen.GetInstance());
+		Button submit = (Button)SceneBuilder.Get(ShareEnergyScreen.GetInstance(), "m_button");
 		Assert.False(submit.interactable);
 		Click("ShareEnergyScreen.Submit");
 		Assert.Contains("[LifeForceScreen]", Device.Screen());

@@ -22,13 +22,14 @@ public class RunTests
 		Play();
 	}
 
-	static void Launch(bool veteran = true)
+	static string Launch(bool veteran = true)
 	{
-		Boot.Start();
+		string folder = Boot.Start();
 		Assert.True(Device.Click("ChooseCharacter"));
 		if (veteran)
 			Logic.fte.CompleteStep(FTEStep.Complete);
 		Device.Wait(1f);
+		return folder;
 	}
 
 	static void Play()
@@ -37,12 +38,16 @@ public class RunTests
 		Device.Wait(6f);
 	}
 
-	// the engine's part: the player's trigger touches the nearest object of the kind ahead
-	static T Hit<T>() where T : Component
+	// the nearest object of the kind ahead of the player
+	static T Ahead<T>() where T : Component
 	{
-		T target = Object.FindObjectsOfType<T>().Where(o => o.transform.position.z > Player.Position.z).OrderBy(o => o.transform.position.z).First();
-		Logic.player.SendMessage("OnTriggerEnter", target.GetComponent<Collider>());
-		return target;
+		return Object.FindObjectsOfType<T>().Where(o => o.transform.position.z > Player.Position.z).OrderBy(o => o.transform.position.z).First();
+	}
+
+	// the engine's part: the player's trigger touches the nearest object of the kind ahead
+	internal static void Hit<T>() where T : Component
+	{
+		Touch(Ahead<T>().gameObject);
 	}
 
 	// the engine's part: the shown character model's animation raises the event
@@ -78,10 +83,7 @@ public class RunTests
 	[Fact]
 	public void AVeteranRunFromTheMainMenuDropsInAndCostsLifeForce()
 	{
-		string folder = Boot.Start();
-		Assert.True(Device.Click("ChooseCharacter"));
-		Logic.fte.CompleteStep(FTEStep.Complete);
-		Device.Wait(1f);
+		string folder = Launch();
 		Boot.Background();
 		Boot.Start(folder);
 		GameDataManager gdm = Logic.GetComponent<GameDataManager>();
@@ -167,9 +169,9 @@ public class RunTests
 		Device.Wait(1f);
 		Assert.True(Player.coins >= 1);
 		Device.Wait(1f);
-		PowerUpBehaviour powerUp = Object.FindObjectsOfType<PowerUpBehaviour>().Where(o => o.transform.position.z > Player.Position.z).OrderBy(o => o.transform.position.z).First();
+		PowerUpBehaviour powerUp = Ahead<PowerUpBehaviour>();
 		powerUp.m_powerUp = PowerUpType.COINMAGNET;
-		Logic.player.SendMessage("OnTriggerEnter", powerUp.GetComponent<Collider>());
+		Touch(powerUp.gameObject);
 		Device.Wait(0.2f);
 		Assert.True(Has<StateCoinMagnet>());
 	}

@@ -139,8 +139,7 @@ public class ServiceTests
 		Assert.True(Until(() => ServerDataXml() != null && ServerDataXml().Contains("<WARRIOR id=\"777\"")));
 		Boot.Background();
 
-		string b = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
-		Directory.CreateDirectory(b);
+		string b = Boot.NewFolder();
 		File.Copy(Path.Combine(a, "PlayerPrefs.txt"), Path.Combine(b, "PlayerPrefs.txt"));
 		Boot.Start(b);
 		Data.LoadBestDistanceForPath(123, MapType.WARRIOR);
@@ -327,9 +326,7 @@ public class ServiceTests
 	// the engine's part: the player's trigger touches the nearest obstacle ahead
 	static void HitAnObstacle()
 	{
-		HitableObstacles obstacle = UnityEngine.Object.FindObjectsOfType<HitableObstacles>()
-			.Where(o => o.transform.position.z > Logic.playerInfo.Position.z).OrderBy(o => o.transform.position.z).First();
-		Logic.player.SendMessage("OnTriggerEnter", obstacle.GetComponent<Collider>());
+		RunTests.Hit<HitableObstacles>();
 		Device.Wait(5f);
 	}
 
@@ -384,21 +381,16 @@ public class ServiceTests
 		Invoke(example, "Load", "SavedGame1");
 		Assert.Equal(new Vector3(1f, 2f, 3f), cube.transform.position);
 		Assert.Equal(new Color(0.5f, 0.25f, 1f, 1f), cube.GetComponent<Renderer>().material.color);
-		Assert.Equal("42, ", Field(example, "iLS"));
-		Assert.Equal("10, 20, 30, 40, 50, ", Field(example, "iAS"));
-		Assert.Equal("SA1, SA2, SA3, SA4, SA5, ", Field(example, "sAS"));
+		Assert.Equal("42, ", SceneBuilder.Get(example, "iLS"));
+		Assert.Equal("10, 20, 30, 40, 50, ", SceneBuilder.Get(example, "iAS"));
+		Assert.Equal("SA1, SA2, SA3, SA4, SA5, ", SceneBuilder.Get(example, "sAS"));
 		Invoke(example, "Load", "SavedGame2");
-		Assert.Equal("", Field(example, "iAS"));
+		Assert.Equal("", SceneBuilder.Get(example, "iAS"));
 	}
 
 	static void Invoke(object target, string method, params object[] args)
 	{
 		target.GetType().GetMethod(method, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(target, args);
-	}
-
-	static object Field(object target, string field)
-	{
-		return target.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(target);
 	}
 	#endregion
 }
