@@ -204,49 +204,41 @@ public class JSONObject
 		JSONObject Obj(int depth)
 		{
 			JSONObject o = new JSONObject(Type.OBJECT);
-			Expect('{');
-			if (Peek() == '}')
-			{
-				m_pos++;
-				return o;
-			}
-			while (true)
+			Items('{', '}', () =>
 			{
 				if (Peek() != '"')
 					Fail("field name expected");
 				string key = ReadString();
 				Expect(':');
 				o.AddField(key, Value(depth + 1));
-				if (Peek() == ',')
-				{
-					m_pos++;
-					continue;
-				}
-				Expect('}');
-				return o;
-			}
+			});
+			return o;
 		}
 
 		JSONObject Arr(int depth)
 		{
 			JSONObject a = new JSONObject(Type.ARRAY);
-			Expect('[');
-			if (Peek() == ']')
+			Items('[', ']', () => a.Add(Value(depth + 1)));
+			return a;
+		}
+
+		// the comma-separated items between open and close, each read by readItem
+		void Items(char open, char close, Action readItem)
+		{
+			Expect(open);
+			if (Peek() == close)
 			{
 				m_pos++;
-				return a;
+				return;
 			}
 			while (true)
 			{
-				a.Add(Value(depth + 1));
-				if (Peek() == ',')
-				{
-					m_pos++;
-					continue;
-				}
-				Expect(']');
-				return a;
+				readItem();
+				if (Peek() != ',')
+					break;
+				m_pos++;
 			}
+			Expect(close);
 		}
 
 		JSONObject Scalar(char c)
