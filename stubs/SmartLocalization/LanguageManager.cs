@@ -1,7 +1,7 @@
 /*
  * Stand-in for the SmartLocalization plug-in, written for this game's headless build from its caller
  * (LocalizationManager). It reads the game's plain language files through Resources.Load:
- *   Localization/AvailableCultures  one culture a line: languageCode;englishName;nativeName
+ *   Localization/AvailableCultures  one culture a line: languageCode;... (only the code is read)
  *   Localization/Language.<code>    one text a line: key=text ("\n" in a text is a line break)
  * Lines that are empty or start with '#' are skipped. The device language is the machine's UI culture;
  * one that has no language file gets English. A key without text comes back as itself.
@@ -15,15 +15,8 @@ namespace SmartLocalization
 	public class SmartCultureInfo
 	{
 		public string languageCode;
-		public string englishName;
-		public string nativeName;
 
-		public SmartCultureInfo(string languageCode, string englishName, string nativeName)
-		{
-			this.languageCode = languageCode;
-			this.englishName = englishName;
-			this.nativeName = nativeName;
-		}
+		public SmartCultureInfo(string languageCode) { this.languageCode = languageCode; }
 	}
 
 	public class LanguageManager
@@ -39,10 +32,7 @@ namespace SmartLocalization
 		LanguageManager()
 		{
 			foreach (string line in Lines("AvailableCultures"))
-			{
-				string[] parts = line.Split(';');
-				m_cultures.Add(new SmartCultureInfo(parts[0].Trim(), parts.Length > 1 ? parts[1].Trim() : parts[0].Trim(), parts.Length > 2 ? parts[2].Trim() : parts[0].Trim()));
-			}
+				m_cultures.Add(new SmartCultureInfo(line.Split(';')[0].Trim()));
 		}
 
 		public SmartCultureInfo GetDeviceCultureIfSupported()
@@ -54,7 +44,7 @@ namespace SmartLocalization
 				if (culture.languageCode == device) return culture;
 				if (culture.languageCode == "en") english = culture;
 			}
-			return english ?? new SmartCultureInfo("en", "English", "English");
+			return english ?? new SmartCultureInfo("en");
 		}
 
 		public void ChangeLanguage(SmartCultureInfo culture)

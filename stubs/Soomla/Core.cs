@@ -11,10 +11,8 @@ namespace Soomla
 	public abstract class SoomlaEntity
 	{
 		public string ID;
-		public string Name;
-		public string Description;
 
-		protected SoomlaEntity(string id, string name, string description) { ID = id; Name = name; Description = description; }
+		protected SoomlaEntity(string id) { ID = id; }
 	}
 
 	// Keys and values saved in PlayerPrefs (whose stand-in writes its file on every change).
@@ -30,10 +28,10 @@ namespace Soomla
 			return int.TryParse(GetValue(key), NumberStyles.Integer, CultureInfo.InvariantCulture, out v) ? v : 0;
 		}
 		internal static void SetInt(string key, int val) { SetValue(key, val.ToString(CultureInfo.InvariantCulture)); }
-		internal static double GetDouble(string key, double fallback)
+		internal static double GetDouble(string key)
 		{
 			double v;
-			return double.TryParse(GetValue(key), NumberStyles.Float, CultureInfo.InvariantCulture, out v) ? v : fallback;
+			return double.TryParse(GetValue(key), NumberStyles.Float, CultureInfo.InvariantCulture, out v) ? v : 0;
 		}
 		internal static void SetDouble(string key, double val) { SetValue(key, val.ToString("R", CultureInfo.InvariantCulture)); }
 		internal static bool GetBool(string key) { return GetValue(key) == "true"; }
@@ -64,7 +62,7 @@ namespace Soomla
 		// given once unless the game sets another schedule
 		public Schedule Schedule = new Schedule(1);
 
-		protected Reward(string id, string name) : base(id, name, "") { s_rewards[id] = this; }
+		protected Reward(string id, string name) : base(id) { s_rewards[id] = this; }
 
 		public static List<Reward> GetRewards() { return new List<Reward>(s_rewards.Values); }
 

@@ -1,6 +1,6 @@
 // Stand-in for the Soomla level-up plug-in (worlds, levels, scores, gates, missions), written for this game's
 // headless build from the game's callers (SILevelsModule, SIGData, QUAMEBEXData*, SISoomlaLevelUpEventHandler).
-// Completion, records, latest scores, times played and forced gates are kept in PlayerPrefs.
+// Completion, records and forced gates are kept in PlayerPrefs.
 using System;
 using System.Collections.Generic;
 using Soomla.Store;
@@ -59,9 +59,7 @@ namespace Soomla.Levelup
 		public List<Mission> Missions = new List<Mission>();
 		public Dictionary<string, Score> Scores = new Dictionary<string, Score>();
 
-		public World(string id) : base(id, "", "") { }
-
-		protected string Key(string what) { return "soomla.levelup.worlds." + ID + "." + what; }
+		public World(string id) : base(id) { }
 
 		public void AddInnerWorld(World world)
 		{
@@ -92,15 +90,12 @@ namespace Soomla.Levelup
 		public void SetCompleted(bool completed)
 		{
 			bool was = IsCompleted();
-			KeyValueStorage.SetBool(Key("completed"), completed);
+			WorldStorage.SetCompleted(ID, completed);
 			if (!completed || was)
 				return;
 			LevelUpEvents.OnWorldCompleted(this);
 			if (ParentWorld != null)
-			{
-				KeyValueStorage.SetValue(ParentWorld.Key("lastCompletedInner"), ID);
 				LevelUpEvents.OnLastCompletedInnerWorldChanged(ParentWorld, ID);
-			}
 			SoomlaLevelUp.CheckMissions(SoomlaLevelUp.InitialWorld);
 		}
 
@@ -127,10 +122,13 @@ namespace Soomla.Levelup
 
 	static class WorldStorage
 	{
-		public static bool IsCompleted(string worldId) { return KeyValueStorage.GetBool("soomla.levelup.worlds." + worldId + ".completed"); }
+		static string Key(string worldId) { return "soomla.levelup.worlds." + worldId + ".completed"; }
+
+		public static bool IsCompleted(string worldId) { return KeyValueStorage.GetBool(Key(worldId)); }
+		public static void SetCompleted(string worldId, bool completed) { KeyValueStorage.SetBool(Key(worldId), completed); }
 	}
 
-	// A world that is played: started, paused, ended; the times it was started and played are kept.
+	// A world that is played: started, paused, ended.
 	public class Level : World
 	{
 		enum State { Idle, Running, Paused, Ended }
@@ -138,9 +136,6 @@ namespace Soomla.Levelup
 		State m_state = State.Idle;
 
 		public Level(string id) : base(id) { }
-
-		public int GetTimesStarted() { return KeyValueStorage.GetInt(Key("timesStarted")); }
-		public int GetTimesPlayed() { return KeyValueStorage.GetInt(Key("timesPlayed")); }
 
 		public bool Start()
 		{
@@ -151,7 +146,6 @@ namespace Soomla.Levelup
 			}
 			if (!CanStart())
 				return false;
-			KeyValueStorage.SetInt(Key("timesStarted"), GetTimesStarted() + 1);
 			m_state = State.Running;
 			LevelUpEvents.OnLevelStarted(this);
 			return true;
@@ -178,7 +172,6 @@ namespace Soomla.Levelup
 			if (m_state != State.Running && m_state != State.Paused)
 				return;
 			m_state = State.Ended;
-			KeyValueStorage.SetInt(Key("timesPlayed"), GetTimesPlayed() + 1);
 			ResetScores(saveScores);
 			LevelUpEvents.OnLevelEnded(this);
 			if (completed)
@@ -186,14 +179,13 @@ namespace Soomla.Levelup
 		}
 	}
 
-	// A score of a run (temp), with the latest saved one and the best one (record) kept.
+	// A score of a run (temp), starting at 0, with the best saved one (record) kept.
 	public class Score : SoomlaEntity
 	{
 		public bool HigherBetter;
-		public double StartValue;
 		double m_temp;
 
-		public Score(string id, string name, bool higherBetter) : base(id, name, "") { HigherBetter = higherBetter; }
+		public Score(string id, string name, bool higherBetter) : base(id) { HigherBetter = higherBetter; }
 
 		public double Record { get { return ScoreStorage.GetRecordScore(this); } }
 
@@ -209,16 +201,16 @@ namespace Soomla.Levelup
 				LevelUpEvents.OnScoreRecordReached(this);
 		}
 
-		// save = the run's score becomes the latest, and the record when it beats it; the run starts over
+		// save = the run's score is announced as the latest, and becomes the record when it beats it; the run starts over
 		public void Reset(bool save)
 		{
 			if (save)
 			{
-				ScoreStorage.SetLatestScore(this, m_temp);
+				LevelUpEvents.OnLatestScoreChanged(this);
 				if (!ScoreStorage.HasRecord(this) || Beats(m_temp, Record))
 					ScoreStorage.SetRecordScore(this, m_temp);
 			}
-			m_temp = StartValue;
+			m_temp = 0;
 		}
 	}
 
@@ -227,25 +219,19 @@ namespace Soomla.Levelup
 		static string Key(Score score, string what) { return "soomla.levelup.scores." + score.ID + "." + what; }
 
 		internal static bool HasRecord(Score score) { return KeyValueStorage.GetValue(Key(score, "record")) != null; }
-		public static double GetRecordScore(Score score) { return KeyValueStorage.GetDouble(Key(score, "record"), score.StartValue); }
+		public static double GetRecordScore(Score score) { return KeyValueStorage.GetDouble(Key(score, "record")); }
 
 		public static void SetRecordScore(Score score, double record)
 		{
 			KeyValueStorage.SetDouble(Key(score, "record"), record);
 			LevelUpEvents.OnScoreRecordChanged(score);
 		}
-
-		public static void SetLatestScore(Score score, double latest)
-		{
-			KeyValueStorage.SetDouble(Key(score, "latest"), latest);
-			LevelUpEvents.OnLatestScoreChanged(score);
-		}
 	}
 
 	// Open when its condition holds, or when forced open.
 	public abstract class Gate : SoomlaEntity
 	{
-		protected Gate(string id) : base(id, "", "") { }
+		protected Gate(string id) : base(id) { }
 
 		string ForcedKey { get { return "soomla.levelup.gates." + ID + ".forced"; } }
 
@@ -302,7 +288,7 @@ namespace Soomla.Levelup
 		public Gate Gate;
 		public List<Reward> Rewards;
 
-		protected Mission(string id, string name, List<Reward> rewards) : base(id, name, "") { Rewards = rewards ?? new List<Reward>(); }
+		protected Mission(string id, string name, List<Reward> rewards) : base(id) { Rewards = rewards ?? new List<Reward>(); }
 
 		public bool IsCompleted() { return MissionStorage.IsCompleted(this); }
 

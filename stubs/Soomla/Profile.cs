@@ -7,7 +7,7 @@ using UnityEngine;
 
 namespace Soomla.Profile
 {
-	public enum Provider { FACEBOOK, GOOGLE, TWITTER }
+	public enum Provider { FACEBOOK }
 
 	public class UserProfile
 	{

@@ -24,7 +24,7 @@ namespace Soomla.Store
 
 	public abstract class VirtualItem : SoomlaEntity
 	{
-		protected VirtualItem(string name, string description, string itemId) : base(itemId, name, description) { }
+		protected VirtualItem(string name, string description, string itemId) : base(itemId) { }
 
 		public string ItemId { get { return ID; } }
 
