@@ -43,7 +43,7 @@ namespace UnityEngine
 		{
 			yield return new WaitForSeconds(e.time);
 			if (this != null && isActiveAndEnabled)
-				gameObject.SendMessage(e.function, SendMessageOptions.DontRequireReceiver);
+				gameObject.SendMessage(e.function, null, SendMessageOptions.DontRequireReceiver);
 		}
 
 		public void SetBool(string name, bool value)

@@ -135,13 +135,13 @@ namespace UnityEngine
 			return true;
 		}
 
-		// for StartCoroutine(string): the method's return value
-		internal static object CallByName(MonoBehaviour mb, string name, object arg)
+		// for StartCoroutine(string): the return value of the method taking no argument
+		internal static object CallByName(MonoBehaviour mb, string name)
 		{
-			MethodInfo m = FindMethod(mb.GetType(), name, 1) ?? FindMethod(mb.GetType(), name, 0);
+			MethodInfo m = FindMethod(mb.GetType(), name, 0);
 			if (m == null)
 				return null;
-			return m.Invoke(mb, BindingFlags.DoNotWrapExceptions, null, m.GetParameters().Length == 1 ? new object[] { arg } : null, null);
+			return m.Invoke(mb, BindingFlags.DoNotWrapExceptions, null, null, null);
 		}
 
 		// SendMessage: every script of the object that has the method, enabled or not; none on an inactive object
@@ -354,7 +354,7 @@ namespace UnityEngine
 
 		// Instantiate: a GameObject (or a component's GameObject) is cloned with its children and components; serialized
 		// fields are copied, references into the copied hierarchy pointing at the copies. The clone wakes if active.
-		internal static Object Clone(Object original, Transform parent, bool worldPositionStays, bool setPose, Vector3 position, Quaternion rotation)
+		internal static Object Clone(Object original, bool setPose, Vector3 position, Quaternion rotation)
 		{
 			if (original == null)
 				throw new ArgumentException("The Object you want to instantiate is null.");
@@ -372,33 +372,20 @@ namespace UnityEngine
 				if (pair.Key is Component)
 					Serialization.CopyFields(pair.Key, pair.Value, map);
 			Transform rt = root.transform;
-			if (!setPose && source.transform.m_parent != null)
-			{
-				rt.m_localPosition = source.transform.position;
-				rt.m_localRotation = source.transform.rotation;
-			}
-			if (parent != null)
-			{
-				rt.m_parent = parent;
-				parent.m_children.Add(rt);
-				if (worldPositionStays)
-				{
-					rt.position = rt.m_localPosition;
-					rt.rotation = rt.m_localRotation;
-				}
-			}
 			if (setPose)
 			{
 				rt.position = position;
 				rt.rotation = rotation;
 			}
-			if (parent == null || parent.gameObject.m_inScene)
+			else if (source.transform.m_parent != null)
 			{
-				foreach (Transform t in root.GetComponentsInChildren<Transform>(true))
-					AddToScene(t.gameObject);
-				if (root.activeInHierarchy)
-					Activated(root);
+				rt.m_localPosition = source.transform.position;
+				rt.m_localRotation = source.transform.rotation;
 			}
+			foreach (Transform t in root.GetComponentsInChildren<Transform>(true))
+				AddToScene(t.gameObject);
+			if (root.activeInHierarchy)
+				Activated(root);
 			return map[original];
 		}
 

@@ -12,7 +12,6 @@ namespace UnityEngine
 		internal readonly List<Component> m_components = new List<Component>();
 		internal bool m_activeSelf = true;
 		internal bool m_inScene;         // false for a prefab asset: its scripts don't run
-		internal bool m_dontDestroyOnLoad;
 		string m_tag = "Untagged";
 
 		public int layer { get; set; }
@@ -73,15 +72,10 @@ namespace UnityEngine
 		public T[] GetComponents<T>()
 		{
 			List<T> list = new List<T>();
-			GetComponents(list);
-			return list.ToArray();
-		}
-		public void GetComponents<T>(List<T> results)
-		{
-			results.Clear();
 			foreach (Component c in m_components)
 				if (c is T)
-					results.Add((T)(object)c);
+					list.Add((T)(object)c);
+			return list.ToArray();
 		}
 
 		// self first, then the children depth first; inactive objects only when asked
@@ -103,11 +97,10 @@ namespace UnityEngine
 					return;
 			}
 		}
-		public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
-		public T GetComponentInChildren<T>(bool includeInactive)
+		public T GetComponentInChildren<T>()
 		{
 			List<T> list = new List<T>();
-			CollectInChildren(list, includeInactive, true);
+			CollectInChildren(list, false, true);
 			return list.Count > 0 ? list[0] : default(T);
 		}
 		public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
@@ -121,20 +114,15 @@ namespace UnityEngine
 		{
 			return Array.FindAll(GetComponentsInChildren<Component>(includeInactive), c => type.IsInstanceOfType(c));
 		}
+		// self first, then up the parents; active objects only
 		public T GetComponentInParent<T>()
 		{
-			T[] found = GetComponentsInParent<T>(false);
-			return found.Length > 0 ? found[0] : default(T);
-		}
-		public T[] GetComponentsInParent<T>(bool includeInactive = false)
-		{
-			List<T> list = new List<T>();
 			for (Transform t = transform; t != null; t = t.m_parent)
-				if (includeInactive || t.gameObject.activeInHierarchy)
+				if (t.gameObject.activeInHierarchy)
 					foreach (Component c in t.gameObject.m_components)
 						if (c is T)
-							list.Add((T)(object)c);
-			return list.ToArray();
+							return (T)(object)c;
+			return default(T);
 		}
 
 		public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }

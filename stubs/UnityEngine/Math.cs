@@ -72,20 +72,14 @@ namespace UnityEngine
 
 		public static Vector3 SmoothDamp(Vector3 current, Vector3 target, ref Vector3 currentVelocity, float smoothTime)
 		{
-			return SmoothDamp(current, target, ref currentVelocity, smoothTime, Mathf.Infinity, Time.deltaTime);
-		}
-		public static Vector3 SmoothDamp(Vector3 current, Vector3 target, ref Vector3 currentVelocity, float smoothTime, float maxSpeed, float deltaTime)
-		{
-			// the damped spring of Mathf.SmoothDamp, with the speed limit on the vector's length
+			// the damped spring of Mathf.SmoothDamp, over this frame's time
+			float deltaTime = Time.deltaTime;
 			smoothTime = Mathf.Max(0.0001f, smoothTime);
 			float omega = 2f / smoothTime;
 			float k = omega * deltaTime;
 			float exp = 1f / (1f + k + 0.48f * k * k + 0.235f * k * k * k);
 			Vector3 change = current - target;
 			Vector3 goal = target;
-			float maxChange = maxSpeed * smoothTime;
-			if (change.sqrMagnitude > maxChange * maxChange)
-				change = change / change.magnitude * maxChange;
 			target = current - change;
 			Vector3 temp = (currentVelocity + omega * change) * deltaTime;
 			currentVelocity = (currentVelocity - omega * temp) * exp;
@@ -302,19 +296,14 @@ namespace UnityEngine
 
 		public static float SmoothDamp(float current, float target, ref float currentVelocity, float smoothTime)
 		{
-			return SmoothDamp(current, target, ref currentVelocity, smoothTime, Infinity, Time.deltaTime);
-		}
-		public static float SmoothDamp(float current, float target, ref float currentVelocity, float smoothTime, float maxSpeed, float deltaTime)
-		{
-			// a critically damped spring reaching the target in about smoothTime, never overshooting it
+			// a critically damped spring reaching the target in about smoothTime, over this frame's time, never overshooting it
+			float deltaTime = Time.deltaTime;
 			smoothTime = Max(0.0001f, smoothTime);
 			float omega = 2f / smoothTime;
 			float k = omega * deltaTime;
 			float exp = 1f / (1f + k + 0.48f * k * k + 0.235f * k * k * k);
 			float change = current - target;
 			float goal = target;
-			float maxChange = maxSpeed * smoothTime;
-			change = Clamp(change, -maxChange, maxChange);
 			target = current - change;
 			float temp = (currentVelocity + omega * change) * deltaTime;
 			currentVelocity = (currentVelocity - omega * temp) * exp;

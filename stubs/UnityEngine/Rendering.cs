@@ -98,11 +98,6 @@ namespace UnityEngine
 		[SerializeField] Material[] m_Materials = new Material[0];
 		[NonSerialized] bool m_instanced;
 
-		public Material[] sharedMaterials
-		{
-			get { return (Material[])m_Materials.Clone(); }
-			set { m_Materials = value != null ? (Material[])value.Clone() : new Material[0]; m_instanced = false; }
-		}
 		// the renderer's own copy of its first material, made on first use, as in Unity
 		public Material material
 		{
