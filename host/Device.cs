@@ -129,6 +129,13 @@ public static class Device
 	{
 		string[] words = name.Split(' ');
 		string target = words[0];
+		foreach (GUI.Control control in GUI.Drawn)
+			if (control.button && GuiName(control) == name)
+			{
+				GUI.Press(control);
+				Engine.RunFrame(FrameTime);
+				return true;
+			}
 		object[] args = words.Length > 1 ? new object[] { bool.Parse(words[1]) } : new object[0];
 		foreach (Button b in UnityEngine.Object.FindObjectsOfType<Button>())
 			if (b.isActiveAndEnabled && b.name == target && b.onClick.ListenerCount > 0)
@@ -178,10 +185,34 @@ public static class Device
 			if (buttons.Count > 0)
 				sb.Append("  buttons: ").Append(string.Join(", ", buttons.Distinct())).Append("\n");
 		}
+		if (GUI.Drawn.Count > 0)
+		{
+			// the labels, a line a row
+			sb.Append("[OnGUI]");
+			float? y = null;
+			foreach (GUI.Control control in GUI.Drawn)
+				if (!control.button && !string.IsNullOrEmpty(control.text))
+				{
+					sb.Append(control.rect.y == y ? " " : "\n  ").Append(control.text.Trim());
+					y = control.rect.y;
+				}
+			sb.Append("\n");
+			sb.Append("  buttons: ").Append(string.Join(", ", GUI.Drawn.Where(c => c.button).Select(GuiName))).Append("\n");
+		}
 		GameLogic gl = GameLogic.GetInstance();
 		if (gl != null && gl.playerInfo != null)
 			sb.Append("state: ").Append(gl.gameState).Append("\n");
 		return sb.ToString();
+	}
+
+	// an OnGUI button by its label, after the row's label on its left where there is one ("Save All: 1")
+	static string GuiName(GUI.Control button)
+	{
+		GUI.Control? row = null;
+		foreach (GUI.Control c in GUI.Drawn)
+			if (!c.button && c.rect.y == button.rect.y && c.rect.x < button.rect.x && (row == null || c.rect.x > row.Value.rect.x))
+				row = c;
+		return row == null ? button.text : row.Value.text.Trim() + " " + button.text;
 	}
 	#endregion
 }

@@ -1,6 +1,7 @@
 // The start: builds the game's scene in code (Scene.cs), starts the backend stand-in, runs frames and plays the
 // commands typed on standard input as the device would:
 //   click <button> [true|false]   swipe left|right|up|down   tap [n]   wait <seconds>   screen   quit
+// `example` as the argument starts Example.cs's save-system demo scene instead of the game.
 using System;
 using System.Globalization;
 
@@ -10,8 +11,14 @@ public static class Program
 	{
 		CultureInfo.DefaultThreadCurrentCulture = CultureInfo.InvariantCulture;
 		CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
-		GameServer.BackendServer server = Scene.StartBackend();
-		Scene.Build();
+		GameServer.BackendServer server = null;
+		if (args.Length > 0 && args[0] == "example")
+			Scene.BuildExample();
+		else
+		{
+			server = Scene.StartBackend();
+			Scene.Build();
+		}
 		Device.Wait(3f);
 		Console.WriteLine("ready: click <button> | swipe left|right|up|down | tap [n] | wait <seconds> | screen | quit");
 		string line;

@@ -39,6 +39,16 @@ public static class Scene
 			root.SetActive(true);
 	}
 
+	// Example.cs's demo scene: the demo and the cube it moves and colours, nothing more
+	public static void BuildExample()
+	{
+		GameObject cube = Make("Cube", null, typeof(MeshRenderer));
+		GameObject demo = Make("Example", null, typeof(Example));
+		demo.GetComponent<Example>().transformExample = cube.transform;
+		cube.SetActive(true);
+		demo.SetActive(true);
+	}
+
 	static GameObject BuildCamera()
 	{
 		GameObject rig = Make("CameraRig", null, typeof(SmoothFollowCamera), typeof(CameraAnimation), typeof(ObstructionHandler));

@@ -365,32 +365,25 @@ public class ServiceTests
 	[Fact]
 	public void TheSaveSystemDemoSavesASlotAndLoadsItBack()
 	{
-		Boot.Start();
-		GameObject cube = new GameObject("Cube", typeof(MeshRenderer));
-		GameObject demo = new GameObject("Example");
-		Example example = demo.AddComponent<Example>();
-		example.transformExample = cube.transform;
-		cube.transform.position = new Vector3(1f, 2f, 3f);
+		Environment.SetEnvironmentVariable("GAME_DATA_PATH", Boot.NewFolder());
+		Engine.Reset();
+		Scene.BuildExample();
+		Device.Wait(0.1f);
+		Example example = UnityEngine.Object.FindObjectOfType<Example>();
+		Transform cube = example.transformExample;
+		cube.position = new Vector3(1f, 2f, 3f);
 		example.intList.Add(42);
 		example.transformColor = new Color(0.5f, 0.25f, 1f, 1f);
-		Device.Wait(0.1f);
-		typeof(Example).GetMethod("OnGUI", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(example, null);
-		// the "Save All: 1" and "Load All: 1" buttons
-		Invoke(example, "Save", "SavedGame1");
-		cube.transform.position = Vector3.zero;
-		Invoke(example, "Load", "SavedGame1");
-		Assert.Equal(new Vector3(1f, 2f, 3f), cube.transform.position);
+		Assert.True(Device.Click("Save All: 1"));
+		cube.position = Vector3.zero;
+		Assert.True(Device.Click("Load All: 1"));
+		Assert.Equal(new Vector3(1f, 2f, 3f), cube.position);
 		Assert.Equal(new Color(0.5f, 0.25f, 1f, 1f), cube.GetComponent<Renderer>().material.color);
-		Assert.Equal("42, ", SceneBuilder.Get(example, "iLS"));
-		Assert.Equal("10, 20, 30, 40, 50, ", SceneBuilder.Get(example, "iAS"));
-		Assert.Equal("SA1, SA2, SA3, SA4, SA5, ", SceneBuilder.Get(example, "sAS"));
-		Invoke(example, "Load", "SavedGame2");
-		Assert.Equal("", SceneBuilder.Get(example, "iAS"));
-	}
-
-	static void Invoke(object target, string method, params object[] args)
-	{
-		target.GetType().GetMethod(method, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(target, args);
+		string screen = Device.Screen();
+		Assert.Contains("Int List: 42,", screen);
+		Assert.Contains("String Array: SA1, SA2, SA3, SA4, SA5,", screen);
+		Assert.True(Device.Click("Load All: 2"));
+		Assert.DoesNotContain("Int List: 42,", Device.Screen());
 	}
 	#endregion
 }

@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine's player loop, written for this game's headless build. Not a Unity type: the start and
 // the tests call Engine.RunFrame(deltaTime) to run one frame and Engine.Reset() to clear everything. It sends the messages
-// Unity sends (Awake, OnEnable, Start, FixedUpdate, Update, LateUpdate, OnDisable, OnDestroy, OnApplicationPause), found
+// Unity sends (Awake, OnEnable, Start, FixedUpdate, Update, LateUpdate, OnGUI, OnDisable, OnDestroy, OnApplicationPause), found
 // by name as Unity does, runs coroutines, clones objects for Instantiate and destroys them for Destroy.
 using System;
 using System.Collections;
@@ -21,7 +21,7 @@ namespace UnityEngine
 
 		#region Frames
 		// one frame of deltaTime seconds (unscaled): Start of the new scripts, FixedUpdate for each fixed step that fits,
-		// Update, coroutines, LateUpdate, end-of-frame coroutines, Destroy, and the input's one-frame flags
+		// Update, coroutines, LateUpdate, OnGUI, end-of-frame coroutines, Destroy, and the input's one-frame flags
 		public static void RunFrame(float deltaTime)
 		{
 			Time.BeginFrame(deltaTime);
@@ -37,12 +37,15 @@ namespace UnityEngine
 			CallAll("Update");
 			ResumeCoroutines(Coroutine.Wait.Frame);
 			CallAll("LateUpdate");
+			GUI.BeginFrame();
+			CallAll("OnGUI");
+			GUI.EndFrame();
 			ResumeCoroutines(Coroutine.Wait.EndOfFrame);
 			FlushDestroyed();
 			Input.EndFrame();
 		}
 
-		// destroys every object (scene and DontDestroyOnLoad), clears coroutines, Time, Input,
+		// destroys every object (scene and DontDestroyOnLoad), clears coroutines, Time, Input, the GUI drawn,
 		// the registered and loaded resources, and the PlayerPrefs read (read again from the file when next used)
 		public static void Reset()
 		{
@@ -60,6 +63,8 @@ namespace UnityEngine
 			s_fixedTime = 0f;
 			Time.Reset();
 			Input.Reset();
+			GUI.BeginFrame();
+			GUI.EndFrame();
 			PlayerPrefs.Unload();
 			Resources.Reset();
 		}

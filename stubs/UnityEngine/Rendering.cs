@@ -234,12 +234,46 @@ namespace UnityEngine
 		public int fontSize { get; set; }
 	}
 
-	// immediate-mode GUI (OnGUI): nothing is shown or clicked here, so every control hands back the value it was given
+	// immediate-mode GUI (OnGUI, sent each frame): nothing is drawn, but the labels and buttons of the frame are kept
+	// (Drawn, stand-in only) for the device's stand-in to show; a button answers true in the frame the device presses
+	// it (Press, stand-in only); the other controls hand back the value they were given
 	public static class GUI
 	{
-		public static void Label(Rect position, string text) { }
-		public static void Label(Rect position, string text, GUIStyle style) { }
-		public static bool Button(Rect position, string text) { return false; }
+		public struct Control
+		{
+			public Rect rect;
+			public string text;
+			public bool button;
+		}
+
+		static readonly List<Control> s_drawn = new List<Control>(), s_drawing = new List<Control>();
+		static Control? s_press;
+
+		// the labels and buttons drawn in the last frame, in drawing order
+		public static IList<Control> Drawn { get { return s_drawn.AsReadOnly(); } }
+
+		// the device presses a drawn button: it answers true in the next frame
+		public static void Press(Control button) { s_press = button; }
+
+		// the engine's frame: before and after OnGUI is sent
+		internal static void BeginFrame() { s_drawing.Clear(); }
+		internal static void EndFrame()
+		{
+			s_drawn.Clear();
+			s_drawn.AddRange(s_drawing);
+			s_press = null;
+		}
+
+		internal static bool Draw(Rect position, string text, bool button)
+		{
+			Control control = new Control { rect = position, text = text, button = button };
+			s_drawing.Add(control);
+			return button && s_press.HasValue && s_press.Value.Equals(control);
+		}
+
+		public static void Label(Rect position, string text) { Draw(position, text, false); }
+		public static void Label(Rect position, string text, GUIStyle style) { Draw(position, text, false); }
+		public static bool Button(Rect position, string text) { return Draw(position, text, true); }
 		public static bool Toggle(Rect position, bool value, string text) { return value; }
 		public static float HorizontalSlider(Rect position, float value, float leftValue, float rightValue) { return value; }
 		public static string TextField(Rect position, string text, int maxLength) { return text; }
@@ -260,8 +294,8 @@ namespace UnityEngine
 		public static void BeginVertical() { }
 		public static void EndVertical() { }
 		public static void Space(float pixels) { }
-		public static void Label(string text, GUIStyle style) { }
-		public static bool Button(string text) { return false; }
+		public static void Label(string text, GUIStyle style) { GUI.Draw(default(Rect), text, false); }
+		public static bool Button(string text) { return GUI.Draw(default(Rect), text, true); }
 		public static string TextArea(string text, GUIStyle style) { return text; }
 	}
 }
