@@ -1,10 +1,9 @@
 // The device's stand-in: plays commands as touches, button presses and time, and prints what the screen shows
-// (the renderer's stand-in: the active panels with their texts and buttons).
+// (the renderer's stand-in: the active panels with their texts, toggles and the buttons that can be pressed).
 using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -98,85 +97,79 @@ public static class Device
 	#endregion
 
 	#region Screen
-	// the game's scripts under the UI that are shown: the newest first, as the top of the screen
-	static List<MonoBehaviour> Shown()
+	// the game's screens that are shown: the newest first, as the top of the screen
+	static List<newMenuScript> Shown()
 	{
-		List<MonoBehaviour> shown = new List<MonoBehaviour>();
-		foreach (MonoBehaviour mb in UnityEngine.Object.FindObjectsOfType<MonoBehaviour>())
-			if (mb.GetType().Assembly == typeof(GameLogic).Assembly && mb.isActiveAndEnabled && mb.transform.root.GetComponent<newUIManager>() != null)
-				shown.Add(mb);
+		List<newMenuScript> shown = new List<newMenuScript>();
+		foreach (newMenuScript panel in UnityEngine.Object.FindObjectsOfType<newMenuScript>())
+			if (panel.isActiveAndEnabled && !(panel is mainUI) && !(panel is ingameUI) && panel.transform.root.GetComponent<newUIManager>() != null)
+				shown.Add(panel);
 		shown.Reverse();
 		return shown;
 	}
 
-	static readonly HashSet<string> s_notButtons = new HashSet<string> { "Init", "Finish", "IsActive", "Show", "Hide", "SwipeUp",
-		"SwipeDown", "SwipeLeft", "SwipeRight", "SubmitPressed", "MenuPressed", "RegisterEvents", "UnregisterEvents", "OnGUI",
-		"Initialize", "Startup", "PanelStartup", "ExecuteOnHide", "CompareTo", "SelectState" };
-
-	static IEnumerable<MethodInfo> Buttons(MonoBehaviour mb)
+	// a press reaches a control that is shown and interactable, and not under what covers the screen: the modals shown (in
+	// a run they are banners the run goes on under) and the purchase lock
+	static bool Pressable(Selectable control)
 	{
-		for (Type t = mb.GetType(); t != typeof(MonoBehaviour) && t != typeof(newMenuScript) && t != typeof(ModalView); t = t.BaseType)
-			foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.DeclaredOnly))
-			{
-				ParameterInfo[] p = m.GetParameters();
-				if (!m.IsSpecialName && !s_notButtons.Contains(m.Name) && !m.Name.StartsWith("Get") && !m.Name.StartsWith("Set")
-					&& (p.Length == 0 || (p.Length == 1 && p[0].ParameterType == typeof(bool))))
-					yield return m;
-			}
+		if (!control.isActiveAndEnabled || !control.interactable || (control is Button && ((Button)control).onClick.ListenerCount == 0))
+			return false;
+		List<Transform> covers = new List<Transform>();
+		if (GameLogic.GetInstance().gameState != GameLogic.GameState.GAME)
+			foreach (ModalView modal in (List<ModalView>)SceneBuilder.Get(UnityEngine.Object.FindObjectOfType<ModalQueue>(), "m_modalsShown"))
+				if (modal.gameObject.activeInHierarchy)
+					covers.Add(modal.transform);
+		foreach (IAPScreenLock screenLock in UnityEngine.Object.FindObjectsOfType<IAPScreenLock>())
+			if (screenLock.background.activeInHierarchy)
+				covers.Add(screenLock.transform);
+		for (Transform t = control.transform; t != null; t = t.parent)
+			if (covers.Contains(t))
+				return true;
+		return covers.Count == 0;
 	}
 
+	// presses the button of that name, or flips the toggle (or sets it to the state given after its name)
 	public static bool Click(string name)
 	{
-		string[] words = name.Split(' ');
-		string target = words[0];
-		object[] args = words.Length > 1 ? new object[] { bool.Parse(words[1]) } : new object[0];
 		foreach (Button b in UnityEngine.Object.FindObjectsOfType<Button>())
-			if (b.isActiveAndEnabled && b.name == target && b.onClick.ListenerCount > 0)
+			if (b.name == name && Pressable(b))
 			{
 				b.onClick.Invoke();
 				return true;
 			}
+		string[] words = name.Split(' ');
 		foreach (Toggle toggle in UnityEngine.Object.FindObjectsOfType<Toggle>())
-			if (toggle.isActiveAndEnabled && toggle.name == target)
+			if (toggle.name == words[0] && Pressable(toggle))
 			{
-				toggle.isOn = !toggle.isOn;
+				toggle.isOn = words.Length > 1 ? bool.Parse(words[1]) : !toggle.isOn;
 				return true;
 			}
-		string type = target.Contains('.') ? target.Substring(0, target.IndexOf('.')) : null;
-		string method = type != null ? target.Substring(type.Length + 1) : target;
-		foreach (MonoBehaviour mb in Shown())
-			if (type == null || mb.GetType().Name == type || mb.name == type)
-				foreach (MethodInfo m in Buttons(mb))
-					if (m.Name == method && m.GetParameters().Length == args.Length)
-					{
-						m.Invoke(mb, args);
-						return true;
-					}
 		return false;
 	}
 
 	public static string Screen()
 	{
 		System.Text.StringBuilder sb = new System.Text.StringBuilder();
-		List<MonoBehaviour> shown = Shown();
-		foreach (MonoBehaviour panel in shown)
+		foreach (newMenuScript panel in Shown())
 		{
-			if (!(panel is newMenuScript) || panel is mainUI || panel is ingameUI)
-				continue;
-			sb.Append("[").Append(panel.GetType().Name).Append("]\n");
+			List<string> lines = new List<string>();
 			foreach (Text text in panel.GetComponentsInChildren<Text>())
-				if (!string.IsNullOrEmpty(text.text))
-					sb.Append("  ").Append(text.name).Append(": ").Append(text.text.Replace("\n", " / ")).Append("\n");
-			List<string> buttons = new List<string>();
-			foreach (MonoBehaviour part in panel.GetComponentsInChildren<MonoBehaviour>())
-				if (part.GetType().Assembly == typeof(GameLogic).Assembly && (part == panel || !(part is newMenuScript)))
-					foreach (MethodInfo m in Buttons(part))
-						buttons.Add((part == panel ? "" : part.GetType().Name + ".") + m.Name + (m.GetParameters().Length == 1 ? " true|false" : ""));
+				if (text.enabled && !string.IsNullOrEmpty(text.text))
+					lines.Add("  " + text.name + ": " + text.text.Replace("\n", " / ") + "\n");
+			List<string> toggles = new List<string>(), buttons = new List<string>();
+			foreach (Toggle toggle in panel.GetComponentsInChildren<Toggle>())
+				if (Pressable(toggle))
+					toggles.Add(toggle.name + (toggle.isOn ? " on" : " off"));
 			foreach (Button b in panel.GetComponentsInChildren<Button>())
-				if (b.onClick.ListenerCount > 0)
+				if (Pressable(b))
 					buttons.Add(b.name);
+			if (toggles.Count > 0)
+				lines.Add("  toggles: " + string.Join(", ", toggles) + "\n");
 			if (buttons.Count > 0)
-				sb.Append("  buttons: ").Append(string.Join(", ", buttons.Distinct())).Append("\n");
+				lines.Add("  buttons: " + string.Join(", ", buttons.Distinct()) + "\n");
+			// a panel showing nothing is not seen
+			if (lines.Count > 0)
+				sb.Append("[").Append(panel.GetType().Name).Append("]\n").Append(string.Concat(lines));
 		}
 		GameLogic gl = GameLogic.GetInstance();
 		if (gl != null && gl.playerInfo != null)

@@ -100,7 +100,10 @@ public static class Scene
 			Screen(t);
 
 		Make("EventSystem", ui.transform, typeof(UnityEngine.EventSystems.EventSystem)).SetActive(true);
-		Make("IAPScreenLock", ui.transform, typeof(IAPScreenLock)).SetActive(true);
+		GameObject screenLock = Make("IAPScreenLock", ui.transform, typeof(IAPScreenLock));
+		Fill(screenLock);
+		UI.Wire(screenLock, typeof(IAPScreenLock));
+		screenLock.SetActive(true);
 		GameObject loader = Make("InitialLoadDisplay", ui.transform, typeof(InitialLoadDisplay));
 		loader.SetActive(true);
 		foreach (Type t in new[] { typeof(PyramidUIBackground), typeof(LifeForceUIBackground), typeof(HighScoreUIBackground),

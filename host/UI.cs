@@ -1,12 +1,60 @@
 // The start's stand-in for what the game's UI prefabs held beyond blank placeholders: the store's categories and item
-// rows (with buttons named after what they sell), the mission frames' steps and models, the characters to choose from,
-// the settings' toggles and buttons, the unlock screen's pictures, the menus' 3-D backdrops and the events the prefabs wired.
+// rows (one per item of the catalogue, with the game's own buttons named after what they sell), the mission frames' steps
+// and models, the characters to choose from, the settings' toggles, the screens' buttons, the unlock screen's pictures,
+// the menus' 3-D backdrops and the events the prefabs wired.
 using System;
+using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.UI;
 using static SceneBuilder;
 
 public static class UI
 {
+	// the buttons the prefabs wired: the script, the method its button calls (with the stored argument) and where the
+	// button is: the object in the script's field, a new child of that object ("field/"), the script's own object (".")
+	// or a new child of the script (null)
+	static readonly (Type type, string method, object arg, string at)[] s_buttons = {
+		(typeof(MainScreen), "OnBackButton", null, null), (typeof(MainScreen), "OnStartCrystalScreen", null, null),
+		(typeof(MainScreen), "OnStartLeaderBoardScreen", null, null), (typeof(MainScreen), "OnStartSettingsScreen", null, null),
+		(typeof(LifeForceButton), "OnClick", null, "."), (typeof(MissionsButton), "OnClick", null, "."),
+		(typeof(UpgradesButton), "OnClick", null, "."), (typeof(WatchAdButton), "OnClick", null, "m_button"),
+		(typeof(DropInPanel), "OnStartGame", null, "m_dropInButton"), (typeof(DropInPanel), "OnChangeMap", true, null),
+		(typeof(DropInPanel), "OnChangeMap", false, null), (typeof(StarterSaleTimer), "OnClick", null, "starterSaleButton"),
+		(typeof(StarterSaleWindow), "OnClickBuy", null, null), (typeof(StarterSaleWindow), "OnClickClose", null, null),
+		(typeof(SummaryScreen), "OnHomeButton", null, null), (typeof(SummaryScreen), "OnStartCrystalScreen", null, null),
+		(typeof(SummaryScreen), "OnDropInButton", null, "m_dropInButton"), (typeof(SummaryScreen), "OnUpgradeButton", null, "m_upgradeButton"),
+		(typeof(TipFrame), "OnClickTip", null, "m_detailsButton"),
+		(typeof(UpgradeScreen), "OnBackButton", null, null), (typeof(MissionScreen), "OnBackButton", null, null),
+		(typeof(LifeForceScreen), "OnBackButton", null, null), (typeof(LeaderboardsScreen), "OnBackButton", null, null),
+		(typeof(SettingsScreen), "OnBackButton", null, null), (typeof(SocialRewardScreen), "OnBackButton", null, null),
+		(typeof(SyncConflictScreen), "OnBackButton", null, null), (typeof(WatchAdRewardScreen), "OnBackButton", null, null),
+		(typeof(PaidPlayerRewardScreen), "OnBackButton", null, null), (typeof(WisdomCrystalScreen), "OnBackButton", null, null),
+		(typeof(LeaderboardsScreen), "OnPreviousPathClicked", null, null), (typeof(LeaderboardsScreen), "OnNextPathClicked", null, null),
+		(typeof(SyncConflictScreen), "OnClickKeepServer", null, null), (typeof(SyncConflictScreen), "OnClickKeepDevice", null, null),
+		(typeof(SettingsFacebookButton), "OnClick", null, "m_button"), (typeof(SettingsIAPRestoreButton), "OnClick", null, "m_button"),
+		(typeof(SettingsGoogleServices), "OnClick", null, "."), (typeof(FTESettings), "OnClickResetFTE", null, null),
+		(typeof(FTESettings), "OnClickCompleteFTE", null, null),
+		(typeof(LifeForceScreen), "AskForLifeForceRequest", null, "m_facebookOptions/"),
+		(typeof(LifeForceScreen), "SendLifeForceRequest", null, "m_facebookOptions/"),
+		(typeof(LifeForceScreen), "HonorLifeForceRequest", null, "m_facebookOptions/"),
+		(typeof(LifeForceStore), "OnClickShowStore", null, null), (typeof(LifeForceStore), "OnClickHideStore", null, "m_storeContent/"),
+		(typeof(UILifeForceUpgradeItem), "BuyUpgrade", null, "."),
+		(typeof(ShareEnergyScreen), "Submit", null, "m_button"), (typeof(ShareEnergyScreen), "OnCloseButton", null, null),
+		(typeof(SecondaryMissionFrame), "CollectReward", null, "m_completedSecondaryFrame"),
+		(typeof(BuyStep), "OnClickButton", null, "m_buyButton"), (typeof(TimeStep), "OnClickButton", null, "m_buyButton"),
+		(typeof(FindStep), "OnPressButton", null, "m_dropInButton"),
+		(typeof(WisdomCrystalScreen), "OnClick", null, null), (typeof(UnlockScreen), "OnClick", null, null),
+		(typeof(MysteryBoxScreen), "OnClick", null, null), (typeof(HighScoreScreen), "OnMenuPressed", null, null),
+		(typeof(SpiritScreen), "OnClickButton", null, "m_offer/"), (typeof(ReincarnateWindow), "OnCloseButton", null, null),
+		(typeof(ReincarnateButton), "OnClick", null, "."), (typeof(EagleDropInPanel), "OnButtonPress", null, "button"),
+		(typeof(ChooseCharacterScreen), "ChooseCharacter", null, null),
+		(typeof(ConfirmationWindow), "OnUserConfirmation", true, null), (typeof(ConfirmationWindow), "OnUserConfirmation", false, null),
+		(typeof(ErrorWindow), "OnUserAcknowledgement", null, null), (typeof(QuitGame), "OnUserAcknowledgement", true, null),
+		(typeof(QuitGame), "OnUserAcknowledgement", false, null), (typeof(HUDScreen), "OnStartPause", true, "m_pauseButton"),
+		(typeof(PowerUpsPanel), "OnClickSuperStart", null, "m_superStartButton"),
+		(typeof(PowerUpsPanel), "OnClickCoinsMultiplier", null, "m_coinsMultiplierButton"),
+		(typeof(IAPScreenLock), "OnClickDismiss", null, "dismissButton") };
+
 	public static void Wire(GameObject prefab, Type screen)
 	{
 		if (screen == typeof(UpgradeScreen))
@@ -42,7 +90,11 @@ public static class UI
 		}
 		ChooseCharacterScreen choose = prefab.GetComponent<ChooseCharacterScreen>();
 		if (choose != null)
+		{
 			choose.m_characters = new[] { Character(choose, CharacterType.ROCCO), Character(choose, CharacterType.RICCI) };
+			Press(choose.m_arrowButtons[0].gameObject, choose, "SelectLeft", "SelectLeft");
+			Press(choose.m_arrowButtons[1].gameObject, choose, "SelectRight", "SelectRight");
+		}
 		CountDownWindow countDown = prefab.GetComponent<CountDownWindow>();
 		if (countDown != null)
 		{
@@ -65,12 +117,41 @@ public static class UI
 			Part<SettingsGoogleServices>(settings.m_gameServices.transform, "GoogleServices");
 			Part<SettingsIAPRestoreButton>(settings, "RestorePurchases");
 			Part<FTESettings>(settings.m_debugMenu.transform, "FTE");
+			settings.m_invincible.transform.SetParent(settings.m_debugMenu.transform, false);
+		}
+		MessageNotifyScreen message = prefab.GetComponent<MessageNotifyScreen>();
+		if (message != null)
+		{
+			// the buttons the screen wires itself, named as its select links name them
+			((Button)Get(message, "m_button1")).name = "MessageWindowButton1";
+			((Button)Get(message, "m_button2")).name = "MessageWindowButton2";
+			((Button)Get(message, "m_close")).name = "MessageWindowClose";
+		}
+		// what a panel shows lies on it, hidden with it
+		TutorialPanel tutorial = prefab.GetComponent<TutorialPanel>();
+		if (tutorial != null)
+			tutorial.message.transform.SetParent(tutorial.panel.transform, false);
+		IAPScreenLock screenLock = prefab.GetComponent<IAPScreenLock>();
+		if (screenLock != null)
+		{
+			screenLock.message.transform.SetParent(screenLock.background.transform, false);
+			screenLock.dismissButton.transform.SetParent(screenLock.background.transform, false);
 		}
 		foreach (SettingsFacebookButton facebook in prefab.GetComponentsInChildren<SettingsFacebookButton>(true))
 			facebook.m_facebookTextLogin.gameObject.AddComponent<InternationalLabel>();
 		MissionCompletedWindow completed = prefab.GetComponent<MissionCompletedWindow>();
 		if (completed != null)
 			completed.m_countDown.onFinish.AddPersistentListener(completed, "Finish");
+		foreach (var b in s_buttons)
+			foreach (Component target in prefab.GetComponentsInChildren(b.type, true))
+			{
+				object field = b.at == null || b.at == "." ? target : Get(target, b.at.TrimEnd('/'));
+				GameObject holder = field as GameObject ?? ((Component)field).gameObject;
+				GameObject button = b.at == null || b.at.EndsWith("/") ? Child(holder.transform, "").gameObject : holder;
+				// named after the method, with its script's name where two scripts' buttons call the same name
+				string name = Array.Exists(s_buttons, o => o.method == b.method && o.type != b.type) ? b.type.Name + "." + b.method : b.method;
+				Press(button, target, b.arg == null ? name : name + " " + b.arg.ToString().ToLowerInvariant(), b.method, b.arg == null ? new object[0] : new[] { b.arg });
+			}
 	}
 
 	// a 3-D backdrop of the menus: the screen it stands behind, and the camera's place (the target's first child)
@@ -115,86 +196,87 @@ public static class UI
 		return new CharacterScreenInfo { characterType = type, characterTransform = model.transform, characterName = type.ToString() };
 	}
 
-	// the store's five categories (UIStoreMenu.Categories), each with its item rows, named after what they sell
+	// the store's five categories (UIStoreMenu.Categories), each with a row per item of the catalogue it sells, only the
+	// current category's rows shown
 	static void Store(GameObject prefab)
 	{
 		UIStoreMenu menu = prefab.GetComponent<UIStoreMenu>();
 		UpgradeScreen store = prefab.GetComponent<UpgradeScreen>();
+		StorePrices prices = StorePrices.GetInstance();
+		menu.CurrentCategory = UIStoreMenu.Categories.Boosters;
 		UIStoreMenuCategory[] categories = new UIStoreMenuCategory[5];
 		for (int i = 0; i < categories.Length; i++)
 		{
 			UIStoreMenu.Categories category = (UIStoreMenu.Categories)i;
-			categories[i] = Part<UIStoreMenuCategory>(menu, category.ToString());
+			categories[i] = Part<UIStoreMenuCategory>(menu, category + "Category");
 			categories[i].category = category;
 			categories[i].StoreMenu = menu;
+			Press(categories[i].gameObject, categories[i], category + "Category", "OnClick");
 			UIStoreScrollList list = categories[i].ScrollParent;
+			List<AffordableItem> items = new List<AffordableItem>();
 			switch (category)
 			{
 				case UIStoreMenu.Categories.Boosters:
-					list.m_affordableItems = new AffordableItem[] {
-						Item<BoosterItem>(list, store, "SHIELD", b => b.m_booster = PowerUpType.SHIELD),
-						Item<BoosterItem>(list, store, "SUPER_START", b => b.m_booster = PowerUpType.SUPER_START),
-						Item<BoosterItem>(list, store, "COINMAGNET", b => b.m_booster = PowerUpType.COINMAGNET),
-						Item<BoosterItem>(list, store, "COINS_MULTIPLIER", b => b.m_booster = PowerUpType.COINS_MULTIPLIER),
-						Item<PurchasableItem>(list, store, "MYSTERYBOX", p => p.m_itemType = ItemType.MYSTERYBOX),
-						Item<PurchasableItem>(list, store, "REINCARNATETOKEN_PACK_1", p => p.m_itemType = ItemType.REINCARNATETOKEN_PACK_1) };
+					foreach (PowerUpType p in ((Dictionary<PowerUpType, StorePrices.Price>)Get(prices, "m_powerUpPrices")).Keys)
+						items.Add(Item<BoosterItem>(list, store, p.ToString(), 2, 2, b => b.m_booster = p));
 					break;
 				case UIStoreMenu.Categories.Animals:
-					list.m_affordableItems = new AffordableItem[] {
-						Item<AnimalItem>(list, store, "BUFFALO", a => a.m_animal = AnimalSpirit.BUFFALO),
-						Item<AnimalItem>(list, store, "EAGLE", a => a.m_animal = AnimalSpirit.EAGLE),
-						Item<AnimalItem>(list, store, "WOLF", a => a.m_animal = AnimalSpirit.WOLF) };
-					break;
-				case UIStoreMenu.Categories.Currencies:
-					list.m_affordableItems = new AffordableItem[] {
-						Item<CurrencyItem>(list, store, "WARRIOR_CRYSTALS_PACK_1", c => c.m_currencyPackType = CurrencyPackType.WARRIOR_CRYSTALS_PACK_1),
-						Item<CurrencyItem>(list, store, "HEART_CRYSTALS_PACK_1", c => c.m_currencyPackType = CurrencyPackType.HEART_CRYSTALS_PACK_1) };
+					// the animals a level's reward unlocks
+					for (AnimalSpirit a = 0; a < AnimalSpirit.COUNT; a++)
+						if (Enum.IsDefined(typeof(RewardItem), "UNLOCKED_" + a))
+							items.Add(Item<AnimalItem>(list, store, a.ToString(), 1, 1, item => item.m_animal = a));
 					break;
 				case UIStoreMenu.Categories.Characters:
-					list.m_affordableItems = new AffordableItem[] {
-						Item<CharacterItem>(list, store, "ROCCO", c => c.m_characterModel = CharacterType.ROCCO),
-						Item<CharacterItem>(list, store, "RICCI", c => c.m_characterModel = CharacterType.RICCI),
-						Item<CharacterItem>(list, store, "SKATEBOARD_DEFAULT", c => c.m_characterModel = CharacterType.SKATEBOARD_DEFAULT),
-						Item<CharacterItem>(list, store, "SKATEBOARD_FLAME", c => c.m_characterModel = CharacterType.SKATEBOARD_FLAME) };
-					break;
-				case UIStoreMenu.Categories.IAPS:
-					list.m_affordableItems = new AffordableItem[] {
-						Item<CurrencyItem>(list, store, "PREMIUM_CRYSTALS_PACK_1", c => c.m_currencyPackType = PremiumPack()),
-						Item<PurchasableItem>(list, store, "DOUBLE_COINS_FOREVER", p => p.m_itemType = ItemType.DOUBLE_COINS_FOREVER) };
+					foreach (CharacterType c in ((Dictionary<CharacterType, StorePrices.Price>)Get(prices, "m_characterPrices")).Keys)
+						items.Add(Item<CharacterItem>(list, store, c.ToString(), 1, 1, item => { item.m_characterModel = c; item.m_uiStoreScrollList = list; }));
 					break;
 			}
+			// the packs and items bought with crystals, and those for real money (the starter sale's pack has its own window)
+			bool realMoney = category == UIStoreMenu.Categories.IAPS;
+			if (realMoney || category == UIStoreMenu.Categories.Currencies)
+				foreach (KeyValuePair<CurrencyPackType, StorePrices.Price> c in (Dictionary<CurrencyPackType, StorePrices.Price>)Get(prices, "m_currencyPackPrices"))
+					if ((c.Value.currency == CurrenciesType.REAL_MONEY) == realMoney)
+						items.Add(Item<CurrencyItem>(list, store, c.Key.ToString(), 1, 0, item => item.m_currencyPackType = c.Key));
+			if (realMoney || category == UIStoreMenu.Categories.Boosters)
+				foreach (KeyValuePair<ItemType, StorePrices.Price> p in (Dictionary<ItemType, StorePrices.Price>)Get(prices, "m_itemPrices"))
+					if ((p.Value.currency == CurrenciesType.REAL_MONEY) == realMoney && p.Key != ItemType.STARTERSALE_PACK_IAP)
+						items.Add(Item<PurchasableItem>(list, store, p.Key.ToString(), 1, 1, item => item.m_itemType = p.Key));
+			list.m_affordableItems = items.ToArray();
+			list.gameObject.SetActive(category == menu.CurrentCategory);
 		}
 		Set(menu, "CategoriesObjects", categories);
-		menu.CurrentCategory = UIStoreMenu.Categories.Boosters;
 	}
 
-	// the first pack of the premium currency, sold for real money
-	static CurrencyPackType PremiumPack()
-	{
-		foreach (CurrencyPackType t in Enum.GetValues(typeof(CurrencyPackType)))
-			if (t.ToString().StartsWith("BLACK"))
-				return t;
-		return CurrencyPackType.WARRIOR_CRYSTALS_PACK_1;
-	}
-
-	static T Item<T>(UIStoreScrollList list, UpgradeScreen store, string name, Action<T> setup) where T : AffordableItem
+	// a row of the store with the game's buttons: m_button buys (the second a booster's upgrade), m_lockedButton equips
+	// a character; a locked button of the others only shows why the row can't be bought
+	static T Item<T>(UIStoreScrollList list, UpgradeScreen store, string name, int buttons, int locked, Action<T> setup) where T : AffordableItem
 	{
 		GameObject go = Child(list, name).gameObject;
 		T item = go.AddComponent<T>();
 		item.m_store = store;
 		setup(item);
-		Fill(go);
-		// the row's buttons, named after what it sells: buy, upgrade, equip
-		Press(go, item, "BuyItem");
-		if (item is BoosterItem)
-			Press(Child(item, name + "Upgrade").gameObject, item, "BuyUpgrade");
+		item.m_button = new TextsAndImagePanel[buttons];
+		item.m_lockedButton = new TextsAndImagePanel[locked];
+		string buy = item is AnimalItem ? "Upgrade" : "";
+		for (int i = 0; i < buttons; i++)
+		{
+			item.m_button[i] = Part<TextsAndImagePanel>(item, "");
+			Press(item.m_button[i].gameObject, item, name + (i == 0 ? buy : "Upgrade"), i == 0 ? "BuyItem" : "BuyUpgrade");
+		}
+		for (int i = 0; i < locked; i++)
+			item.m_lockedButton[i] = Part<TextsAndImagePanel>(item, name + "Locked");
 		if (item is CharacterItem)
-			Press(Child(item, name + "Equip").gameObject, item, "OnClickEquipObject");
+			Press(item.m_lockedButton[0].gameObject, item, name + "Equip", "OnClickEquipObject");
+		Fill(go);
 		return item;
 	}
 
-	static void Press(GameObject go, Component target, string method)
+	// the object's button (one added where it has none), named for the device, calling the target's method
+	static Button Press(GameObject go, Component target, string name, string method, params object[] args)
 	{
-		go.AddComponent<UnityEngine.UI.Button>().onClick.AddPersistentListener(target, method);
+		go.name = name;
+		Button button = go.GetComponent<Button>() ?? go.AddComponent<Button>();
+		button.onClick.AddPersistentListener(target, method, args);
+		return button;
 	}
 }

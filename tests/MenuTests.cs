@@ -62,7 +62,9 @@ public class MenuTests
 		string booster = GlobalFunctions.ConvertPowerUpToPowerUpID(PowerUpType.SHIELD);
 		foreach (CurrenciesType t in new[] { CurrenciesType.ICOSA, CurrenciesType.OCTA, CurrenciesType.TETRA, CurrenciesType.PREMIUM })
 			Store.GiveProduct(Currency(t), 50000);
-		Click("UpgradesButton.OnClick", "SHIELDUpgrade", "BUFFALO");
+		Store.GiveProduct(GlobalFunctions.ConvertAnimalSpiritToAnimalID(AnimalSpirit.BUFFALO), 1);
+		Click("UpgradesButton.OnClick", "SHIELDUpgrade", "AnimalsCategory", "BUFFALOUpgrade");
+		Assert.False(Device.Click("EAGLEUpgrade"));
 		Assert.Equal(1, Store.GetObjectUpgradeLevel(booster));
 		Assert.Equal(1, Store.GetObjectUpgradeLevel(GlobalFunctions.ConvertAnimalSpiritToAnimalID(AnimalSpirit.BUFFALO)));
 	}
@@ -73,9 +75,7 @@ public class MenuTests
 		Menu();
 		Click("OnStartSettingsScreen");
 		bool music = Data.IsSettingsEnable(SettingsScreen.SettingsMenuType.TOGGLE_MUSIC);
-		Toggle toggle = GameObject.Find("Music").GetComponent<Toggle>();
-		toggle.isOn = !toggle.isOn;
-		Click("OnBackButton");
+		Click("Music", "SettingsScreen.OnBackButton");
 		Assert.Equal(!music, Data.IsSettingsEnable(SettingsScreen.SettingsMenuType.TOGGLE_MUSIC));
 		Assert.Contains("[MainScreen]", Device.Screen());
 	}
@@ -107,7 +107,7 @@ public class MenuTests
 	{
 		Menu();
 		Data.SetLifeCurrency(-Data.GetLifeCurrency());
-		Click("DropInPanel.OnStartGame");
+		Click("OnStartGame");
 		Assert.Contains("[ErrorWindow]", Device.Screen());
 		Assert.Equal(GameLogic.GameState.MENUS, GameLogic.GetInstance().gameState);
 	}
@@ -134,7 +134,7 @@ public class MenuTests
 		int capacity = Data.GetLifeCapacity(), crystals = Store.GetBalance(premium);
 		Click("LifeForceButton.OnClick");
 		Assert.Contains("m_maxLifeForce: " + capacity, Device.Screen());
-		Click("LifeForceStore.OnClickShowStore", "UILifeForceUpgradeItem.BuyUpgrade");
+		Click("OnClickShowStore", "BuyUpgrade");
 		Assert.True(Data.GetLifeCapacity() > capacity);
 		Assert.True(Store.GetBalance(premium) < crystals);
 	}
@@ -146,7 +146,7 @@ public class MenuTests
 		string premium = Currency(CurrenciesType.PREMIUM);
 		Store.TakeProduct(premium, Store.GetBalance(premium));
 		int capacity = Data.GetLifeCapacity();
-		Click("LifeForceButton.OnClick", "LifeForceStore.OnClickShowStore", "UILifeForceUpgradeItem.BuyUpgrade");
+		Click("LifeForceButton.OnClick", "OnClickShowStore", "BuyUpgrade");
 		Assert.Contains("[ErrorWindow]", Device.Screen());
 		Assert.Equal(capacity, Data.GetLifeCapacity());
 	}
@@ -156,7 +156,7 @@ public class MenuTests
 	{
 		Menu();
 		string item = GlobalFunctions.ConvertItemTypeToItemID(ItemType.DOUBLE_COINS_FOREVER);
-		Click("UpgradesButton.OnClick", "DOUBLE_COINS_FOREVER");
+		Click("UpgradesButton.OnClick", "IAPSCategory", "DOUBLE_COINS_FOREVER");
 		Assert.Equal(0, Store.GetBalance(item));
 		IAPScreenLock screenLock = Object.FindObjectOfType<IAPScreenLock>();
 		Assert.Contains("message: The purchase was cancelled.", Device.Screen());
@@ -181,7 +181,7 @@ public class MenuTests
 		Menu();
 		string ricci = GlobalFunctions.ConvertCharacterTypeToCharacterID(CharacterType.RICCI);
 		Store.GiveProduct(ricci, 1);
-		Click("UpgradesButton.OnClick", "RICCIEquip");
+		Click("UpgradesButton.OnClick", "CharactersCategory", "RICCIEquip");
 		Assert.True(Store.IsObjectEquipped(ricci));
 		Assert.False(Store.IsObjectEquipped(GlobalFunctions.ConvertCharacterTypeToCharacterID(CharacterType.ROCCO)));
 	}
@@ -195,7 +195,7 @@ public class MenuTests
 		Assert.Contains("[MissionScreen]", screen);
 		Assert.Contains("Step 1: Buy grass for the Buffalo", screen);
 		Assert.Contains("m_mainText: ", screen);
-		Click("OnBackButton");
+		Click("MissionScreen.OnBackButton");
 		Assert.Contains("[MainScreen]", Device.Screen());
 	}
 
@@ -203,7 +203,7 @@ public class MenuTests
 	public void WisdomCrystalScreenShowsTheLevelAndCloses()
 	{
 		Menu();
-		Click("OnStartCrystalScreen");
+		Click("MainScreen.OnStartCrystalScreen");
 		Assert.Contains("[WisdomCrystalScreen]", Device.Screen());
 		Click("WisdomCrystalScreen.OnClick");
 		Device.Wait(2f);
@@ -233,7 +233,8 @@ public class MenuTests
 	public void WatchingAnAdGivesItsReward()
 	{
 		Menu();
-		Click("WatchAdButton.OnClick");
+		// the ad loads after the menu is shown: its button shows when the menu is shown again
+		Click("OnStartSettingsScreen", "SettingsScreen.OnBackButton", "WatchAdButton.OnClick");
 		string screen = Device.Screen();
 		Assert.True(screen.Contains("[WatchAdRewardScreen]") || screen.Contains("[MysteryBoxScreen]"), screen);
 	}
@@ -244,7 +245,7 @@ public class MenuTests
 		Menu();
 		Click("LifeForceButton.OnClick", "AskForLifeForceRequest");
 		Assert.Contains("m_titleText: Ask for life force", Device.Screen());
-		Click("ShareEnergyScreen.Submit");
+		Click("ShareEnergyScreen.OnCloseButton");
 		Assert.Contains("[LifeForceScreen]", Device.Screen());
 	}
 
@@ -254,7 +255,7 @@ public class MenuTests
 		Menu();
 		string premium = Currency(CurrenciesType.PREMIUM), warrior = Currency(CurrenciesType.ICOSA);
 		Store.GiveProduct(premium, 1000);
-		Click("UpgradesButton.OnClick", "WARRIOR_CRYSTALS_PACK_1");
+		Click("UpgradesButton.OnClick", "CurrenciesCategory", "WARRIOR_CRYSTALS_PACK_1");
 		Assert.Contains("[ConfirmationWindow]", Device.Screen());
 		Assert.Equal(0, Store.GetBalance(warrior));
 		Click("OnUserConfirmation true");
@@ -298,6 +299,7 @@ public class MenuTests
 	public void FifthLaunchAsksToConnectForASocialReward()
 	{
 		string data = Boot.Start();
+		Click("ChooseCharacter");
 		for (int i = 0; i < 4; i++)
 		{
 			Boot.Background();
@@ -332,9 +334,10 @@ public class MenuTests
 		GenericMission mission = GameLogic.GetInstance().GetComponent<MissionsHandler>().GetSecondaryMission(0);
 		while (!mission.isCompleted)
 			mission.OnEvent();
+		// the mission-completed window covers the menu for its countdown
+		Device.Wait(4f);
 		Click("MissionsButton.OnClick");
-		SecondaryMissionFrame frame = System.Array.Find(Object.FindObjectsOfType<SecondaryMissionFrame>(), f => f.mission == mission);
-		frame.CollectReward();
+		Click("CollectReward");
 		Device.Wait(1f);
 		Assert.NotSame(mission, GameLogic.GetInstance().GetComponent<MissionsHandler>().GetSecondaryMission(0));
 	}

@@ -62,7 +62,8 @@ public class PaidTests
 		Assert.Empty(Object.FindObjectsOfType<FriendManager>());
 		Button submit = (Button)SceneBuilder.Get(ShareEnergyScreen.GetInstance(), "m_button");
 		Assert.False(submit.interactable);
-		Click("ShareEnergyScreen.Submit");
+		Assert.False(Device.Click("ShareEnergyScreen.Submit"));
+		Click("ShareEnergyScreen.OnCloseButton");
 		Assert.Contains("[LifeForceScreen]", Device.Screen());
 		Assert.DoesNotContain("[ShareEnergyScreen]", Device.Screen());
 		Assert.DoesNotContain("[MissionCompletedWindow]", Device.Screen());

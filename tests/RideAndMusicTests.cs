@@ -88,10 +88,10 @@ public class RideAndMusicTests
 		Touch(powerUp);
 		Device.Wait(0.2f);
 		Assert.True(magnet.enabled);
-		Assert.True(Device.Click("HUDScreen.OnStartPause true"));
+		Assert.True(Device.Click("OnStartPause true"));
 		Device.Wait(1f);
 		Assert.Equal(300f, Mixer("LowPassFreq"));
-		Assert.True(Device.Click("QuitGame.OnBackButton"));
+		Assert.True(Device.Click("QuitGame.OnUserAcknowledgement false"));
 		Device.Wait(1f);
 		Assert.Equal(22000f, Mixer("LowPassFreq"));
 		Assert.True(Music().loop);

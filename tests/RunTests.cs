@@ -34,7 +34,7 @@ public class RunTests
 
 	static void Play()
 	{
-		Assert.True(Device.Click("OnButtonPress") || Device.Click("DropInPanel.OnStartGame"));
+		Assert.True(Device.Click("OnButtonPress") || Device.Click("OnStartGame"));
 		Device.Wait(6f);
 	}
 
@@ -88,7 +88,7 @@ public class RunTests
 		Boot.Start(folder);
 		GameDataManager gdm = Logic.GetComponent<GameDataManager>();
 		int before = gdm.GetLifeCurrency();
-		Assert.True(Device.Click("DropInPanel.OnStartGame"));
+		Assert.True(Device.Click("OnStartGame"));
 		Device.Wait(8f);
 		Assert.Equal(GameLogic.GameState.GAME, Logic.gameState);
 		Assert.Equal(before - LifeForce.GetInstance().GetCostToPlay(Logic.mapManager.GetMapType()), gdm.GetLifeCurrency());
@@ -234,14 +234,14 @@ public class RunTests
 	public void PauseShowsQuitGameAndBackResumes()
 	{
 		StartRun();
-		Assert.True(Device.Click("HUDScreen.OnStartPause true"));
+		Assert.True(Device.Click("OnStartPause true"));
 		Device.Wait(1f);
 		Assert.Equal(GameLogic.GameState.PAUSE, Logic.gameState);
 		Assert.Contains("[QuitGame]", Device.Screen());
 		float z = Player.Position.z;
 		Device.Wait(1f);
 		Assert.Equal(z, Player.Position.z, 1);
-		Assert.True(Device.Click("QuitGame.OnBackButton"));
+		Assert.True(Device.Click("QuitGame.OnUserAcknowledgement false"));
 		Device.Wait(5f);
 		Assert.Equal(GameLogic.GameState.GAME, Logic.gameState);
 		Assert.True(Player.Position.z > z + 10f);
@@ -251,7 +251,7 @@ public class RunTests
 	public void QuittingARunEndsIt()
 	{
 		StartRun();
-		Device.Click("HUDScreen.OnStartPause true");
+		Device.Click("OnStartPause true");
 		Device.Wait(1f);
 		Assert.True(Device.Click("QuitGame.OnUserAcknowledgement true"));
 		Device.Wait(1f);

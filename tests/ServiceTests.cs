@@ -50,7 +50,7 @@ public class ServiceTests
 	[Fact]
 	public void ProgressIsSavedOnGoingToTheBackgroundAndReadBackOnTheNextStart()
 	{
-		string folder = Boot.Start();
+		string folder = MenuTests.Menu();
 		int premium = SIGManager.purchaseModule.GetBalance(Premium) + 7;
 		SIGManager.purchaseModule.GiveProduct(Premium, 7);
 		Data.LoadBestDistanceForPath(345, MapType.HEART);
@@ -86,14 +86,14 @@ public class ServiceTests
 	[Fact]
 	public void TextsComeFromTheLanguageFileAndAKeyWithoutTextComesBackAsTheKey()
 	{
-		Boot.Start();
+		MenuTests.Menu();
 		string[] lines = File.ReadAllLines(Path.Combine(AppContext.BaseDirectory, "Resources", "Localization", "Language.en.txt"));
 		string title = lines.First(l => l.StartsWith("NotificationComeBackTitle=")).Substring("NotificationComeBackTitle=".Length);
 		Assert.Equal(title, LocalizationManager.GetInstance().GetText("NotificationComeBackTitle"));
 		Assert.Equal("NoSuchKeyInTheFile", LocalizationManager.GetInstance().GetText("NoSuchKeyInTheFile"));
 
 		// the missions screen's primary mission: its title is the spirit's text in the file
-		Assert.True(Device.Click("OnStartMissionsScreen"));
+		Assert.True(Device.Click("MissionsButton.OnClick"));
 		Device.Wait(0.5f);
 		string spirit = lines.First(l => l.StartsWith("BUFFALOSpirit=")).Substring("BUFFALOSpirit=".Length);
 		Assert.Contains("m_title: " + spirit + "\n", Device.Screen());
@@ -142,6 +142,7 @@ public class ServiceTests
 		string b = Boot.NewFolder();
 		File.Copy(Path.Combine(a, "PlayerPrefs.txt"), Path.Combine(b, "PlayerPrefs.txt"));
 		Boot.Start(b);
+		Assert.True(Device.Click("ChooseCharacter"));
 		Data.LoadBestDistanceForPath(123, MapType.WARRIOR);
 		SIGManager.purchaseModule.GiveProduct(Premium, 100);
 		Assert.DoesNotContain("[SyncConflictScreen]", Device.Screen());
@@ -245,10 +246,10 @@ public class ServiceTests
 	[Fact]
 	public void ABoughtSpiritGiftIsKeptAndNotifiesWhenItHasGrown()
 	{
-		string folder = Boot.Start();
+		string folder = MenuTests.Menu();
 		foreach (CurrenciesType currency in new[] { CurrenciesType.ICOSA, CurrenciesType.OCTA, CurrenciesType.TETRA })
 			SIGManager.purchaseModule.GiveProduct(GlobalFunctions.ConvertGameCurrencyToCurrencyID(currency), 1000);
-		Assert.True(Device.Click("OnStartMissionsScreen"));
+		Assert.True(Device.Click("MissionsButton.OnClick"));
 		Device.Wait(0.5f);
 		Assert.True(Device.Click("BuyStep.OnClickButton"));
 		Device.Wait(0.5f);
@@ -270,7 +271,7 @@ public class ServiceTests
 	{
 		// a device with none pending (the toggle doesn't cancel what an earlier start scheduled)
 		UTNotifications.Manager.Instance.CancelAllNotifications();
-		string folder = Boot.Start();
+		string folder = MenuTests.Menu();
 		FlipSetting(SettingsScreen.SettingsMenuType.TOGGLE_NOTIFICATIONS, false);
 		Boot.Background();
 		Assert.Empty(Scheduled);
@@ -356,7 +357,7 @@ public class ServiceTests
 		int best = Data.GetBestDistanceForPath(map);
 		Assert.True(best > 0);
 		Assert.Contains("<" + map + " id=\"" + best + "\"", File.ReadAllText(Path.Combine(Application.persistentDataPath, "data.xml")));
-		Assert.True(Device.Click("SummaryScreen.OnHomeButton"));
+		Assert.True(Device.Click("OnHomeButton"));
 		Device.Wait(1f);
 	}
 	#endregion
