@@ -131,6 +131,8 @@ public static class UI
 		TutorialPanel tutorial = prefab.GetComponent<TutorialPanel>();
 		if (tutorial != null)
 			tutorial.message.transform.SetParent(tutorial.panel.transform, false);
+		foreach (LifeForceStore lifeForceStore in prefab.GetComponentsInChildren<LifeForceStore>(true))
+			lifeForceStore.m_storeList.transform.SetParent(lifeForceStore.m_storeContent.transform, false);
 		IAPScreenLock screenLock = prefab.GetComponent<IAPScreenLock>();
 		if (screenLock != null)
 		{
