@@ -11,6 +11,8 @@ public static class Program
 		CultureInfo.DefaultThreadCurrentCulture = CultureInfo.InvariantCulture;
 		CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
 		GameServer.BackendServer server = Scene.StartBackend();
+		if (server != null)
+			Console.WriteLine("backend: " + server.Url + " (a second device's GAME_SERVER_URL)");
 		Scene.Build();
 		Device.Wait(3f);
 		Console.WriteLine("ready: click <button> | swipe left|right|up|down | tap [n] | wait <seconds> | screen | quit");

@@ -1,6 +1,7 @@
 // The start's stand-in for what the game's UI prefabs held beyond blank placeholders: the store's categories and item
 // rows (with buttons named after what they sell), the mission frames' steps and models, the characters to choose from,
-// the settings' toggles and buttons, the unlock screen's pictures, the menus' 3-D backdrops and the events the prefabs wired.
+// the settings' toggles and buttons, the leaderboards' paths, the unlock screen's pictures, the menus' 3-D backdrops and
+// the events the prefabs wired.
 using System;
 using UnityEngine;
 using static SceneBuilder;
@@ -65,6 +66,12 @@ public static class UI
 			Part<SettingsGoogleServices>(settings.m_gameServices.transform, "GoogleServices");
 			Part<SettingsIAPRestoreButton>(settings, "RestorePurchases");
 			Part<FTESettings>(settings.m_debugMenu.transform, "FTE");
+		}
+		LeaderboardsScreen leaderboards = prefab.GetComponent<LeaderboardsScreen>();
+		if (leaderboards != null)
+		{
+			leaderboards.leaderboardsHeart.m_path = MapType.HEART;
+			leaderboards.leaderboardsVision.m_path = MapType.VISION;
 		}
 		foreach (SettingsFacebookButton facebook in prefab.GetComponentsInChildren<SettingsFacebookButton>(true))
 			facebook.m_facebookTextLogin.gameObject.AddComponent<InternationalLabel>();

@@ -1,6 +1,7 @@
 // Starts the game for a test as the start does: a fresh save folder, the engine cleared, the scene built, frames run.
 using System;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 
@@ -35,10 +36,10 @@ public static class Boot
 	}
 
 	// a new launch is a new process: the game's static events, singletons and references to the last launch's
-	// objects start empty again
+	// objects start empty again, and so do the sign-in stand-ins' events and signed-in player
 	static void ForgetLastLaunch()
 	{
-		foreach (Type type in typeof(GameLogic).Assembly.GetTypes())
+		foreach (Type type in typeof(GameLogic).Assembly.GetTypes().Append(typeof(Soomla.Profile.ProfileEvents)).Append(typeof(Facebook.Unity.AccessToken)))
 		{
 			if (type.ContainsGenericParameters)
 				continue;

@@ -1,10 +1,14 @@
 /*
  * Stand-in for the Facebook SDK (Facebook.Unity), written for this game's headless build from its
  * callers (SIAuthModule, SISyncModule, LifeForceScreen, QUAMEBEXDataContact, FacebookHelper). A sign-in stand-in:
- * Init calls back at once, nobody ever logs in (log-in answers cancelled, no access token), and the
- * Graph API and app requests answer an error.
+ * the log-in (Soomla Profile's, Profile.cs) signs in the local player (LocalPlayer.cs: GAME_PLAYER_ID,
+ * GAME_PLAYER_NAME) for this launch, and the access token is the player's id, which the backend stand-in,
+ * having no Facebook to ask, takes as the Facebook id. The Graph API answers from what the stand-in holds:
+ * no friends and no requests; other queries (pictures) answer an error. App requests reach nobody:
+ * printed, and answered cancelled. Signed out, every call answers an error.
  */
 using System.Collections.Generic;
+using UnityEngine;
 
 namespace Facebook.Unity
 {
@@ -22,43 +26,56 @@ namespace Facebook.Unity
 
 	public interface IGraphResult : IResult { }
 
-	public interface ILoginResult : IResult
-	{
-		AccessToken AccessToken { get; }
-	}
-
 	public interface IAppRequestResult : IResult { }
 
-	class Result : IGraphResult, ILoginResult, IAppRequestResult
+	class Result : IGraphResult, IAppRequestResult
 	{
 		public string Error { get; set; }
 		public string RawResult { get; set; }
 		public bool Cancelled { get; set; }
-		public AccessToken AccessToken { get { return null; } }
+
+		public static Result Failed(string error)
+		{
+			return new Result { Error = error, RawResult = "{\"error\":\"" + error + "\"}" };
+		}
 	}
 
 	public class AccessToken
 	{
-		public static AccessToken CurrentAccessToken { get { return null; } }
-		public string TokenString { get; private set; }
-		public string UserId { get; private set; }
+		// the signed-in player's, null when signed out (Soomla Profile's log-in and log-out set it)
+		public static AccessToken CurrentAccessToken { get; internal set; }
+		public string TokenString { get; internal set; }
+		public string UserId { get; internal set; }
 	}
 
 	public static class FB
 	{
 		const string NotLoggedIn = "Not logged in to Facebook";
 
-		public static bool IsLoggedIn { get { return false; } }
+		public static bool IsLoggedIn { get { return AccessToken.CurrentAccessToken != null; } }
 		public static string AppId { get { return string.Empty; } }
 
-		public static void API(string query, HttpMethod method, FacebookDelegate<IGraphResult> callback = null, IDictionary<string, string> formData = null)
+		public static void API(string query, HttpMethod method, FacebookDelegate<IGraphResult> callback)
 		{
-			if (callback != null) callback(new Result { Error = NotLoggedIn, RawResult = "{\"error\":\"" + NotLoggedIn + "\"}" });
+			if (callback == null)
+				return;
+			if (!IsLoggedIn)
+				callback(Result.Failed(NotLoggedIn));
+			else if (method == HttpMethod.GET && (query.StartsWith("/me/friends") || query.StartsWith("/me/apprequests")))
+				callback(new Result { RawResult = "{\"data\":[]}" });
+			else
+				callback(Result.Failed("Nothing here answers " + method + " " + query));
 		}
 
 		public static void AppRequest(string message, OGActionType actionType, string objectId, IEnumerable<string> to, string data = "", string title = "", FacebookDelegate<IAppRequestResult> callback = null)
 		{
-			if (callback != null) callback(new Result { Error = NotLoggedIn, Cancelled = true, RawResult = "{\"error\":\"" + NotLoggedIn + "\"}" });
+			if (!IsLoggedIn)
+			{
+				if (callback != null) callback(Result.Failed(NotLoggedIn));
+				return;
+			}
+			Debug.Log("FB: " + actionType + " request \"" + title + "\" to [" + string.Join(",", to ?? new string[0]) + "]: no friends here, cancelled");
+			if (callback != null) callback(new Result { Cancelled = true, RawResult = "{\"cancelled\":true}" });
 		}
 	}
 }

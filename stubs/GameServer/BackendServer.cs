@@ -96,6 +96,7 @@ namespace GameServer
 				status = 400;
 				answer = Error(e.Message);
 			}
+			Console.WriteLine("[backend] " + context.Request.HttpMethod + " " + context.Request.Url.AbsolutePath + ": " + status);
 			byte[] bytes = Encoding.UTF8.GetBytes(answer);
 			context.Response.StatusCode = status;
 			context.Response.ContentType = "application/json; charset=utf-8";

@@ -1,9 +1,12 @@
 // Stand-in for the Soomla profile plug-in (social sign-in), written for this game's headless build from the game's
-// callers (SIAuthModule, SISyncModule, SettingsFacebookButton, QUAMEBEXDataContact). A sign-in stand-in: there is no
-// social network here, so nobody ever logs in; a log-in answers cancelled and there are no contacts.
+// callers (SIAuthModule, SISyncModule, SettingsFacebookButton, GameSyncManager, QUAMEBEXDataContact). A sign-in stand-in:
+// a log-in to Facebook signs in the local player (LocalPlayer.cs: GAME_PLAYER_ID, GAME_PLAYER_NAME) for this launch,
+// through the Facebook stand-in's access token, and raises the started and finished events; the contacts are what the
+// stand-in holds: no friends, one page.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
+using Facebook.Unity;
 
 namespace Soomla.Profile
 {
@@ -24,45 +27,57 @@ namespace Soomla.Profile
 		public bool HasMore;
 	}
 
+	// the game only adds and removes handlers
 	public static class ProfileEvents
 	{
-		public static Action OnSoomlaProfileInitialized = delegate { };
-		public static Action<Provider, bool, string> OnLoginStarted = delegate { };
-		public static Action<UserProfile, bool, string> OnLoginFinished = delegate { };
-		public static Action<Provider, bool, string> OnLoginCancelled = delegate { };
-		public static Action<Provider, string, bool, string> OnLoginFailed = delegate { };
-		public static Action<Provider> OnLogoutStarted = delegate { };
-		public static Action<Provider> OnLogoutFinished = delegate { };
-		public static Action<Provider, string> OnLogoutFailed = delegate { };
-		public static Action<Provider, SocialPageData<UserProfile>, string> OnGetContactsFinished = delegate { };
+		public static Action OnSoomlaProfileInitialized;
+		public static Action<Provider, bool, string> OnLoginStarted;
+		public static Action<UserProfile, bool, string> OnLoginFinished;
+		public static Action<Provider, bool, string> OnLoginCancelled;
+		public static Action<Provider, string, bool, string> OnLoginFailed;
+		public static Action<Provider> OnLogoutStarted;
+		public static Action<Provider> OnLogoutFinished;
+		public static Action<Provider, string> OnLogoutFailed;
+		public static Action<Provider, SocialPageData<UserProfile>, string> OnGetContactsFinished;
 	}
 
 	public static class SoomlaProfile
 	{
-		public static void Initialize() { ProfileEvents.OnSoomlaProfileInitialized(); }
+		public static void Initialize() { ProfileEvents.OnSoomlaProfileInitialized?.Invoke(); }
 
-		public static void Login(Provider provider, string payload = "")
+		public static void Login(Provider provider)
 		{
-			ProfileEvents.OnLoginStarted(provider, false, payload);
-			Debug.Log("Profile: log-in to " + provider + " cancelled (no social network here)");
-			ProfileEvents.OnLoginCancelled(provider, false, payload);
+			ProfileEvents.OnLoginStarted?.Invoke(provider, false, string.Empty);
+			AccessToken.CurrentAccessToken = new AccessToken { UserId = LocalPlayer.Id, TokenString = LocalPlayer.Id };
+			Debug.Log("Profile: " + LocalPlayer.Name + " (" + LocalPlayer.Id + ") logged in to " + provider);
+			ProfileEvents.OnLoginFinished?.Invoke(GetStoredUserProfile(provider), false, string.Empty);
 		}
 
 		public static void Logout(Provider provider)
 		{
-			ProfileEvents.OnLogoutStarted(provider);
-			ProfileEvents.OnLogoutFinished(provider);
+			ProfileEvents.OnLogoutStarted?.Invoke(provider);
+			AccessToken.CurrentAccessToken = null;
+			ProfileEvents.OnLogoutFinished?.Invoke(provider);
 		}
 
-		public static bool IsLoggedIn(Provider provider) { return false; }
+		public static bool IsLoggedIn(Provider provider) { return FB.IsLoggedIn; }
 
-		// the profile of the logged-in user, and nobody is
-		public static UserProfile GetStoredUserProfile(Provider provider) { return null; }
-
-		// only a logged-in user has contacts
-		public static void GetContacts(Provider provider, bool fromStart = false, string payload = "")
+		// the logged-in player's profile, null when signed out
+		public static UserProfile GetStoredUserProfile(Provider provider)
 		{
-			Debug.LogWarning("Profile: no contacts on " + provider + ", not logged in");
+			if (!FB.IsLoggedIn)
+				return null;
+			string[] name = LocalPlayer.Name.Split(new[] { ' ' }, 2);
+			return new UserProfile { Provider = provider, ProfileId = AccessToken.CurrentAccessToken.UserId, FirstName = name[0], LastName = name.Length > 1 ? name[1] : string.Empty };
+		}
+
+		// the player's friends: none here, so one empty page
+		public static void GetContacts(Provider provider, bool fromStart = false)
+		{
+			if (!FB.IsLoggedIn)
+				Debug.LogWarning("Profile: no contacts on " + provider + ", not logged in");
+			else
+				ProfileEvents.OnGetContactsFinished?.Invoke(provider, new SocialPageData<UserProfile> { PageNumber = 1 }, string.Empty);
 		}
 	}
 }

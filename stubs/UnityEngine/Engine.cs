@@ -62,6 +62,7 @@ namespace UnityEngine
 			Input.Reset();
 			PlayerPrefs.Unload();
 			Resources.Reset();
+			Social.Reset();
 		}
 
 		// the app going to (true) or coming back from (false) the background: Unity sends OnApplicationFocus(false) and
