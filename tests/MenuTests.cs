@@ -81,14 +81,14 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void SettingsSignInsFailWithNobodyToSignIn()
+	public void SettingsSignInsSignTheLocalPlayerIn()
 	{
 		Menu();
-		Click("OnStartSettingsScreen", "SettingsFacebookButton.OnClick", "SettingsGoogleServices.OnClick");
-		Device.Wait(2f);
+		ServiceTests.SignIn("fb-player-" + System.Guid.NewGuid().ToString("N"));
+		Click("SocialRewardScreen.OnBackButton", "SettingsGoogleServices.OnClick");
 		string screen = Device.Screen();
-		Assert.Contains("m_facebookTextLogin: Connect", screen);
-		Assert.Contains("GooglePlayText: Connect", screen);
+		Assert.Contains("m_facebookTextLogin: Disconnect", screen);
+		Assert.Contains("GooglePlayText: Disconnect", screen);
 		Assert.False(Object.FindObjectOfType<SettingsFacebookButton>().isConnecting);
 	}
 
@@ -96,10 +96,14 @@ public class MenuTests
 	public void LeaderboardsShowThePathChosen()
 	{
 		Menu();
-		Click("OnStartLeaderBoardScreen");
+		Data.LoadBestDistanceForPath(500, MapType.HEART);
+		ServiceTests.SignIn("fb-player-" + System.Guid.NewGuid().ToString("N"));
+		Click("SocialRewardScreen.OnBackButton", "SettingsScreen.OnBackButton", "OnStartLeaderBoardScreen");
 		Assert.Contains("currentPathText: Warrior", Device.Screen());
 		Click("OnNextPathClicked");
 		Assert.DoesNotContain("currentPathText: Warrior", Device.Screen());
+		// the player's row on the heart path
+		Assert.Contains("m_name: Local Player\n  m_level: 1\n  m_score: 500\n", Device.Screen());
 	}
 
 	[Fact]

@@ -101,10 +101,14 @@ public class ServiceTests
 	#endregion
 
 	#region Job 4: backend
-	// what a Facebook login starts (the stand-in never logs in): authenticating with the backend, then the login sync
-	static void SignIn(string facebookToken)
+	// the game's own log-in: the settings' Connect signs the player (the stand-in's GAME_PLAYER_ID) in to Facebook, and the
+	// game authenticates with the backend, then runs the login sync
+	internal static void SignIn(string player)
 	{
-		SIServer.Instance.Authenticate(facebookToken);
+		Environment.SetEnvironmentVariable("GAME_PLAYER_ID", player);
+		Assert.True(Device.Click("OnStartSettingsScreen"));
+		Device.Wait(0.5f);
+		Assert.True(Device.Click("SettingsFacebookButton.OnClick"));
 		Assert.True(Until(() => SIServer.Instance.auth.authenticated && !SIServer.Instance.sync.synching));
 		Device.Wait(1f);
 	}
@@ -133,8 +137,8 @@ public class ServiceTests
 		Data.LoadBestDistanceForPath(777, MapType.WARRIOR);
 		SIGManager.purchaseModule.GiveProduct(Premium, 5);
 		premiumOnA = SIGManager.purchaseModule.GetBalance(Premium);
-		SignIn("fb-player-" + Guid.NewGuid().ToString("N"));
-		string token = SIServer.Instance.auth.facebookToken;
+		string player = "fb-player-" + Guid.NewGuid().ToString("N");
+		SignIn(player);
 		Assert.True(Data.GetSynched());
 		Assert.True(Until(() => ServerDataXml() != null && ServerDataXml().Contains("<WARRIOR id=\"777\"")));
 		Boot.Background();
@@ -145,7 +149,7 @@ public class ServiceTests
 		Data.LoadBestDistanceForPath(123, MapType.WARRIOR);
 		SIGManager.purchaseModule.GiveProduct(Premium, 100);
 		Assert.DoesNotContain("[SyncConflictScreen]", Device.Screen());
-		SignIn(token);
+		SignIn(player);
 		Assert.Contains("[SyncConflictScreen]", Device.Screen());
 		return b;
 	}
@@ -177,13 +181,13 @@ public class ServiceTests
 	public void SigningInAgainOnTheSameDeviceIsNoConflictAndUploadsTheDevicesData()
 	{
 		string folder = Boot.Start();
-		SignIn("fb-player-" + Guid.NewGuid().ToString("N"));
-		string token = SIServer.Instance.auth.facebookToken;
+		string player = "fb-player-" + Guid.NewGuid().ToString("N");
+		SignIn(player);
 		Boot.Background();
 
 		Boot.Start(folder);
 		Data.LoadBestDistanceForPath(456, MapType.WARRIOR);
-		SignIn(token);
+		SignIn(player);
 		Assert.DoesNotContain("[SyncConflictScreen]", Device.Screen());
 		Assert.True(Until(() => ServerDataXml().Contains("<WARRIOR id=\"456\"")));
 	}
