@@ -12,7 +12,8 @@
  * is versioned (taken when last_version is the kept version, which then goes up by one; a stale one
  * is refused and the kept data answered back), anything else is kept as sent.
  * The stand-in has no Facebook to ask whose access token it is given, so the token's text stands
- * for the player's facebook uid on the leaderboards.
+ * for the player's facebook uid on the leaderboards (the Facebook stand-in's token is the player's id).
+ * Each request is printed: method, path and status.
  */
 using System;
 using System.Linq;
