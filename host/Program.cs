@@ -17,6 +17,8 @@ public static class Program
 		else
 		{
 			server = Scene.StartBackend();
+			if (server != null)
+				Console.WriteLine("backend: " + server.Url + " (a second device's GAME_SERVER_URL)");
 			Scene.Build();
 		}
 		Device.Wait(3f);

@@ -1,7 +1,7 @@
 // The start's stand-in for what the game's UI prefabs held beyond blank placeholders: the store's categories and item
 // rows (one per item of the catalogue, with the game's own buttons named after what they sell), the mission frames' steps
-// and models, the characters to choose from, the settings' toggles, the screens' buttons, the unlock screen's pictures,
-// the menus' 3-D backdrops and the events the prefabs wired.
+// and models, the characters to choose from, the settings' toggles, the screens' buttons, the leaderboards' paths, the
+// unlock screen's pictures, the menus' 3-D backdrops and the events the prefabs wired.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -138,6 +138,12 @@ public static class UI
 		{
 			screenLock.message.transform.SetParent(screenLock.background.transform, false);
 			screenLock.dismissButton.transform.SetParent(screenLock.background.transform, false);
+		}
+		LeaderboardsScreen leaderboards = prefab.GetComponent<LeaderboardsScreen>();
+		if (leaderboards != null)
+		{
+			leaderboards.leaderboardsHeart.m_path = MapType.HEART;
+			leaderboards.leaderboardsVision.m_path = MapType.VISION;
 		}
 		foreach (SettingsFacebookButton facebook in prefab.GetComponentsInChildren<SettingsFacebookButton>(true))
 			facebook.m_facebookTextLogin.gameObject.AddComponent<InternationalLabel>();

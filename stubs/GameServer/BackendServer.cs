@@ -12,7 +12,8 @@
  * is versioned (taken when last_version is the kept version, which then goes up by one; a stale one
  * is refused and the kept data answered back), anything else is kept as sent.
  * The stand-in has no Facebook to ask whose access token it is given, so the token's text stands
- * for the player's facebook uid on the leaderboards.
+ * for the player's facebook uid on the leaderboards (the Facebook stand-in's token is the player's id).
+ * Each request is printed: method, path and status.
  */
 using System;
 using System.Linq;
@@ -96,6 +97,7 @@ namespace GameServer
 				status = 400;
 				answer = Error(e.Message);
 			}
+			Console.WriteLine("[backend] " + context.Request.HttpMethod + " " + context.Request.Url.AbsolutePath + ": " + status);
 			byte[] bytes = Encoding.UTF8.GetBytes(answer);
 			context.Response.StatusCode = status;
 			context.Response.ContentType = "application/json; charset=utf-8";

@@ -67,6 +67,7 @@ namespace UnityEngine
 			GUI.EndFrame();
 			PlayerPrefs.Unload();
 			Resources.Reset();
+			Social.Reset();
 		}
 
 		// the app going to (true) or coming back from (false) the background: Unity sends OnApplicationFocus(false) and
