@@ -81,7 +81,11 @@ public static class Scene
 	static GameObject BuildUI()
 	{
 		GameObject ui = Make("UI", null, typeof(Canvas), typeof(ModalQueue), typeof(newUIManager));
-		ui.GetComponent<Canvas>().worldCamera = Camera.main;
+		// the canvas's camera: the UI and its 3-D models lie ahead of it
+		GameObject camera = Make("UICamera", ui.transform, typeof(Camera));
+		camera.transform.localPosition = new Vector3(0f, 0f, -10f);
+		camera.SetActive(true);
+		ui.GetComponent<Canvas>().worldCamera = camera.GetComponent<Camera>();
 		foreach (string field in new[] { "m_MenuBackground", "m_GameScreenShot" })
 		{
 			GameObject image = Make(field, ui.transform, typeof(RawImage));

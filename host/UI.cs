@@ -25,6 +25,8 @@ public static class UI
 			for (int i = 0; i < models.Length; i++)
 				models[i] = Child(frame, "m_models" + i).gameObject;
 			Set(frame, "m_models", models);
+			// the bar's image sits in the bar's own frame, which HideProgressBar hides
+			((Component)Get(frame, "m_progressBar")).transform.SetParent(Child(frame, "ProgressBar"), false);
 		}
 		UnlockScreen unlock = prefab.GetComponent<UnlockScreen>();
 		if (unlock != null)
@@ -68,6 +70,21 @@ public static class UI
 		}
 		foreach (SettingsFacebookButton facebook in prefab.GetComponentsInChildren<SettingsFacebookButton>(true))
 			facebook.m_facebookTextLogin.gameObject.AddComponent<InternationalLabel>();
+		LeaderboardsScreen leaderboards = prefab.GetComponent<LeaderboardsScreen>();
+		if (leaderboards != null)
+		{
+			// each list shows its own path's board (the Warrior's is the first path)
+			leaderboards.leaderboardsHeart.m_path = MapType.HEART;
+			leaderboards.leaderboardsVision.m_path = MapType.VISION;
+		}
+		QuitGame quit = prefab.GetComponent<QuitGame>();
+		if (quit != null)
+		{
+			// the mission frames lie in the missions panel, which the tutorial hides
+			Transform missions = ((GameObject)Get(quit, "m_missionsPanel")).transform;
+			((Component)Get(quit, "m_secondaryMission1")).transform.SetParent(missions, false);
+			((Component)Get(quit, "m_secondaryMission2")).transform.SetParent(missions, false);
+		}
 		MissionCompletedWindow completed = prefab.GetComponent<MissionCompletedWindow>();
 		if (completed != null)
 			completed.m_countDown.onFinish.AddPersistentListener(completed, "Finish");
@@ -112,6 +129,8 @@ public static class UI
 	{
 		GameObject model = new GameObject(type.ToString(), typeof(BoxCollider));
 		model.transform.SetParent(owner.transform, false);
+		// on the layer CheckTap casts on
+		model.layer = LayerMask.NameToLayer("3DGUI");
 		return new CharacterScreenInfo { characterType = type, characterTransform = model.transform, characterName = type.ToString() };
 	}
 
