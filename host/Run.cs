@@ -130,6 +130,10 @@ public static class Run
 		// the drop-in clip's animation events: the camera follows, then the character walks onto the ramp
 		model.GetComponent<Animator>().AddClipEvent("BeginDropIn", 0.5f, "DropInCamera");
 		model.GetComponent<Animator>().AddClipEvent("BeginDropIn", 1f, "DropInWalk");
+		// the eagle drop-in clip's: the character lets go of the eagle as it arrives, switches over, then hovers
+		foreach (EventServer.EagleDropInPhase phase in new[] { EventServer.EagleDropInPhase.DismountStart,
+			EventServer.EagleDropInPhase.DismountSwitch, EventServer.EagleDropInPhase.HoverStart })
+			model.GetComponent<Animator>().AddClipEvent("EagleDropIn_Start", 3f + 1.5f * (int)phase, "EagleDropInAnimationEvent", (int)phase);
 		GameObject board = Part(model, "Skateboard", Vector3.zero, typeof(Skateboard));
 		// the dummy is the model's bone the board moves onto at Start
 		board.GetComponent<Skateboard>().skateboardDummy = Part(model, "SkateboardDummy", Vector3.zero).transform;

@@ -95,6 +95,18 @@ public class RunTests
 	}
 
 	[Fact]
+	public void AnEagleDropInWithACrystalStartsTheRunAsTheCharacterHovers()
+	{
+		Boot.Start();
+		MenuTests.Data.SetAmountCrystals();
+		Assert.True(Device.Click("ChooseCharacter"));
+		Device.Wait(5f);
+		Assert.Equal(GameLogic.GameState.MENUS, Logic.gameState);
+		Device.Wait(7f);
+		Assert.Equal(GameLogic.GameState.GAME, Logic.gameState);
+	}
+
+	[Fact]
 	public void SwipesAndTapsMoveThePlayer()
 	{
 		StartRun();

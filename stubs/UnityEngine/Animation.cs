@@ -20,15 +20,17 @@ namespace UnityEngine
 		{
 			public string parameter, function;
 			public float time;
+			public int intParameter;
 		}
 		[SerializeField] List<ClipEvent> m_clipEvents = new List<ClipEvent>();
 
 		public float speed { get { return m_Speed; } set { m_Speed = value; } }
 
-		// stand-in only: the clip that the parameter or state starts raises the function (an animation event) at the time
-		public void AddClipEvent(string parameter, float time, string function)
+		// stand-in only: the clip that the parameter or state starts raises the function (an animation event) at the time,
+		// with the event's int for a function that takes one
+		public void AddClipEvent(string parameter, float time, string function, int intParameter = 0)
 		{
-			m_clipEvents.Add(new ClipEvent { parameter = parameter, time = time, function = function });
+			m_clipEvents.Add(new ClipEvent { parameter = parameter, time = time, function = function, intParameter = intParameter });
 		}
 
 		void StartClip(string parameter)
@@ -43,7 +45,7 @@ namespace UnityEngine
 		{
 			yield return new WaitForSeconds(e.time);
 			if (this != null && isActiveAndEnabled)
-				gameObject.SendMessage(e.function, null, SendMessageOptions.DontRequireReceiver);
+				gameObject.SendMessage(e.function, e.intParameter, SendMessageOptions.DontRequireReceiver);
 		}
 
 		public void SetBool(string name, bool value)
