@@ -122,11 +122,12 @@ public static class Run
 		return player;
 	}
 
-	// a character model: its skateboard container, low-poly model (with the mesh exploder) and shadow targets
+	// the player's character: a model the game's events animate, with the events of its drop-in clips
 	static GameObject Character(GameObject player, string name)
 	{
-		GameObject model = Make(name, player.transform, typeof(Animator), typeof(CharacterAnimation), typeof(CharacterAnimationEventHandler));
-		CharacterAnimation animation = model.GetComponent<CharacterAnimation>();
+		GameObject model = Model(player.transform, name);
+		CharacterAnimation animation = model.AddComponent<CharacterAnimation>();
+		model.AddComponent<CharacterAnimationEventHandler>();
 		// the drop-in clip's animation events: the camera follows, then the character walks onto the ramp
 		model.GetComponent<Animator>().AddClipEvent("BeginDropIn", 0.5f, "DropInCamera");
 		model.GetComponent<Animator>().AddClipEvent("BeginDropIn", 1f, "DropInWalk");
@@ -134,23 +135,27 @@ public static class Run
 		foreach (EventServer.EagleDropInPhase phase in new[] { EventServer.EagleDropInPhase.DismountStart,
 			EventServer.EagleDropInPhase.DismountSwitch, EventServer.EagleDropInPhase.HoverStart })
 			model.GetComponent<Animator>().AddClipEvent("EagleDropIn_Start", 3f + 1.5f * (int)phase, "EagleDropInAnimationEvent", (int)phase);
-		GameObject board = Part(model, "Skateboard", Vector3.zero, typeof(Skateboard));
-		// the dummy is the model's bone the board moves onto at Start
-		board.GetComponent<Skateboard>().skateboardDummy = Part(model, "SkateboardDummy", Vector3.zero).transform;
-		animation.skateboardContainer = board;
-		animation.lowPoly01 = Part(model, "LowPoly01", Vector3.zero, typeof(Animator), typeof(LODManager));
-		animation.lowPoly01.GetComponent<LODManager>().meshExploder = Part(animation.lowPoly01, "Exploder", Vector3.zero, typeof(MeshExploder))
-			.GetComponent<MeshExploder>();
-		animation.fullDetail = Part(model, "FullDetail", Vector3.zero);
-		animation.blobShadowTargets = new List<BlobShadowTarget>();
+		animation.skateboardContainer = model.transform.Find("Skateboard").gameObject;
+		animation.lowPoly01 = model.transform.Find("LowPoly01").gameObject;
+		animation.fullDetail = model.transform.Find("FullDetail").gameObject;
+		animation.blobShadowTargets = new List<BlobShadowTarget>(model.GetComponentsInChildren<BlobShadowTarget>(true));
+		return model;
+	}
+
+	// a character model: its skateboard (with the model's bone it moves onto at Start), low-poly model (with the mesh
+	// exploder), full detail and shadow targets
+	public static GameObject Model(Transform parent, string name)
+	{
+		GameObject model = Make(name, parent, typeof(Animator));
+		Part(model, "Skateboard", Vector3.zero, typeof(Skateboard)).GetComponent<Skateboard>().skateboardDummy
+			= Part(model, "SkateboardDummy", Vector3.zero).transform;
+		GameObject lowPoly = Part(model, "LowPoly01", Vector3.zero, typeof(Animator), typeof(LODManager));
+		lowPoly.GetComponent<LODManager>().meshExploder = Part(lowPoly, "Exploder", Vector3.zero, typeof(MeshExploder)).GetComponent<MeshExploder>();
+		Part(model, "FullDetail", Vector3.zero);
 		foreach (BlobShadowTarget.TargetType type in new[] { BlobShadowTarget.TargetType.SKATEBOARD, BlobShadowTarget.TargetType.TORSO,
 			BlobShadowTarget.TargetType.CENTER })
-		{
-			BlobShadowTarget target = Part(model, type.ToString(), new Vector3(0f, type == BlobShadowTarget.TargetType.SKATEBOARD ? 0f : 1f, 0f),
-				typeof(BlobShadowTarget)).GetComponent<BlobShadowTarget>();
-			target.targetType = type;
-			animation.blobShadowTargets.Add(target);
-		}
+			Part(model, type.ToString(), new Vector3(0f, type == BlobShadowTarget.TargetType.SKATEBOARD ? 0f : 1f, 0f), typeof(BlobShadowTarget))
+				.GetComponent<BlobShadowTarget>().targetType = type;
 		return model;
 	}
 

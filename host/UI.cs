@@ -19,15 +19,8 @@ public static class UI
 			Prefab("Prefabs/UISparkles", typeof(SparksUI));
 		}
 		foreach (SecondaryMissionFrame frame in prefab.GetComponentsInChildren<SecondaryMissionFrame>(true))
-		{
-			// one model per kind of mission event
-			GameObject[] models = new GameObject[Enum.GetValues(typeof(GenericMission.EventTypes)).Length];
-			for (int i = 0; i < models.Length; i++)
-				models[i] = Child(frame, "m_models" + i).gameObject;
-			Set(frame, "m_models", models);
 			// the bar's image sits in the bar's own frame, which HideProgressBar hides
 			((Component)Get(frame, "m_progressBar")).transform.SetParent(Child(frame, "ProgressBar"), false);
-		}
 		UnlockScreen unlock = prefab.GetComponent<UnlockScreen>();
 		if (unlock != null)
 		{
@@ -99,6 +92,17 @@ public static class UI
 			: backdrop is HighScoreUIBackground ? UIBackgroundType.HIGH_SCORE : UIBackgroundType.UNLOCK;
 		backdrop.cameraTarget = Child(backdrop, "cameraTarget");
 		Child(backdrop.cameraTarget, "camera");
+		HighScoreUIBackground highScore = backdrop as HighScoreUIBackground;
+		if (highScore != null)
+		{
+			// the running character: the player's models, each with the skateboard parent the board goes on
+			Transform model = Child(Child(backdrop, "m_character"), "m_characterModel");
+			Set(highScore, "m_character", model.parent);
+			Set(highScore, "m_characterModel", model);
+			GameObject[] models = { Run.Model(model, "Rocco"), Run.Model(model, "Ricci") };
+			Set(highScore, "m_models", models);
+			highScore.m_skateboardParents = Array.ConvertAll(models, m => m.GetComponentsInChildren<Skateboard>(true)[0]);
+		}
 		if (backdrop is PyramidUIBackground)
 		{
 			// the pyramid's liquid is a mesh it ripples

@@ -359,6 +359,22 @@ public class ServiceTests
 		Assert.True(Device.Click("SummaryScreen.OnHomeButton"));
 		Device.Wait(1f);
 	}
+
+	[Fact]
+	public void WhileTheGrassGrowsARunsEndIsRecorded()
+	{
+		MenuTests.Menu();
+		SIGManager.purchaseModule.GiveProduct(MenuTests.Currency(CurrenciesType.ICOSA), 1000);
+		MenuTests.Click("MissionsButton.OnClick", "BuyStep.OnClickButton", "OnBackButton", "DropInPanel.OnStartGame");
+		Device.Wait(8f);
+		int runs = Count("run_complete");
+		MenuTests.Click("HUDScreen.OnStartPause true", "QuitGame.OnUserAcknowledgement true");
+		Device.Wait(15f);
+		Assert.True(Device.Click("OnMenuPressed"));
+		Device.Wait(3f);
+		Assert.Contains("[SummaryScreen]", Device.Screen());
+		Assert.Equal(runs + 1, Count("run_complete"));
+	}
 	#endregion
 
 	#region Job 33: the save-system demo
