@@ -326,6 +326,17 @@ public class MenuTests
 	}
 
 	[Fact]
+	public void TappingTheShownCharacterChoosesIt()
+	{
+		Boot.Start();
+		Device.Swipe("left");
+		Device.Wait(1f);
+		Device.Tap();
+		Assert.True(Store.IsObjectEquipped(GlobalFunctions.ConvertCharacterTypeToCharacterID(CharacterType.RICCI)));
+		Assert.Contains("[EagleDropInPanel]", Device.Screen());
+	}
+
+	[Fact]
 	public void ClaimingACompletedMissionGivesItsReward()
 	{
 		Menu();
