@@ -67,13 +67,8 @@ public static class UI
 			Prefab("Prefabs/UISparkles", typeof(SparksUI));
 		}
 		foreach (SecondaryMissionFrame frame in prefab.GetComponentsInChildren<SecondaryMissionFrame>(true))
-		{
-			// one model per kind of mission event
-			GameObject[] models = new GameObject[Enum.GetValues(typeof(GenericMission.EventTypes)).Length];
-			for (int i = 0; i < models.Length; i++)
-				models[i] = Child(frame, "m_models" + i).gameObject;
-			Set(frame, "m_models", models);
-		}
+			// the bar's image sits in the bar's own frame, which HideProgressBar hides
+			((Component)Get(frame, "m_progressBar")).transform.SetParent(Child(frame, "ProgressBar"), false);
 		UnlockScreen unlock = prefab.GetComponent<UnlockScreen>();
 		if (unlock != null)
 		{
@@ -147,6 +142,21 @@ public static class UI
 		}
 		foreach (SettingsFacebookButton facebook in prefab.GetComponentsInChildren<SettingsFacebookButton>(true))
 			facebook.m_facebookTextLogin.gameObject.AddComponent<InternationalLabel>();
+		LeaderboardsScreen leaderboards = prefab.GetComponent<LeaderboardsScreen>();
+		if (leaderboards != null)
+		{
+			// each list shows its own path's board (the Warrior's is the first path)
+			leaderboards.leaderboardsHeart.m_path = MapType.HEART;
+			leaderboards.leaderboardsVision.m_path = MapType.VISION;
+		}
+		QuitGame quit = prefab.GetComponent<QuitGame>();
+		if (quit != null)
+		{
+			// the mission frames lie in the missions panel, which the tutorial hides
+			Transform missions = ((GameObject)Get(quit, "m_missionsPanel")).transform;
+			((Component)Get(quit, "m_secondaryMission1")).transform.SetParent(missions, false);
+			((Component)Get(quit, "m_secondaryMission2")).transform.SetParent(missions, false);
+		}
 		MissionCompletedWindow completed = prefab.GetComponent<MissionCompletedWindow>();
 		if (completed != null)
 			completed.m_countDown.onFinish.AddPersistentListener(completed, "Finish");
@@ -171,6 +181,17 @@ public static class UI
 			: backdrop is HighScoreUIBackground ? UIBackgroundType.HIGH_SCORE : UIBackgroundType.UNLOCK;
 		backdrop.cameraTarget = Child(backdrop, "cameraTarget");
 		Child(backdrop.cameraTarget, "camera");
+		HighScoreUIBackground highScore = backdrop as HighScoreUIBackground;
+		if (highScore != null)
+		{
+			// the running character: the player's models, each with the skateboard parent the board goes on
+			Transform model = Child(Child(backdrop, "m_character"), "m_characterModel");
+			Set(highScore, "m_character", model.parent);
+			Set(highScore, "m_characterModel", model);
+			GameObject[] models = { Run.Model(model, "Rocco"), Run.Model(model, "Ricci") };
+			Set(highScore, "m_models", models);
+			highScore.m_skateboardParents = Array.ConvertAll(models, m => m.GetComponentsInChildren<Skateboard>(true)[0]);
+		}
 		if (backdrop is PyramidUIBackground)
 		{
 			// the pyramid's liquid is a mesh it ripples
@@ -201,6 +222,8 @@ public static class UI
 	{
 		GameObject model = new GameObject(type.ToString(), typeof(BoxCollider));
 		model.transform.SetParent(owner.transform, false);
+		// on the layer CheckTap casts on
+		model.layer = LayerMask.NameToLayer("3DGUI");
 		return new CharacterScreenInfo { characterType = type, characterTransform = model.transform, characterName = type.ToString() };
 	}
 
