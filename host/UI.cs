@@ -134,12 +134,6 @@ public static class UI
 			screenLock.message.transform.SetParent(screenLock.background.transform, false);
 			screenLock.dismissButton.transform.SetParent(screenLock.background.transform, false);
 		}
-		LeaderboardsScreen leaderboards = prefab.GetComponent<LeaderboardsScreen>();
-		if (leaderboards != null)
-		{
-			leaderboards.leaderboardsHeart.m_path = MapType.HEART;
-			leaderboards.leaderboardsVision.m_path = MapType.VISION;
-		}
 		foreach (SettingsFacebookButton facebook in prefab.GetComponentsInChildren<SettingsFacebookButton>(true))
 			facebook.m_facebookTextLogin.gameObject.AddComponent<InternationalLabel>();
 		LeaderboardsScreen leaderboards = prefab.GetComponent<LeaderboardsScreen>();

@@ -369,10 +369,10 @@ public class ServiceTests
 	{
 		MenuTests.Menu();
 		SIGManager.purchaseModule.GiveProduct(MenuTests.Currency(CurrenciesType.ICOSA), 1000);
-		MenuTests.Click("MissionsButton.OnClick", "BuyStep.OnClickButton", "OnBackButton", "DropInPanel.OnStartGame");
+		MenuTests.Click("MissionsButton.OnClick", "BuyStep.OnClickButton", "MissionScreen.OnBackButton", "OnStartGame");
 		Device.Wait(8f);
 		int runs = Count("run_complete");
-		MenuTests.Click("HUDScreen.OnStartPause true", "QuitGame.OnUserAcknowledgement true");
+		MenuTests.Click("OnStartPause true", "QuitGame.OnUserAcknowledgement true");
 		Device.Wait(15f);
 		Assert.True(Device.Click("OnMenuPressed"));
 		Device.Wait(3f);
