@@ -20,8 +20,8 @@ namespace UnityEngine
 		static float s_fixedTime;
 
 		#region Frames
-		// one frame of deltaTime seconds (unscaled): Start of the new scripts, FixedUpdate for each fixed step that fits,
-		// Update, coroutines, LateUpdate, end-of-frame coroutines, Destroy, and the input's one-frame flags
+		// one frame of deltaTime seconds (unscaled): Start of the new scripts, FixedUpdate and the trigger contacts for each
+		// fixed step that fits, Update, coroutines, LateUpdate, end-of-frame coroutines, Destroy, and the input's one-frame flags
 		public static void RunFrame(float deltaTime)
 		{
 			Time.BeginFrame(deltaTime);
@@ -32,6 +32,7 @@ namespace UnityEngine
 				s_fixedTime -= Time.fixedDeltaTime;
 				Time.s_inFixedUpdate = true;
 				CallAll("FixedUpdate");
+				Physics.Contacts();
 				Time.s_inFixedUpdate = false;
 			}
 			CallAll("Update");
@@ -62,6 +63,7 @@ namespace UnityEngine
 			Input.Reset();
 			PlayerPrefs.Unload();
 			Resources.Reset();
+			Physics.Reset();
 		}
 
 		// the app going to (true) or coming back from (false) the background: Unity sends OnApplicationFocus(false) and

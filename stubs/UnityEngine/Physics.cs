@@ -2,7 +2,8 @@
 // headless build. No physics engine runs: colliders keep their shape and report their world bounds, a Rigidbody's
 // moves are applied to its transform at once, and forces do nothing. The queries (Raycast, RaycastAll, OverlapSphere)
 // test the enabled colliders of active objects by their world bounds and layer. A CharacterController moves its
-// transform by the motion asked, standing on a flat ground at y = 0 (the lanes' floor), so runs can land.
+// transform by the motion asked, standing on a flat ground at y = 0 (the lanes' floor), so runs can land. Trigger
+// contacts are raised on each fixed step by the world bounds (OnTriggerEnter/OnTriggerExit); there is no solid response.
 using System;
 using System.Collections.Generic;
 
@@ -239,7 +240,82 @@ namespace UnityEngine
 			}
 			return found.ToArray();
 		}
-		// no simulation here, so no collisions to ignore
-		public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true) { }
+		// the pairs of layers whose colliders raise no contact
+		public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
+		{
+			s_ignored[layer1 * 32 + layer2] = s_ignored[layer2 * 32 + layer1] = ignore;
+		}
+
+		static readonly bool[] s_ignored = new bool[32 * 32];
+		static HashSet<(Collider, Collider)> s_touching = new HashSet<(Collider, Collider)>();
+
+		internal static void Reset()
+		{
+			Array.Clear(s_ignored);
+			s_touching.Clear();
+		}
+
+		// the body a collider moves with: the Rigidbody or CharacterController on its object or the nearest parent's
+		static Component Body(Collider c)
+		{
+			for (Transform t = c.transform; t != null; t = t.parent)
+			{
+				Component body = (Component)t.GetComponent<Rigidbody>() ?? t.GetComponent<CharacterController>();
+				if (body != null)
+					return body;
+			}
+			return null;
+		}
+
+		// a fixed step's trigger contacts (Engine.RunFrame): two enabled colliders of active objects, one a trigger and
+		// one moving with a body (a different one for each), whose world boxes began to overlap get OnTriggerEnter on
+		// both objects' scripts, and OnTriggerExit when they stop; a pair whose collider went away (disabled, inactive,
+		// destroyed) is forgotten without a message, as Unity sends no OnTriggerExit then. Sweeps the boxes along z.
+		internal static void Contacts()
+		{
+			List<(Collider collider, Component body, Bounds box)> all = new List<(Collider, Component, Bounds)>();
+			foreach (Collider c in Object.FindObjectsOfType<Collider>())
+			{
+				Component body = Body(c);
+				if (c.enabled && !(body is Rigidbody && !((Rigidbody)body).detectCollisions))
+					all.Add((c, body, c.bounds));
+			}
+			all.Sort((a, b) => a.box.min.z.CompareTo(b.box.min.z));
+			HashSet<Collider> present = new HashSet<Collider>();
+			HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
+			List<(Collider, Collider)> entered = new List<(Collider, Collider)>();
+			for (int i = 0; i < all.Count; i++)
+			{
+				var a = all[i];
+				present.Add(a.collider);
+				for (int j = i + 1; j < all.Count && all[j].box.min.z < a.box.max.z; j++)
+				{
+					var b = all[j];
+					if ((!a.collider.isTrigger && !b.collider.isTrigger) || (a.body == null && b.body == null) || a.body == b.body
+						|| s_ignored[a.collider.gameObject.layer * 32 + b.collider.gameObject.layer]
+						|| a.box.min.x >= b.box.max.x || b.box.min.x >= a.box.max.x || a.box.min.y >= b.box.max.y || b.box.min.y >= a.box.max.y)
+						continue;
+					touching.Add((a.collider, b.collider));
+					if (!s_touching.Remove((a.collider, b.collider)) && !s_touching.Remove((b.collider, a.collider)))
+						entered.Add((a.collider, b.collider));
+				}
+			}
+			HashSet<(Collider, Collider)> exited = s_touching;
+			s_touching = touching;
+			foreach ((Collider a, Collider b) in exited)
+				if (present.Contains(a) && present.Contains(b))
+					Send("OnTriggerExit", a, b);
+			foreach ((Collider a, Collider b) in entered)
+				Send("OnTriggerEnter", a, b);
+		}
+
+		static void Send(string message, Collider a, Collider b)
+		{
+			if (a != null && b != null)
+			{
+				Engine.SendMessage(a.gameObject, message, b);
+				Engine.SendMessage(b.gameObject, message, a);
+			}
+		}
 	}
 }
