@@ -240,36 +240,43 @@ public static class Run
 				wire = go => go.GetComponent<ItemBehaviour>().itemType = ItemType.MYSTERYBOX } },
 			{ "GRIND", new Kind { components = new[] { typeof(HitableGrinds) }, size = new Vector3(2f, 2f, 45f), center = new Vector3(0f, 1f, 22.5f) } },
 			{ "GRINDEND", new Kind { components = new[] { typeof(HitableEndGrind) }, size = new Vector3(2f, 2f, 1f) } },
-			{ "RAMP", new Kind { components = new[] { typeof(HitableRamp) }, size = new Vector3(2f, 1f, 2f) } },
+			{ "RAMP", new Kind { components = new[] { typeof(HitableRamp) }, size = new Vector3(2f, 1f, 10f), center = new Vector3(0f, 0.5f, 5f) } },
 			{ "DOUBLERAMP", new Kind { components = new[] { typeof(HitableDoubleRamp), typeof(Rigidbody) }, size = new Vector3(2f, 1f, 4f),
 				layer = "Obstacle" } },
 			{ "SUPERJUMP", new Kind { components = new[] { typeof(HitableSuperJump) }, size = new Vector3(12f, 2f, 2f) } },
 			{ "TUNNEL", new Kind { components = new[] { typeof(HitableDoubleSegmentTrigger) }, size = tunnel, center = new Vector3(0f, 2f, 30f) } },
 			{ "HIGHTUNNEL", new Kind { components = new[] { typeof(HitableDoubleHighSegmentTrigger) }, size = tunnel, center = new Vector3(0f, 2f, 30f) } },
 			{ "WATER", new Kind { components = new[] { typeof(HitableWater) }, size = new Vector3(12f, 2f, 30f), center = new Vector3(0f, 0f, 15f) } },
-			{ "BUFFALO", new Kind { components = new[] { typeof(BuffaloPowerUp), typeof(Rigidbody) }, size = new Vector3(2f, 2f, 3f), wire = Buffalo } },
-			{ "WOLF", new Kind { components = new[] { typeof(WolfPowerUp), typeof(Rigidbody) }, size = new Vector3(2f, 2f, 3f), wire = Wolf } },
-			{ "EAGLE", new Kind { components = new[] { typeof(EaglePowerUp), typeof(Rigidbody) }, size = new Vector3(3f, 2f, 3f), wire = Eagle } },
+			{ "BUFFALO", new Kind { components = new[] { typeof(BuffaloPowerUp), typeof(Rigidbody) }, size = new Vector3(2f, 2f, 3f),
+				center = new Vector3(0f, 1f, 0f), wire = Buffalo } },
+			{ "WOLF", new Kind { components = new[] { typeof(WolfPowerUp), typeof(Rigidbody) }, size = new Vector3(2f, 2f, 3f),
+				center = new Vector3(0f, 1f, 0f), wire = Wolf } },
+			{ "EAGLE", new Kind { components = new[] { typeof(EaglePowerUp), typeof(Rigidbody) }, size = new Vector3(3f, 2f, 3f),
+				center = new Vector3(0f, 1f, 0f), wire = Eagle } },
 			{ "SPIRITGATE", new Kind { components = new[] { typeof(SpiritJumpGateTrigger), typeof(SpiritGate) }, size = new Vector3(12f, 4f, 2f),
 				wire = Gate } },
 		};
 	}
 
+	// an animal's prefab wakes it at the segments' distance from the player (MapManager sets a segment's own over it)
 	static void Buffalo(GameObject go)
 	{
 		BuffaloPowerUp buffalo = go.GetComponent<BuffaloPowerUp>();
+		buffalo.m_PlayerDistance = 50f;
 		buffalo.m_type = PowerUpType.INVINCIBLE;
 		buffalo.m_buffalo = Part(go, "Buffalo", Vector3.zero, typeof(Animator), typeof(LandAnimalAnimation)).transform;
 		buffalo.animalAnimation = buffalo.m_buffalo.GetComponent<LandAnimalAnimation>();
 		buffalo.friendsContainer = Part(go, "Friends", Vector3.zero);
 		buffalo.friendsOfTheBuffalo = new[] { Part(buffalo.friendsContainer, "Friend0", new Vector3(-2f, 0f, 0f)),
 			Part(buffalo.friendsContainer, "Friend1", new Vector3(2f, 0f, 0f)) };
-		Trigger(Part(go, "Demolition", Vector3.zero, typeof(DemolitionAnimal)), new Vector3(2f, 2f, 3f));
+		// standing on the floor: DemolitionAnimal removes whatever else it touches
+		Trigger(Part(go, "Demolition", new Vector3(0f, 1f, 0f), typeof(DemolitionAnimal)), new Vector3(2f, 2f, 3f));
 	}
 
 	static void Wolf(GameObject go)
 	{
 		WolfPowerUp wolf = go.GetComponent<WolfPowerUp>();
+		wolf.m_PlayerDistance = 40f;
 		wolf.m_type = PowerUpType.HIGH_JUMP;
 		wolf.animalAnimation = Part(go, "Wolf", Vector3.zero, typeof(Animator), typeof(WolfAnimation)).GetComponent<WolfAnimation>();
 		GameObject height = Part(go, "HeightAdjustment", new Vector3(0f, 0.5f, 1f), typeof(HeightAdjustmentTrigger));
@@ -280,6 +287,7 @@ public static class Run
 	static void Eagle(GameObject go)
 	{
 		EaglePowerUp eagle = go.GetComponent<EaglePowerUp>();
+		eagle.m_PlayerDistance = 45f;
 		eagle.m_type = PowerUpType.SHOOT_UP_AND_FLY;
 		FlyingAnimalAnimation animation = Part(go, "Eagle", Vector3.zero, typeof(Animator), typeof(FlyingAnimalAnimation)).GetComponent<FlyingAnimalAnimation>();
 		eagle.animalAnimation = animation;

@@ -1,6 +1,6 @@
 // Jobs 25, 26 (the wolf, the eagle, grinds, double ramps), 32 (music and sound), 13 (the missions window and reminder) and
-// 20 (the tutorial's steps), through the start's scene. The tests play only the engine's part: trigger contacts on the
-// player and the character model's animation events.
+// 20 (the tutorial's steps), through the start's scene. The engine stand-in raises the trigger contacts; the tests place
+// what the run meets, as a segment would, and raise the character model's animation events.
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -13,7 +13,7 @@ public class RideAndMusicTests
 	public void TheWolfIsRiddenAfterItsMount()
 	{
 		RunTests.StartRun();
-		Touch(Place("WOLF", 15f));
+		Place("WOLF", 10f);
 		Device.Wait(0.5f);
 		AnimationEvent("AnimalMountFinish", "WOLF");
 		Device.Wait(0.5f);
@@ -25,7 +25,7 @@ public class RideAndMusicTests
 	public void TheEagleFliesOverSkySegments()
 	{
 		RunTests.StartRun();
-		Touch(Place("EAGLE", 15f));
+		Place("EAGLE", 10f);
 		Device.Wait(2f);
 		Assert.True(Has<StateFlyingPW>());
 		Assert.Equal(24f, Player.Position.y, 0);
@@ -39,8 +39,9 @@ public class RideAndMusicTests
 	{
 		RunTests.StartRun();
 		Device.Swipe("left");
-		Device.Wait(1f);
-		Touch(Place("GRIND", 2f, -4f));
+		Device.Wait(0.5f);
+		// MapManager puts a grind's collider on its inner side
+		Place("GRIND", 2f, -4f).GetComponent<BoxCollider>().center = new Vector3(1f, 1f, 22.5f);
 		Device.Swipe("left");
 		Device.Wait(1.5f);
 		Assert.True(Has<StateGrinding>());
@@ -52,7 +53,7 @@ public class RideAndMusicTests
 	public void ADoubleRampFlipsThePlayerUpAndBackDown()
 	{
 		RunTests.StartRun();
-		Touch(Place("DOUBLERAMP", 3f));
+		Place("DOUBLERAMP", 3f);
 		Device.Wait(0.5f);
 		Assert.True(Has<StateOnDoubleRamp>());
 		Assert.True(Player.Position.y > 3f);
@@ -83,9 +84,7 @@ public class RideAndMusicTests
 		AudioClip[] musics = (AudioClip[])SceneBuilder.Get(MusicManager.Instance, "musics");
 		Assert.Same(musics[(int)MusicManager.Music.Game], Music().clip);
 		AudioSource magnet = ((AudioSource[])SceneBuilder.Get(AudioManager.Instance, "sourcesLoop"))[(int)AudioManager.Loop.POWERUP_Magnet];
-		GameObject powerUp = Place("POWERUP", 3f);
-		powerUp.GetComponent<PowerUpBehaviour>().m_powerUp = PowerUpType.COINMAGNET;
-		Touch(powerUp);
+		Place("POWERUP", 3f, chance: "pCoinMagnet");
 		Device.Wait(0.2f);
 		Assert.True(magnet.enabled);
 		Assert.True(Device.Click("HUDScreen.OnStartPause true"));
@@ -95,7 +94,7 @@ public class RideAndMusicTests
 		Device.Wait(1f);
 		Assert.Equal(22000f, Mixer("LowPassFreq"));
 		Assert.True(Music().loop);
-		Touch(Place("ROCK", 3f));
+		Place("ROCK", 3f);
 		Device.Wait(5f);
 		Assert.Equal(GameLogic.GameState.DEATH, Logic.gameState);
 		Assert.Equal(300f, Mixer("LowPassFreq"));
@@ -108,11 +107,11 @@ public class RideAndMusicTests
 	public void TheMissionsWindowShowsTheMissionsEarlyInARun()
 	{
 		RunTests.StartRun();
-		Device.Wait(1f);
+		Ride(1f);
 		string screen = Device.Screen();
 		Assert.Contains("[MissionsWindow]", screen);
 		Assert.Contains(Logic.ThisMissionHandler.GetSecondaryMission(0).GetGenericText(), screen);
-		Device.Wait(5f);
+		Ride(5f);
 		Assert.DoesNotContain("[MissionsWindow]", Device.Screen());
 		Assert.Equal(GameLogic.GameState.GAME, Logic.gameState);
 	}
@@ -125,7 +124,7 @@ public class RideAndMusicTests
 		while (!mission.isCompleted)
 			mission.OnEvent();
 		Logic.ItemManager.TakeReincarnateTokens(Logic.ItemManager.GetReincarnateTokensBalance());
-		Touch(Place("ROCK", 3f));
+		Place("ROCK", 3f);
 		Device.Wait(5f);
 		Device.Click("ReincarnateButton.OnClick");
 		Device.Wait(15f);

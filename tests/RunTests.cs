@@ -1,5 +1,6 @@
 // Jobs 21-32 (the run), through the start's scene: a run started from the main menu and played with swipes, taps and
-// time. Trigger contacts are the engine's part: the tests raise them as Unity would (OnTriggerEnter on the player).
+// time. The engine stand-in raises the trigger contacts; a test places the object to meet in the player's lane ahead,
+// as a segment would, and lets the run reach it.
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
@@ -38,18 +39,6 @@ public class RunTests
 		Device.Wait(6f);
 	}
 
-	// the nearest object of the kind ahead of the player
-	static T Ahead<T>() where T : Component
-	{
-		return Object.FindObjectsOfType<T>().Where(o => o.transform.position.z > Player.Position.z).OrderBy(o => o.transform.position.z).First();
-	}
-
-	// the engine's part: the player's trigger touches the nearest object of the kind ahead
-	internal static void Hit<T>() where T : Component
-	{
-		Touch(Ahead<T>().gameObject);
-	}
-
 	// the engine's part: the shown character model's animation raises the event
 	internal static void AnimationEvent(string method, string argument = null)
 	{
@@ -60,9 +49,41 @@ public class RunTests
 			handler.SendMessage(method, argument);
 	}
 
+	// the distance to the nearest obstacle ahead in the lane, and its box
+	static (float distance, Bounds box) Obstacle(int lane)
+	{
+		float z = Player.Position.z, x = lane * 2f;
+		return Object.FindObjectsOfType<Collider>().Where(c => c.enabled && c.gameObject.layer == LayerMask.NameToLayer("Obstacle"))
+			.Select(c => (c.bounds.min.z - z, c.bounds)).Where(o => o.Item2.max.z > z && o.Item2.min.x < x + 0.6f && o.Item2.max.x > x - 0.6f)
+			.DefaultIfEmpty((float.MaxValue, default(Bounds))).Min();
+	}
+
+	// the player's part in a run a test lets go on: every tenth of a second, an obstacle close ahead is left for the
+	// lane whose next obstacle is farther, or jumped (ducked when it stands high) when no lane is clearer
+	internal static void Ride(float seconds)
+	{
+		for (float t = 0f; t < seconds; t += 0.1f)
+		{
+			int lane = Mathf.Clamp((int)Player.currentLane, -1, 1);
+			var ahead = Obstacle(lane);
+			if (ahead.distance < 15f)
+			{
+				int best = lane;
+				foreach (int side in new[] { lane - 1, lane + 1 })
+					if (side >= -1 && side <= 1 && Obstacle(side).distance > Obstacle(best).distance + 3f)
+						best = side;
+				if (best != lane)
+					Device.Swipe(best < lane ? "left" : "right");
+				else if (ahead.distance < 5f)
+					Device.Swipe(ahead.box.min.y > 0.7f ? "down" : "up");
+			}
+			Device.Wait(0.1f);
+		}
+	}
+
 	static void Die()
 	{
-		Hit<HitableObstacles>();
+		Place("ROCK", 5f);
 		Device.Wait(5f);
 		Assert.Equal(GameLogic.GameState.DEATH, Logic.gameState);
 	}
@@ -99,17 +120,17 @@ public class RunTests
 	{
 		StartRun();
 		Device.Swipe("left");
-		Device.Wait(1f);
+		Device.Wait(0.5f);
 		Assert.Equal(PlayerInfo.Path.Left, Player.currentLane);
 		Assert.Equal(-2f, Player.Position.x, 1);
 		Device.Swipe("up");
 		Device.Wait(0.1f);
 		Assert.True(Has<StateJumping>());
-		Device.Wait(2f);
+		Ride(2f);
 		Device.Swipe("down");
 		Device.Wait(0.1f);
 		Assert.True(Has<StateCrouching>());
-		Device.Wait(2f);
+		Ride(2f);
 		Shields().GiveProduct(ShieldId, 1);
 		Device.Tap();
 		Device.Tap();
@@ -136,9 +157,9 @@ public class RunTests
 	{
 		StartRun();
 		Device.Swipe("right");
-		Device.Wait(1f);
+		Device.Wait(0.5f);
 		Device.Swipe("right");
-		Device.Wait(1f);
+		Device.Wait(0.5f);
 		Assert.Equal(PlayerInfo.Path.Right, Player.currentLane);
 		Assert.Equal(2f, Player.Position.x, 1);
 	}
@@ -150,9 +171,9 @@ public class RunTests
 	{
 		StartRun();
 		float distance = Player.distance, speed = Player.speed;
-		Device.Wait(20f);
+		Ride(10f);
 		int roads = Object.FindObjectsOfType<Visibility>().Count(v => v.name.StartsWith("ROAD"));
-		Device.Wait(20f);
+		Ride(10f);
 		Assert.True(Player.SegmentsFinished >= 2);
 		Assert.True(Player.distance > distance + 100f);
 		Assert.Equal((int)Player.distance, Player.score);
@@ -165,14 +186,11 @@ public class RunTests
 	public void CoinsAndPowerUpsAreCollected()
 	{
 		StartRun();
-		Hit<CurrencyBehaviour>();
+		Place("CURRENCY", 5f);
 		Device.Wait(1f);
 		Assert.True(Player.coins >= 1);
-		Device.Wait(1f);
-		PowerUpBehaviour powerUp = Ahead<PowerUpBehaviour>();
-		powerUp.m_powerUp = PowerUpType.COINMAGNET;
-		Touch(powerUp.gameObject);
-		Device.Wait(0.2f);
+		Place("POWERUP", 5f, chance: "pCoinMagnet");
+		Device.Wait(0.5f);
 		Assert.True(Has<StateCoinMagnet>());
 	}
 	#endregion
@@ -187,7 +205,7 @@ public class RunTests
 		Assert.True(Player.isDead);
 		Assert.Contains("[ReincarnateWindow]", Device.Screen());
 		Assert.True(Device.Click("ReincarnateButton.OnClick"));
-		Device.Wait(5f);
+		Ride(5f);
 		Assert.Equal(GameLogic.GameState.GAME, Logic.gameState);
 		Assert.False(Player.isDead);
 		Assert.Equal(0, Logic.ItemManager.GetReincarnateTokensBalance());
@@ -219,9 +237,11 @@ public class RunTests
 	public void AShieldBreaksInsteadOfThePlayer()
 	{
 		StartRun();
-		Player.executePowerUp(PowerUpType.SHIELD);
+		Shields().GiveProduct(ShieldId, 1);
+		Device.Tap();
+		Device.Tap();
 		Device.Wait(0.2f);
-		Hit<HitableObstacles>();
+		Place("ROCK", 5f);
 		Device.Wait(0.5f);
 		Assert.False(Player.isDead);
 		Assert.False(Has<StateShieldPW>());
@@ -242,7 +262,7 @@ public class RunTests
 		Device.Wait(1f);
 		Assert.Equal(z, Player.Position.z, 1);
 		Assert.True(Device.Click("QuitGame.OnBackButton"));
-		Device.Wait(5f);
+		Ride(5f);
 		Assert.Equal(GameLogic.GameState.GAME, Logic.gameState);
 		Assert.True(Player.Position.z > z + 10f);
 	}
@@ -262,30 +282,23 @@ public class RunTests
 
 	#region Animals, ramps, the spirit gate, the camera (jobs 25, 26, 29, 32)
 	// MapManager's part for a test: a pooled object of the kind placed ahead of the player, as a segment places it
-	// (in the player's lane, or on the ground at x)
-	internal static GameObject Place(string key, float ahead, float? x = null)
+	// (in the player's lane, or on the ground at x); a power-up spot with the segment's chance of 100 for one power-up
+	internal static GameObject Place(string key, float ahead, float? x = null, string chance = null)
 	{
 		GameObject go = ((Component)ObjectsPoolManager.GetInstance().GetObject(key)).gameObject;
 		go.transform.position = x == null ? Player.Position + new Vector3(0f, 0f, ahead) : new Vector3(x.Value, 0f, Player.Position.z + ahead);
+		if (chance != null)
+			Assert.True(SegmentDataLoader.CreatePowerUp(new Dictionary<string, string> { { chance, "100" } }, go, false));
 		go.SetActive(true);
-		MovingObstaclesBehaviour animal = go.GetComponent<MovingObstaclesBehaviour>();
-		if (animal != null)
-			animal.m_PlayerDistance = 30f;
 		Device.Wait(0.1f);
 		return go;
-	}
-
-	internal static void Touch(GameObject go)
-	{
-		Logic.player.SendMessage("OnTriggerEnter", go.GetComponent<Collider>());
 	}
 
 	[Fact]
 	public void TheBuffaloIsMountedOnContact()
 	{
 		StartRun();
-		GameObject buffalo = Place("BUFFALO", 15f);
-		Touch(buffalo);
+		Place("BUFFALO", 10f);
 		Device.Wait(0.5f);
 		AnimationEvent("AnimalMountFinish", "BUFFALO");
 		Device.Wait(0.5f);
@@ -297,11 +310,11 @@ public class RunTests
 	public void RampsAndTheSuperJumpLiftThePlayer()
 	{
 		StartRun();
-		Touch(Place("RAMP", 3f));
+		Place("RAMP", 3f);
 		Device.Wait(0.2f);
 		Assert.True(Has<StateOnRamp>());
-		Device.Wait(2f);
-		Touch(Place("SUPERJUMP", 3f));
+		Ride(2f);
+		Place("SUPERJUMP", 3f);
 		Device.Wait(0.5f);
 		Assert.True(Has<StateSuperJump>());
 		Assert.True(Player.Position.y > 3f);
@@ -311,7 +324,7 @@ public class RunTests
 	public void TheSpiritGateStartsTheGiftToTheSpirit()
 	{
 		StartRun();
-		Touch(Place("SPIRITGATE", 3f));
+		Place("SPIRITGATE", 3f);
 		Device.Wait(0.5f);
 		Assert.True(Has<StateGiftToSpirit>());
 		Assert.True(Player.Position.y > 1f);
@@ -322,7 +335,7 @@ public class RunTests
 	{
 		StartRun();
 		Vector3 camera = Camera.main.transform.position;
-		Device.Wait(3f);
+		Ride(3f);
 		Vector3 now = Camera.main.transform.position;
 		Assert.True(now.z > camera.z + 20f);
 		Assert.InRange(Player.Position.z - now.z, 0f, 10f);

@@ -323,10 +323,10 @@ public class ServiceTests
 		Assert.Equal(1, SIGManager.purchaseModule.GetObjectUpgradeLevel("buffalo_id"));
 	}
 
-	// the engine's part: the player's trigger touches the nearest obstacle ahead
+	// a rock placed in the player's lane ahead, as a segment would: the run meets it
 	static void HitAnObstacle()
 	{
-		RunTests.Hit<HitableObstacles>();
+		RunTests.Place("ROCK", 5f);
 		Device.Wait(5f);
 	}
 
