@@ -57,7 +57,7 @@ public class RideAndMusicTests
 		Device.Wait(0.5f);
 		Assert.True(Has<StateOnDoubleRamp>());
 		Assert.True(Player.Position.y > 3f);
-		Device.Wait(3f);
+		Ride(3f);
 		Assert.False(Has<StateOnDoubleRamp>());
 		Assert.True(Has<StateGrounded>() && Has<StateMovingForward>());
 		Assert.Equal(0f, Player.Position.y, 0);
