@@ -130,6 +130,7 @@ public static class Run
 		// the drop-in clip's animation events: the camera follows, then the character walks onto the ramp
 		model.GetComponent<Animator>().AddClipEvent("BeginDropIn", 0.5f, "DropInCamera");
 		model.GetComponent<Animator>().AddClipEvent("BeginDropIn", 1f, "DropInWalk");
+		SpiritClips(model.GetComponent<Animator>());
 		GameObject board = Part(model, "Skateboard", Vector3.zero, typeof(Skateboard));
 		// the dummy is the model's bone the board moves onto at Start
 		board.GetComponent<Skateboard>().skateboardDummy = Part(model, "SkateboardDummy", Vector3.zero).transform;
@@ -286,14 +287,53 @@ public static class Run
 		animation.coinTrigger = Trigger(Part(animation.gameObject, "CoinTrigger", Vector3.zero), new Vector3(3f, 3f, 3f));
 	}
 
+	// the spirit gate: its trigger lifts the player to the end point at the top (ARRIVAL), where the spirit of the mission
+	// hands over the crystal, itself a trigger the waiting player meets (CRYSTAL_RECEIVE); the player drops back in along
+	// the gate's own path, registered for SPIRIT_JUMP_PLAYER_DROP_IN when the gate is placed
 	static void Gate(GameObject go)
 	{
 		SpiritJumpGateTrigger gate = go.GetComponent<SpiritJumpGateTrigger>();
 		gate.phase = StateGiftToSpirit.SpiritJumpPhase.GOING_UP;
 		gate.gateTransform = Part(go, "Gate", Vector3.zero).transform;
-		GameObject end = Part(go, "EndPoint", new Vector3(0f, 40f, 60f), typeof(SpiritJumpGateTrigger));
+		Vector3 top = new Vector3(0f, 40f, 60f);
+		GameObject end = Part(go, "EndPoint", top, typeof(SpiritJumpGateTrigger));
 		Trigger(end, new Vector3(12f, 4f, 2f));
 		end.GetComponent<SpiritJumpGateTrigger>().phase = StateGiftToSpirit.SpiritJumpPhase.ARRIVAL;
 		gate.endPoint = end.transform;
+		// kept on the track until the player has dropped back in past the path's end
+		go.GetComponent<Visibility>().removeDistance = 120f;
+
+		SpiritGate spiritGate = go.GetComponent<SpiritGate>();
+		int count = (int)AnimalSpirit.COUNT;
+		spiritGate.spirits = new GameObject[count];
+		spiritGate.offerings = new GameObject[count];
+		for (int i = 0; i < count; i++)
+		{
+			// the spirit's crystal clip hands the crystal over through its event
+			spiritGate.spirits[i] = Part(go, (AnimalSpirit)i + "Spirit", top + new Vector3(0f, 0f, 10f), typeof(Animator), typeof(SpiritOfferingEvents));
+			spiritGate.spirits[i].GetComponent<Animator>().AddClipEvent("Crystal", 1.5f, "Crystal");
+			spiritGate.offerings[i] = Part(go, (AnimalSpirit)i + "Offering", top + new Vector3(0f, 0f, 5f), typeof(Animator));
+		}
+		spiritGate.crystal = Part(go, "Crystal", top, typeof(Animator), typeof(SpiritJumpGateTrigger));
+		Trigger(spiritGate.crystal, Vector3.one);
+		spiritGate.crystal.GetComponent<SpiritJumpGateTrigger>().phase = StateGiftToSpirit.SpiritJumpPhase.CRYSTAL_RECEIVE;
+		GameObject font = Part(go, "SkateFont", top + new Vector3(0f, 5f, 15f), typeof(SpiritGateMessageGenerator));
+		// the message's text is art: one blank line
+		font.GetComponent<SpiritGateMessageGenerator>().messages = new[] { new SpiritGateMessage {
+			messageLines = new[] { new SpiritGateMessageLine { text = string.Empty } } } };
+		Fill(font);
+		spiritGate.skateFont = font.GetComponent<SpiritGateMessageGenerator>();
+
+		GameObject path = Part(go, "DropInPath", Vector3.zero, typeof(LeanTweenPath), typeof(LTAnimationPath));
+		path.GetComponent<LTAnimationPath>().animationID = LTAnimationID.SPIRIT_JUMP_PLAYER_DROP_IN;
+		Vector3[] points = { top, top + new Vector3(0f, 0f, 20f), new Vector3(0f, 10f, 90f), new Vector3(0f, 0f, 100f) };
+		path.GetComponent<LeanTweenPath>().pts = Array.ConvertAll(points, p => Part(path, "pt", p).transform);
+	}
+
+	// the character's spirit clips: the offering clip hands the gift over, then the character jumps back down
+	static void SpiritClips(Animator animator)
+	{
+		animator.AddClipEvent("SpiritOffering", 1f, "SpiritOfferingAnimationEvent");
+		animator.AddClipEvent("SpiritOffering", 4f, "SpiritDropIn");
 	}
 }
