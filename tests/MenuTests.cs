@@ -213,20 +213,28 @@ public class MenuTests
 	[Fact]
 	public void LevelUpShowsAnUnlockScreenPerRewardOfTheLevel()
 	{
-		Menu();
+		RunTests.GiftToTheSpirit();
 		ItemManager items = GameLogic.GetInstance().ItemManager;
-		while (!items.IsWaitingForCrystalReward())
-			Data.SetAmountCrystals();
-		items.WisdomCrystalLevelUp();
-		// as a run's end queues it after the crystal screen's level-up
-		newUIManager.GetInstance().GetComponent<ModalQueue>().EnqueueModal(ModalViewGUIPrefab.LoadModalView<UnlockScreen>(6));
+		RunTests.Quit();
+		Click("HighScoreScreen.OnMenuPressed");
 		Device.Wait(1f);
+		Assert.Contains("m_title: LEVEL UP!", Device.Screen());
+		// the first crystal's window, the level-up message, the pyramid
+		for (int i = 0; i < 3; i++)
+		{
+			Click("WisdomCrystalScreen.OnClick");
+			Device.Wait(1f);
+		}
 		Assert.Contains("m_name: UNLOCKED_BUFFALO", Device.Screen());
 		Click("UnlockScreen.OnClick");
 		Assert.Contains("m_name: UNLOCKED_MULTIPLIER x2", Device.Screen());
 		Click("UnlockScreen.OnClick");
 		Assert.DoesNotContain("[UnlockScreen]", Device.Screen());
 		Assert.Equal(2, items.GetCurrentCrystalLevel());
+		Click("OnDropInButton", "OnButtonPress");
+		RunTests.PlayUntil(() => GameLogic.GetInstance().gameState == GameLogic.GameState.GAME);
+		RunTests.Quit();
+		Assert.Contains("[StarterSaleWindow]", Device.Screen());
 	}
 
 	[Fact]

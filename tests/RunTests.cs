@@ -317,6 +317,92 @@ public class RunTests
 		Assert.True(Player.Position.y > 1f);
 	}
 
+	internal static PrimaryMission Mission { get { return Logic.GetComponent<MissionsHandler>().GetPrimaryMission(); } }
+
+	// the box of an obstacle within the distance ahead in the lane at x
+	static Bounds? Blocked(float x, float ahead)
+	{
+		float z = Player.Position.z;
+		foreach (HitableObstacles o in Object.FindObjectsOfType<HitableObstacles>())
+		{
+			Bounds b = o.GetComponent<Collider>().bounds;
+			if (b.max.z > z && b.min.z < z + ahead && b.min.x < x + 0.5f && b.max.x > x - 0.5f)
+				return b;
+		}
+		return null;
+	}
+
+	// the player's part until done: swipes around what blocks the lane ahead, or over or under it when every lane is blocked
+	internal static void PlayUntil(System.Func<bool> done)
+	{
+		for (int i = 0; i < 3000 && !done(); i++)
+		{
+			Device.Wait(0.1f);
+			float x = (int)Player.currentLane * 2f;
+			Bounds? block = Blocked(x, 12f);
+			if (Logic.gameState != GameLogic.GameState.GAME || block == null)
+				continue;
+			float free = new[] { x - 2f, x + 2f }.FirstOrDefault(side => Mathf.Abs(side) <= 2f && Blocked(side, 16f) == null, x);
+			Device.Swipe(free < x ? "left" : free > x ? "right" : block.Value.min.y > 0.5f ? "down" : "up");
+		}
+		Assert.True(done(), Device.Screen());
+	}
+
+	// the run quit from the pause menu
+	internal static void Quit()
+	{
+		Assert.True(Device.Click("HUDScreen.OnStartPause true"));
+		Device.Wait(1f);
+		Assert.True(Device.Click("QuitGame.OnUserAcknowledgement true"));
+		Device.Wait(5f);
+	}
+
+	// a new player's way to the spirit: the tutorial run played until the grass is affordable, the grass bought and paid
+	// to grow at once (the growing step's button), the spirit found from the missions screen; the gate lifts the player,
+	// the crystal is received, the offering made, the player drops back in
+	internal static void GiftToTheSpirit()
+	{
+		Boot.Start();
+		Assert.True(Device.Click("ChooseCharacter"));
+		Device.Wait(1f);
+		Assert.True(Device.Click("OnButtonPress"));
+		PlayUntil(() => Logic.fte.currentStep == FTEStep.BuyGrass);
+		// the high score screen goes on to the summary
+		Quit();
+		Assert.True(Device.Click("HighScoreScreen.OnMenuPressed"));
+		Device.Wait(3f);
+		Assert.True(Device.Click("OnMissionsButton"));
+		Device.Wait(0.5f);
+		// TEMP until issue-15b shapes the growing step's button: its price text only
+		foreach (PrimaryMissionFrame f in Object.FindObjectsOfType<PrimaryMissionFrame>())
+			foreach (MissionStep m in f.m_steps)
+				if (m is TimeStep t)
+					t.m_buyButton.m_allText = new[] { t.m_buyButton.m_allText[0] };
+		Assert.True(Device.Click("BuyStep.OnClickButton"));
+		Device.Wait(0.5f);
+		Assert.True(Device.Click("TimeStep.OnClickButton"));
+		Device.Wait(0.5f);
+		Assert.True(Device.Click("FindStep.OnPressButton"));
+		PlayUntil(() => Has<StateGiftToSpirit>());
+		PlayUntil(() => Object.FindObjectOfType<SpiritScreen>() != null);
+		Assert.True(Player.Position.y > 30f);
+		Assert.True(Device.Click("SpiritScreen.OnClickButton"));
+		PlayUntil(() => !Has<StateGiftToSpirit>());
+	}
+
+	[Fact]
+	public void ANewPlayersGiftToTheSpiritCompletesThePrimaryMission()
+	{
+		GiftToTheSpirit();
+		Assert.Equal(1, Mission.index);
+		Assert.Equal(1, MenuTests.Data.GetAmountCrystals());
+		float z = Player.Position.z;
+		PlayUntil(() => Player.Position.z > z + 30f);
+		Assert.Equal(GameLogic.GameState.GAME, Logic.gameState);
+		Assert.Equal(0f, Player.Position.y, 1);
+		Assert.Contains("[HUDScreen]", Device.Screen());
+	}
+
 	[Fact]
 	public void TheCameraFollowsThePlayer()
 	{
