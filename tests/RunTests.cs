@@ -385,11 +385,6 @@ public class RunTests
 		Device.Wait(3f);
 		Assert.True(Device.Click("OnMissionsButton"));
 		Device.Wait(0.5f);
-		// TEMP until issue-15b shapes the growing step's button: its price text only
-		foreach (PrimaryMissionFrame f in Object.FindObjectsOfType<PrimaryMissionFrame>())
-			foreach (MissionStep m in f.m_steps)
-				if (m is TimeStep t)
-					t.m_buyButton.m_allText = new[] { t.m_buyButton.m_allText[0] };
 		Assert.True(Device.Click("BuyStep.OnClickButton"));
 		Device.Wait(0.5f);
 		Assert.True(Device.Click("TimeStep.OnClickButton"));
