@@ -216,6 +216,7 @@ public class MenuTests
 		RunTests.GiftToTheSpirit();
 		ItemManager items = GameLogic.GetInstance().ItemManager;
 		RunTests.Quit();
+		// after the best score so far
 		Click("HighScoreScreen.OnMenuPressed");
 		Device.Wait(1f);
 		Assert.Contains("m_title: LEVEL UP!", Device.Screen());
@@ -231,6 +232,7 @@ public class MenuTests
 		Click("UnlockScreen.OnClick");
 		Assert.DoesNotContain("[UnlockScreen]", Device.Screen());
 		Assert.Equal(2, items.GetCurrentCrystalLevel());
+		RunTests.ToSummary();
 		Click("OnDropInButton", "OnButtonPress");
 		RunTests.PlayUntil(() => GameLogic.GetInstance().gameState == GameLogic.GameState.GAME);
 		RunTests.Quit();

@@ -344,32 +344,11 @@ public class RunTests
 
 	internal static PrimaryMission Mission { get { return Logic.GetComponent<MissionsHandler>().GetPrimaryMission(); } }
 
-	// the box of an obstacle within the distance ahead in the lane at x
-	static Bounds? Blocked(float x, float ahead)
-	{
-		float z = Player.Position.z;
-		foreach (HitableObstacles o in Object.FindObjectsOfType<HitableObstacles>())
-		{
-			Bounds b = o.GetComponent<Collider>().bounds;
-			if (b.max.z > z && b.min.z < z + ahead && b.min.x < x + 0.5f && b.max.x > x - 0.5f)
-				return b;
-		}
-		return null;
-	}
-
-	// the player's part until done: swipes around what blocks the lane ahead, or over or under it when every lane is blocked
+	// the player's part until done, a tenth of a second at a time
 	internal static void PlayUntil(System.Func<bool> done)
 	{
 		for (int i = 0; i < 3000 && !done(); i++)
-		{
-			Device.Wait(0.1f);
-			float x = (int)Player.currentLane * 2f;
-			Bounds? block = Blocked(x, 12f);
-			if (Logic.gameState != GameLogic.GameState.GAME || block == null)
-				continue;
-			float free = new[] { x - 2f, x + 2f }.FirstOrDefault(side => Mathf.Abs(side) <= 2f && Blocked(side, 16f) == null, x);
-			Device.Swipe(free < x ? "left" : free > x ? "right" : block.Value.min.y > 0.5f ? "down" : "up");
-		}
+			Ride(0.1f);
 		Assert.True(done(), Device.Screen());
 	}
 
@@ -382,6 +361,18 @@ public class RunTests
 		Device.Wait(5f);
 	}
 
+	// on to the summary: the high score screen goes on, a mystery box the run brought is opened and closed
+	internal static void ToSummary()
+	{
+		for (int i = 0; i < 10 && !Device.Screen().Contains("[SummaryScreen]"); i++)
+		{
+			if (!Device.Click("HighScoreScreen.OnMenuPressed"))
+				Device.Click("MysteryBoxScreen.OnClick");
+			Device.Wait(1f);
+		}
+		Assert.Contains("[SummaryScreen]", Device.Screen());
+	}
+
 	// a new player's way to the spirit: the tutorial run played until the grass is affordable, the grass bought and paid
 	// to grow at once (the growing step's button), the spirit found from the missions screen; the gate lifts the player,
 	// the crystal is received, the offering made, the player drops back in
@@ -392,10 +383,8 @@ public class RunTests
 		Device.Wait(1f);
 		Assert.True(Device.Click("OnButtonPress"));
 		PlayUntil(() => Logic.fte.currentStep == FTEStep.BuyGrass);
-		// the high score screen goes on to the summary
 		Quit();
-		Assert.True(Device.Click("HighScoreScreen.OnMenuPressed"));
-		Device.Wait(3f);
+		ToSummary();
 		Assert.True(Device.Click("OnMissionsButton"));
 		Device.Wait(0.5f);
 		Assert.True(Device.Click("BuyStep.OnClickButton"));
