@@ -232,11 +232,11 @@ public class MenuTests
 		Click("UnlockScreen.OnClick");
 		Assert.DoesNotContain("[UnlockScreen]", Device.Screen());
 		Assert.Equal(2, items.GetCurrentCrystalLevel());
-		RunTests.ToSummary();
+		RunTests.GoOnTo("[SummaryScreen]");
 		Click("OnDropInButton", "OnButtonPress");
 		RunTests.PlayUntil(() => GameLogic.GetInstance().gameState == GameLogic.GameState.GAME);
 		RunTests.Quit();
-		Assert.Contains("[StarterSaleWindow]", Device.Screen());
+		RunTests.GoOnTo("[StarterSaleWindow]");
 	}
 
 	[Fact]

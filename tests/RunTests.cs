@@ -361,16 +361,16 @@ public class RunTests
 		Device.Wait(5f);
 	}
 
-	// on to the summary: the high score screen goes on, a mystery box the run brought is opened and closed
-	internal static void ToSummary()
+	// on past the high score screen and any mystery box the run brought (opened and closed) to the panel
+	internal static void GoOnTo(string panel)
 	{
-		for (int i = 0; i < 10 && !Device.Screen().Contains("[SummaryScreen]"); i++)
+		for (int i = 0; i < 10 && !Device.Screen().Contains(panel); i++)
 		{
 			if (!Device.Click("HighScoreScreen.OnMenuPressed"))
 				Device.Click("MysteryBoxScreen.OnClick");
 			Device.Wait(1f);
 		}
-		Assert.Contains("[SummaryScreen]", Device.Screen());
+		Assert.Contains(panel, Device.Screen());
 	}
 
 	// a new player's way to the spirit: the tutorial run played until the grass is affordable, the grass bought and paid
@@ -384,7 +384,7 @@ public class RunTests
 		Assert.True(Device.Click("OnButtonPress"));
 		PlayUntil(() => Logic.fte.currentStep == FTEStep.BuyGrass);
 		Quit();
-		ToSummary();
+		GoOnTo("[SummaryScreen]");
 		Assert.True(Device.Click("OnMissionsButton"));
 		Device.Wait(0.5f);
 		Assert.True(Device.Click("BuyStep.OnClickButton"));
