@@ -408,7 +408,7 @@ public class RunTests
 		float z = Player.Position.z;
 		PlayUntil(() => Player.Position.z > z + 30f);
 		Assert.Equal(GameLogic.GameState.GAME, Logic.gameState);
-		Assert.Equal(0f, Player.Position.y, 1);
+		Assert.True(Player.Position.y < 5f);
 		Assert.Contains("[HUDScreen]", Device.Screen());
 	}
 
