@@ -135,6 +135,7 @@ public static class Run
 		foreach (EventServer.EagleDropInPhase phase in new[] { EventServer.EagleDropInPhase.DismountStart,
 			EventServer.EagleDropInPhase.DismountSwitch, EventServer.EagleDropInPhase.HoverStart })
 			model.GetComponent<Animator>().AddClipEvent("EagleDropIn_Start", 3f + 1.5f * (int)phase, "EagleDropInAnimationEvent", (int)phase);
+		SpiritClips(model.GetComponent<Animator>());
 		animation.skateboardContainer = model.transform.Find("Skateboard").gameObject;
 		animation.lowPoly01 = model.transform.Find("LowPoly01").gameObject;
 		animation.fullDetail = model.transform.Find("FullDetail").gameObject;
@@ -303,14 +304,53 @@ public static class Run
 		animation.coinTrigger = Trigger(Part(animation.gameObject, "CoinTrigger", Vector3.zero), new Vector3(3f, 3f, 3f));
 	}
 
+	// the spirit gate: its trigger lifts the player to the end point at the top (ARRIVAL), where the spirit of the mission
+	// hands over the crystal, itself a trigger the waiting player meets (CRYSTAL_RECEIVE); the player drops back in along
+	// the gate's own path, registered for SPIRIT_JUMP_PLAYER_DROP_IN when the gate is placed
 	static void Gate(GameObject go)
 	{
 		SpiritJumpGateTrigger gate = go.GetComponent<SpiritJumpGateTrigger>();
 		gate.phase = StateGiftToSpirit.SpiritJumpPhase.GOING_UP;
 		gate.gateTransform = Part(go, "Gate", Vector3.zero).transform;
-		GameObject end = Part(go, "EndPoint", new Vector3(0f, 40f, 60f), typeof(SpiritJumpGateTrigger));
+		Vector3 top = new Vector3(0f, 40f, 60f);
+		GameObject end = Part(go, "EndPoint", top, typeof(SpiritJumpGateTrigger));
 		Trigger(end, new Vector3(12f, 4f, 2f));
 		end.GetComponent<SpiritJumpGateTrigger>().phase = StateGiftToSpirit.SpiritJumpPhase.ARRIVAL;
 		gate.endPoint = end.transform;
+		// kept on the track until the player has dropped back in past the path's end
+		go.GetComponent<Visibility>().removeDistance = 120f;
+
+		SpiritGate spiritGate = go.GetComponent<SpiritGate>();
+		int count = (int)AnimalSpirit.COUNT;
+		spiritGate.spirits = new GameObject[count];
+		spiritGate.offerings = new GameObject[count];
+		for (int i = 0; i < count; i++)
+		{
+			// the spirit's crystal clip hands the crystal over through its event
+			spiritGate.spirits[i] = Part(go, (AnimalSpirit)i + "Spirit", top + new Vector3(0f, 0f, 10f), typeof(Animator), typeof(SpiritOfferingEvents));
+			spiritGate.spirits[i].GetComponent<Animator>().AddClipEvent("Crystal", 1.5f, "Crystal");
+			spiritGate.offerings[i] = Part(go, (AnimalSpirit)i + "Offering", top + new Vector3(0f, 0f, 5f), typeof(Animator));
+		}
+		spiritGate.crystal = Part(go, "Crystal", top, typeof(Animator), typeof(SpiritJumpGateTrigger));
+		Trigger(spiritGate.crystal, Vector3.one);
+		spiritGate.crystal.GetComponent<SpiritJumpGateTrigger>().phase = StateGiftToSpirit.SpiritJumpPhase.CRYSTAL_RECEIVE;
+		GameObject font = Part(go, "SkateFont", top + new Vector3(0f, 5f, 15f), typeof(SpiritGateMessageGenerator));
+		// the message's text is art: one blank line
+		font.GetComponent<SpiritGateMessageGenerator>().messages = new[] { new SpiritGateMessage {
+			messageLines = new[] { new SpiritGateMessageLine { text = string.Empty } } } };
+		Fill(font);
+		spiritGate.skateFont = font.GetComponent<SpiritGateMessageGenerator>();
+
+		GameObject path = Part(go, "DropInPath", Vector3.zero, typeof(LeanTweenPath), typeof(LTAnimationPath));
+		path.GetComponent<LTAnimationPath>().animationID = LTAnimationID.SPIRIT_JUMP_PLAYER_DROP_IN;
+		Vector3[] points = { top, top + new Vector3(0f, 0f, 20f), new Vector3(0f, 10f, 90f), new Vector3(0f, 0f, 100f) };
+		path.GetComponent<LeanTweenPath>().pts = Array.ConvertAll(points, p => Part(path, "pt", p).transform);
+	}
+
+	// the character's spirit clips: the offering clip hands the gift over, then the character jumps back down
+	static void SpiritClips(Animator animator)
+	{
+		animator.AddClipEvent("SpiritOffering", 1f, "SpiritOfferingAnimationEvent");
+		animator.AddClipEvent("SpiritOffering", 4f, "SpiritDropIn");
 	}
 }

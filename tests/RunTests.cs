@@ -342,6 +342,76 @@ public class RunTests
 		Assert.True(Player.Position.y > 1f);
 	}
 
+	internal static PrimaryMission Mission { get { return Logic.GetComponent<MissionsHandler>().GetPrimaryMission(); } }
+
+	// the player's part until done, a tenth of a second at a time
+	internal static void PlayUntil(System.Func<bool> done)
+	{
+		for (int i = 0; i < 3000 && !done(); i++)
+			Ride(0.1f);
+		Assert.True(done(), Device.Screen());
+	}
+
+	// the run quit from the pause menu
+	internal static void Quit()
+	{
+		Assert.True(Device.Click("HUDScreen.OnStartPause true"));
+		Device.Wait(1f);
+		Assert.True(Device.Click("QuitGame.OnUserAcknowledgement true"));
+		Device.Wait(5f);
+	}
+
+	// on past the high score screen and any mystery box the run brought (opened and closed) to the panel
+	internal static void GoOnTo(string panel)
+	{
+		for (int i = 0; i < 10 && !Device.Screen().Contains(panel); i++)
+		{
+			if (!Device.Click("HighScoreScreen.OnMenuPressed"))
+				Device.Click("MysteryBoxScreen.OnClick");
+			Device.Wait(1f);
+		}
+		Assert.Contains(panel, Device.Screen());
+	}
+
+	// a new player's way to the spirit: the tutorial run played until the grass is affordable, the grass bought and paid
+	// to grow at once (the growing step's button), the spirit found from the missions screen; the gate lifts the player,
+	// the crystal is received, the offering made, the player drops back in
+	internal static void GiftToTheSpirit()
+	{
+		Boot.Start();
+		Assert.True(Device.Click("ChooseCharacter"));
+		Device.Wait(1f);
+		Assert.True(Device.Click("OnButtonPress"));
+		PlayUntil(() => Logic.fte.currentStep == FTEStep.BuyGrass);
+		Quit();
+		GoOnTo("[SummaryScreen]");
+		Assert.True(Device.Click("OnMissionsButton"));
+		Device.Wait(0.5f);
+		Assert.True(Device.Click("BuyStep.OnClickButton"));
+		Device.Wait(0.5f);
+		Assert.True(Device.Click("TimeStep.OnClickButton"));
+		Device.Wait(0.5f);
+		Assert.True(Device.Click("FindStep.OnPressButton"));
+		PlayUntil(() => Has<StateGiftToSpirit>());
+		PlayUntil(() => Object.FindObjectOfType<SpiritScreen>() != null);
+		Assert.True(Player.Position.y > 30f);
+		Assert.True(Device.Click("SpiritScreen.OnClickButton"));
+		PlayUntil(() => !Has<StateGiftToSpirit>());
+	}
+
+	[Fact]
+	public void ANewPlayersGiftToTheSpiritCompletesThePrimaryMission()
+	{
+		GiftToTheSpirit();
+		Assert.Equal(1, Mission.index);
+		Assert.Equal(1, MenuTests.Data.GetAmountCrystals());
+		float z = Player.Position.z;
+		PlayUntil(() => Player.Position.z > z + 30f);
+		Assert.Equal(GameLogic.GameState.GAME, Logic.gameState);
+		Assert.True(Player.Position.y < 5f);
+		Assert.Contains("[HUDScreen]", Device.Screen());
+	}
+
 	[Fact]
 	public void TheCameraFollowsThePlayer()
 	{
