@@ -222,7 +222,7 @@ public class MenuTests
 		ItemManager items = GameLogic.GetInstance().ItemManager;
 		RunTests.Quit();
 		// after the best score so far
-		Click("HighScoreScreen.OnMenuPressed");
+		Click("OnMenuPressed");
 		Device.Wait(1f);
 		Assert.Contains("m_title: LEVEL UP!", Device.Screen());
 		// the first crystal's window, the level-up message, the pyramid

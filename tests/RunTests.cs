@@ -355,7 +355,7 @@ public class RunTests
 	// the run quit from the pause menu
 	internal static void Quit()
 	{
-		Assert.True(Device.Click("HUDScreen.OnStartPause true"));
+		Assert.True(Device.Click("OnStartPause true"));
 		Device.Wait(1f);
 		Assert.True(Device.Click("QuitGame.OnUserAcknowledgement true"));
 		Device.Wait(5f);
@@ -366,7 +366,7 @@ public class RunTests
 	{
 		for (int i = 0; i < 10 && !Device.Screen().Contains(panel); i++)
 		{
-			if (!Device.Click("HighScoreScreen.OnMenuPressed"))
+			if (!Device.Click("OnMenuPressed"))
 				Device.Click("MysteryBoxScreen.OnClick");
 			Device.Wait(1f);
 		}
@@ -385,13 +385,14 @@ public class RunTests
 		PlayUntil(() => Logic.fte.currentStep == FTEStep.BuyGrass);
 		Quit();
 		GoOnTo("[SummaryScreen]");
-		Assert.True(Device.Click("OnMissionsButton"));
+		// the summary's mission frame opens the missions screen
+		Assert.True(Device.Click("m_primaryMissionPrefab(Clone)"));
 		Device.Wait(0.5f);
 		Assert.True(Device.Click("BuyStep.OnClickButton"));
 		Device.Wait(0.5f);
 		Assert.True(Device.Click("TimeStep.OnClickButton"));
 		Device.Wait(0.5f);
-		Assert.True(Device.Click("FindStep.OnPressButton"));
+		Assert.True(Device.Click("OnPressButton"));
 		PlayUntil(() => Has<StateGiftToSpirit>());
 		PlayUntil(() => Object.FindObjectOfType<SpiritScreen>() != null);
 		Assert.True(Player.Position.y > 30f);
