@@ -386,7 +386,7 @@ public class RunTests
 		Quit();
 		GoOnTo("[SummaryScreen]");
 		// the summary's mission frame opens the missions screen
-		Assert.True(Device.Click("m_primaryMissionPrefab(Clone)"));
+		Assert.True(Device.Click("PrimaryMissionFrame(Clone)"));
 		Device.Wait(0.5f);
 		Assert.True(Device.Click("BuyStep.OnClickButton"));
 		Device.Wait(0.5f);
