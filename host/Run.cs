@@ -231,7 +231,9 @@ public static class Run
 				center = new Vector3(0f, 1.6f, 0f), tag = "Breakable", layer = "Obstacle" } },
 			{ "ROCK", new Kind { components = new[] { typeof(HitableObstacles), typeof(Rigidbody) }, size = new Vector3(2f, 3f, 2f),
 				center = new Vector3(0f, 1.5f, 0f), tag = "Breakable", layer = "Obstacle" } },
-			{ "HOLE", new Kind { components = new[] { typeof(HitableHoles) }, size = new Vector3(12f, 1f, 50f), center = new Vector3(0f, -0.5f, 0f),
+			// a hole's trigger reaches just above the ground, so a player running on over it is met (HitableHoles) and one in the
+			// air is not: the stand-in's ground has no gap to fall through
+			{ "HOLE", new Kind { components = new[] { typeof(HitableHoles) }, size = new Vector3(12f, 1.1f, 50f), center = new Vector3(0f, -0.45f, 0f),
 				layer = "Obstacle" } },
 			{ "CURRENCY", new Kind { components = new[] { typeof(CurrencyBehaviour), typeof(Rigidbody) }, size = Vector3.one, layer = "Collectable",
 				wire = go => go.GetComponent<CurrencyBehaviour>().m_currencyMesh = Part(go, "Mesh", Vector3.zero) } },
