@@ -187,10 +187,8 @@ public static class Device
 
 	static readonly string[] s_lanes = { "left rail", "left", "centre", "right", "right rail" };
 
-	static string Key(Visibility pooled) { return pooled.name.ToUpper().Replace("(CLONE)", ""); }
-
-	// in a run, what the player would see of the track: the player's lane (and the animal ridden), and in each lane the
-	// nearest objects ahead (their pool key and the distance to their front)
+	// in a run, what the player would see of the track: the player's lane (and the power-ups on, as the HUD's icons), and
+	// in each lane the nearest objects ahead (their pool key and the distance to their front)
 	static string Track()
 	{
 		GameLogic gl = GameLogic.GetInstance();
@@ -199,9 +197,9 @@ public static class Device
 		Vector3 player = gl.playerInfo.Position;
 		System.Text.StringBuilder sb = new System.Text.StringBuilder("track: lane ").Append(s_lanes[(int)gl.playerInfo.currentLane + 2])
 			.Append(", height ").Append(player.y.ToString("0.#", CultureInfo.InvariantCulture));
-		Visibility ridden = gl.player.GetComponentInChildren<Visibility>();
-		if (ridden != null)
-			sb.Append(", riding ").Append(Key(ridden));
+		IEnumerable<string> powerUps = gl.stateMachine.GetActiveStates().Where(t => typeof(StatePW).IsAssignableFrom(t)).Select(t => t.Name.Substring(5));
+		if (powerUps.Any())
+			sb.Append(", power-ups ").Append(string.Join(" ", powerUps));
 		sb.Append("\n");
 		for (int lane = -2; lane <= 2; lane++)
 		{
@@ -209,7 +207,7 @@ public static class Device
 			IEnumerable<string> ahead = UnityEngine.Object.FindObjectsOfType<Visibility>()
 				.Select(v => (v, collider: v.GetComponent<Collider>()))
 				.Where(o => o.collider != null && o.collider.enabled && !o.v.CompareTag("Floor"))
-				.Select(o => (key: Key(o.v), box: o.collider.bounds))
+				.Select(o => (key: o.v.name.ToUpper().Replace("(CLONE)", ""), box: o.collider.bounds))
 				.Where(o => o.box.max.z > player.z && o.box.min.z < player.z + 100f && o.box.min.x < x + 0.5f && o.box.max.x > x - 0.5f)
 				.OrderBy(o => o.box.min.z).Take(3).Select(o => o.key + " " + Mathf.Max(0f, o.box.min.z - player.z).ToString("0", CultureInfo.InvariantCulture));
 			if (ahead.Any())
