@@ -201,8 +201,8 @@ public static class Device
 
 	static readonly string[] s_lanes = { "left rail", "left", "centre", "right", "right rail" };
 
-	// in a run, what the player would see of the track: the player's lane, and in each lane the nearest objects ahead
-	// (their pool key and the distance to their front)
+	// in a run, what the player would see of the track: the player's lane (and the power-ups on, as the HUD's icons), and
+	// in each lane the nearest objects ahead (their pool key and the distance to their front)
 	static string Track()
 	{
 		GameLogic gl = GameLogic.GetInstance();
@@ -210,7 +210,11 @@ public static class Device
 			return "";
 		Vector3 player = gl.playerInfo.Position;
 		System.Text.StringBuilder sb = new System.Text.StringBuilder("track: lane ").Append(s_lanes[(int)gl.playerInfo.currentLane + 2])
-			.Append(", height ").Append(player.y.ToString("0.#", CultureInfo.InvariantCulture)).Append("\n");
+			.Append(", height ").Append(player.y.ToString("0.#", CultureInfo.InvariantCulture));
+		IEnumerable<string> powerUps = gl.stateMachine.GetActiveStates().Where(t => typeof(StatePW).IsAssignableFrom(t)).Select(t => t.Name.Substring(5));
+		if (powerUps.Any())
+			sb.Append(", power-ups ").Append(string.Join(" ", powerUps));
+		sb.Append("\n");
 		for (int lane = -2; lane <= 2; lane++)
 		{
 			float x = lane * 2f;
