@@ -136,6 +136,14 @@ public static class Run
 			EventServer.EagleDropInPhase.DismountSwitch, EventServer.EagleDropInPhase.HoverStart })
 			model.GetComponent<Animator>().AddClipEvent("EagleDropIn_Start", 3f + 1.5f * (int)phase, "EagleDropInAnimationEvent", (int)phase);
 		SpiritClips(model.GetComponent<Animator>());
+		// the rides' clips: each mount ends, and each dismount completes, after half a second, naming the animal
+		foreach (AnimalSpirit animal in new[] { AnimalSpirit.BUFFALO, AnimalSpirit.WOLF, AnimalSpirit.EAGLE })
+		{
+			foreach (EventServer.MountType mount in Enum.GetValues(typeof(EventServer.MountType)))
+				model.GetComponent<Animator>().AddClipEvent(animal.ToString().ToLower() + "_mount_" + mount.ToString().ToLower() + "_start", 0.5f,
+					"AnimalMountFinish", 0, animal.ToString());
+			model.GetComponent<Animator>().AddClipEvent(animal.ToString().ToLower() + "_dismount", 0.5f, "AnimalDismountComplete", 0, animal.ToString());
+		}
 		animation.skateboardContainer = model.transform.Find("Skateboard").gameObject;
 		animation.lowPoly01 = model.transform.Find("LowPoly01").gameObject;
 		animation.fullDetail = model.transform.Find("FullDetail").gameObject;

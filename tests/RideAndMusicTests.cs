@@ -14,9 +14,7 @@ public class RideAndMusicTests
 	{
 		RunTests.StartRun();
 		Place("WOLF", 10f);
-		Device.Wait(0.5f);
-		AnimationEvent("AnimalMountFinish", "WOLF");
-		Device.Wait(0.5f);
+		Device.Wait(1f);
 		StateRideWolfPW wolf = Logic.stateMachine.GetState<StateRideWolfPW>();
 		Assert.Equal(StatePW.RidingState.RIDING, wolf.state);
 	}

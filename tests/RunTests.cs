@@ -39,16 +39,6 @@ public class RunTests
 		Device.Wait(6f);
 	}
 
-	// the engine's part: the shown character model's animation raises the event
-	internal static void AnimationEvent(string method, string argument = null)
-	{
-		CharacterAnimationEventHandler handler = Object.FindObjectsOfType<CharacterAnimationEventHandler>().Single();
-		if (argument == null)
-			handler.SendMessage(method);
-		else
-			handler.SendMessage(method, argument);
-	}
-
 	// the distance to the nearest obstacle ahead in the lane, and its box
 	static (float distance, Bounds box) Obstacle(int lane)
 	{
@@ -307,15 +297,16 @@ public class RunTests
 	}
 
 	[Fact]
-	public void TheBuffaloIsMountedOnContact()
+	public void TheBuffaloIsMountedOnContactAndDismountedAtTheRidesEnd()
 	{
 		StartRun();
 		Place("BUFFALO", 10f);
-		Device.Wait(0.5f);
-		AnimationEvent("AnimalMountFinish", "BUFFALO");
-		Device.Wait(0.5f);
+		Device.Wait(2f);
 		Assert.True(Has<StateRideBuffaloPW>());
 		Assert.True(Player.isInvincible);
+		Assert.Equal(StatePW.RidingState.RIDING, Logic.stateMachine.GetState<StateRideBuffaloPW>().state);
+		PlayUntil(() => !Has<StateRideBuffaloPW>());
+		Assert.Equal(GameLogic.GameState.GAME, Logic.gameState);
 	}
 
 	[Fact]

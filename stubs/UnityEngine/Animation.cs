@@ -21,16 +21,18 @@ namespace UnityEngine
 			public string parameter, function;
 			public float time;
 			public int intParameter;
+			public string stringParameter;
 		}
 		[SerializeField] List<ClipEvent> m_clipEvents = new List<ClipEvent>();
 
 		public float speed { get { return m_Speed; } set { m_Speed = value; } }
 
 		// stand-in only: the clip that the parameter or state starts raises the function (an animation event) at the time,
-		// with the event's int for a function that takes one
-		public void AddClipEvent(string parameter, float time, string function, int intParameter = 0)
+		// with the event's string, else its int, for a function that takes one
+		public void AddClipEvent(string parameter, float time, string function, int intParameter = 0, string stringParameter = null)
 		{
-			m_clipEvents.Add(new ClipEvent { parameter = parameter, time = time, function = function, intParameter = intParameter });
+			m_clipEvents.Add(new ClipEvent { parameter = parameter, time = time, function = function, intParameter = intParameter,
+				stringParameter = stringParameter });
 		}
 
 		void StartClip(string parameter)
@@ -45,7 +47,8 @@ namespace UnityEngine
 		{
 			yield return new WaitForSeconds(e.time);
 			if (this != null && isActiveAndEnabled)
-				gameObject.SendMessage(e.function, e.intParameter, SendMessageOptions.DontRequireReceiver);
+				gameObject.SendMessage(e.function, string.IsNullOrEmpty(e.stringParameter) ? (object)e.intParameter : e.stringParameter,
+					SendMessageOptions.DontRequireReceiver);
 		}
 
 		public void SetBool(string name, bool value)
