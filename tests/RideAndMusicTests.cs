@@ -1,6 +1,6 @@
 // Jobs 25, 26 (the wolf, the eagle, grinds, double ramps), 32 (music and sound), 13 (the missions window and reminder) and
 // 20 (the tutorial's steps), through the start's scene. The engine stand-in raises the trigger contacts; the tests place
-// what the run meets, as a segment would, and raise the character model's animation events.
+// what the run meets, as a segment would.
 using System.Linq;
 using UnityEngine;
 using Xunit;
