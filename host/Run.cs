@@ -128,21 +128,22 @@ public static class Run
 		GameObject model = Model(player.transform, name);
 		CharacterAnimation animation = model.AddComponent<CharacterAnimation>();
 		model.AddComponent<CharacterAnimationEventHandler>();
+		Animator animator = model.GetComponent<Animator>();
 		// the drop-in clip's animation events: the camera follows, then the character walks onto the ramp
-		model.GetComponent<Animator>().AddClipEvent("BeginDropIn", 0.5f, "DropInCamera");
-		model.GetComponent<Animator>().AddClipEvent("BeginDropIn", 1f, "DropInWalk");
+		animator.AddClipEvent("BeginDropIn", 0.5f, "DropInCamera");
+		animator.AddClipEvent("BeginDropIn", 1f, "DropInWalk");
 		// the eagle drop-in clip's: the character lets go of the eagle as it arrives, switches over, then hovers
 		foreach (EventServer.EagleDropInPhase phase in new[] { EventServer.EagleDropInPhase.DismountStart,
 			EventServer.EagleDropInPhase.DismountSwitch, EventServer.EagleDropInPhase.HoverStart })
-			model.GetComponent<Animator>().AddClipEvent("EagleDropIn_Start", 3f + 1.5f * (int)phase, "EagleDropInAnimationEvent", (int)phase);
-		SpiritClips(model.GetComponent<Animator>());
+			animator.AddClipEvent("EagleDropIn_Start", 3f + 1.5f * (int)phase, "EagleDropInAnimationEvent", (int)phase);
+		SpiritClips(animator);
 		// the rides' clips: each mount ends, and each dismount completes, after half a second, naming the animal
 		foreach (AnimalSpirit animal in new[] { AnimalSpirit.BUFFALO, AnimalSpirit.WOLF, AnimalSpirit.EAGLE })
 		{
 			foreach (EventServer.MountType mount in Enum.GetValues(typeof(EventServer.MountType)))
-				model.GetComponent<Animator>().AddClipEvent(animal.ToString().ToLower() + "_mount_" + mount.ToString().ToLower() + "_start", 0.5f,
+				animator.AddClipEvent(animal.ToString().ToLower() + "_mount_" + mount.ToString().ToLower() + "_start", 0.5f,
 					"AnimalMountFinish", 0, animal.ToString());
-			model.GetComponent<Animator>().AddClipEvent(animal.ToString().ToLower() + "_dismount", 0.5f, "AnimalDismountComplete", 0, animal.ToString());
+			animator.AddClipEvent(animal.ToString().ToLower() + "_dismount", 0.5f, "AnimalDismountComplete", 0, animal.ToString());
 		}
 		animation.skateboardContainer = model.transform.Find("Skateboard").gameObject;
 		animation.lowPoly01 = model.transform.Find("LowPoly01").gameObject;
