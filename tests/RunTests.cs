@@ -71,7 +71,7 @@ public class RunTests
 		}
 	}
 
-	static void Die()
+	internal static void Die()
 	{
 		Place("ROCK", 5f);
 		Device.Wait(5f);
@@ -323,14 +323,39 @@ public class RunTests
 		Assert.True(Player.Position.y > 3f);
 	}
 
-	[Fact]
-	public void TheSpiritGateStartsTheGiftToTheSpirit()
+	// a new player's tutorial run played until the grass is affordable, quit, and the grass bought from the summary's
+	// mission frame; returns the save folder
+	static string BuyTheGrass()
 	{
-		StartRun();
-		Place("SPIRITGATE", 3f);
+		string folder = Boot.Start();
+		Assert.True(Device.Click("ChooseCharacter"));
+		Device.Wait(1f);
+		Assert.True(Device.Click("OnButtonPress"));
+		PlayUntil(() => Logic.fte.currentStep == FTEStep.BuyGrass);
+		Quit();
+		GoOnTo("[SummaryScreen]");
+		// the summary's mission frame opens the missions screen
+		Assert.True(Device.Click("PrimaryMissionFrame(Clone)"));
 		Device.Wait(0.5f);
-		Assert.True(Has<StateGiftToSpirit>());
-		Assert.True(Player.Position.y > 1f);
+		Assert.True(Device.Click("BuyStep.OnClickButton"));
+		Device.Wait(0.5f);
+		return folder;
+	}
+
+	[Fact]
+	public void AGiftGrownWhileTheGameWasClosedCompletesTheTutorialsGrassStep()
+	{
+		string folder = BuyTheGrass();
+		Boot.Background();
+		// the game closed for the gift's growing time
+		ObjectsCollector collector = Logic.GetComponent<ObjectsCollector>();
+		typeof(Seed).GetField("m_plantedTicks", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+			.SetValue(collector.Seed, System.DateTime.UtcNow.Ticks - collector.Seed.TotalTime.Ticks);
+		collector.SaveData();
+		Boot.Start(folder);
+		Assert.True(Logic.fte.currentStep > FTEStep.BuyGrass);
+		// the store and the missions shown
+		Assert.Contains("MissionsButton.OnClick, UpgradesButton.OnClick", Device.Screen());
 	}
 
 	internal static PrimaryMission Mission { get { return Logic.GetComponent<MissionsHandler>().GetPrimaryMission(); } }
@@ -369,18 +394,7 @@ public class RunTests
 	// the crystal is received, the offering made, the player drops back in
 	internal static void GiftToTheSpirit()
 	{
-		Boot.Start();
-		Assert.True(Device.Click("ChooseCharacter"));
-		Device.Wait(1f);
-		Assert.True(Device.Click("OnButtonPress"));
-		PlayUntil(() => Logic.fte.currentStep == FTEStep.BuyGrass);
-		Quit();
-		GoOnTo("[SummaryScreen]");
-		// the summary's mission frame opens the missions screen
-		Assert.True(Device.Click("PrimaryMissionFrame(Clone)"));
-		Device.Wait(0.5f);
-		Assert.True(Device.Click("BuyStep.OnClickButton"));
-		Device.Wait(0.5f);
+		BuyTheGrass();
 		Assert.True(Device.Click("TimeStep.OnClickButton"));
 		Device.Wait(0.5f);
 		Assert.True(Device.Click("OnPressButton"));

@@ -1,9 +1,11 @@
 using System;
+using System.Runtime.Serialization;
 
 /// <summary>
 /// The gift bought for a spirit, growing for giftTime minutes from when it was bought. Once grown it
 /// raises EventServer.GrownSeed, which completes the growing step of the primary mission.
-/// Saved by ObjectsCollector with a BinaryFormatter, so it survives the game being closed.
+/// Saved by ObjectsCollector with a BinaryFormatter, so it survives the game being closed; a seed loaded
+/// at startup waits for the startup to complete, so that a gift grown meanwhile is heard by all its listeners.
 /// </summary>
 [Serializable]
 public class Seed
@@ -11,6 +13,8 @@ public class Seed
 	private long m_plantedTicks;
 	private int m_giftTime;
 	private bool m_grown;
+	[NonSerialized]
+	private bool m_waitingForStartup;
 
 	public Seed(int giftTime)
 	{
@@ -35,11 +39,25 @@ public class Seed
 
 	public void Update()
 	{
-		if (!m_grown && TimeLeft <= TimeSpan.Zero)
+		if (!m_grown && !m_waitingForStartup && TimeLeft <= TimeSpan.Zero)
 		{
 			m_grown = true;
 			EventServer.GrownSeed();
 		}
+	}
+
+	[OnDeserialized]
+	private void OnDeserialized(StreamingContext context)
+	{
+		m_waitingForStartup = true;
+		EventServer.StartupCompleteEvent += OnStartupComplete;
+	}
+
+	private void OnStartupComplete()
+	{
+		EventServer.StartupCompleteEvent -= OnStartupComplete;
+		m_waitingForStartup = false;
+		Update();
 	}
 
 	/// <summary>
