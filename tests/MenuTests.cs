@@ -100,7 +100,8 @@ public class MenuTests
 		Data.LoadBestDistanceForPath(500, MapType.HEART);
 		ServiceTests.SignIn("fb-player-" + System.Guid.NewGuid().ToString("N"));
 		Click("SocialRewardScreen.OnBackButton", "SettingsScreen.OnBackButton", "OnStartLeaderBoardScreen");
-		Assert.Contains("currentPathText: Warrior", Device.Screen());
+		// published and fetched: a path the player has no distance on shows the player's row at 0
+		Assert.Contains("m_score: 0\n  currentPathText: Warrior", Device.Screen());
 		Click("OnNextPathClicked");
 		Assert.DoesNotContain("currentPathText: Warrior", Device.Screen());
 		// the player's row on the heart path

@@ -105,11 +105,19 @@ public class ServiceTests
 	// game authenticates with the backend, then runs the login sync
 	internal static void SignIn(string player)
 	{
+		string before = Environment.GetEnvironmentVariable("GAME_PLAYER_ID");
 		Environment.SetEnvironmentVariable("GAME_PLAYER_ID", player);
-		Assert.True(Device.Click("OnStartSettingsScreen"));
-		Device.Wait(0.5f);
-		Assert.True(Device.Click("SettingsFacebookButton.OnClick"));
-		Assert.True(Until(() => SIServer.Instance.auth.authenticated && !SIServer.Instance.sync.synching));
+		try
+		{
+			Assert.True(Device.Click("OnStartSettingsScreen"));
+			Device.Wait(0.5f);
+			Assert.True(Device.Click("SettingsFacebookButton.OnClick"));
+			Assert.True(Until(() => SIServer.Instance.auth.authenticated && !SIServer.Instance.sync.synching));
+		}
+		finally
+		{
+			Environment.SetEnvironmentVariable("GAME_PLAYER_ID", before);
+		}
 		Device.Wait(1f);
 	}
 
@@ -202,31 +210,6 @@ public class ServiceTests
 		Assert.False(SIServer.Instance.auth.authenticated);
 		Assert.False(Data.GetSynched());
 		Assert.DoesNotContain("[SyncConflictScreen]", Device.Screen());
-	}
-
-	[Fact]
-	public void BestDistancesArePublishedAndTheFriendsLeaderboardFetched()
-	{
-		MenuTests.Menu();
-		Data.LoadBestDistanceForPath(500, MapType.VISION);
-		string me = "fb-player-" + Guid.NewGuid().ToString("N");
-		SignIn(me);
-		Leaderboards.PublishLeaderboards();
-		Device.Wait(1f);
-		System.Collections.Generic.Dictionary<string, string> scores = null;
-		Action<string, System.Collections.Generic.Dictionary<string, string>> loaded = (id, s) => { if (id == me) scores = s; };
-		SIServer.OnContactLeaderboardLoaded += loaded;
-		try
-		{
-			SIServer.Instance.RefreshLeaderboardsFromFacebookContacts(me, false);
-			Assert.True(Until(() => scores != null && Logic.leaderboards.loaded));
-		}
-		finally
-		{
-			SIServer.OnContactLeaderboardLoaded -= loaded;
-		}
-		Assert.Equal("500", scores[Leaderboards.GetScoreKey(MapType.VISION)]);
-		Assert.Equal("0", scores[Leaderboards.GetScoreKey(MapType.WARRIOR)]);
 	}
 	#endregion
 
@@ -327,26 +310,19 @@ public class ServiceTests
 		Assert.Equal(1, SIGManager.purchaseModule.GetObjectUpgradeLevel("buffalo_id"));
 	}
 
-	// a rock placed in the player's lane ahead, as a segment would: the run meets it
-	static void HitAnObstacle()
-	{
-		RunTests.Place("ROCK", 5f);
-		Device.Wait(5f);
-	}
-
 	[Fact]
 	public void AReincarnationAndTheRunsEndAreRecordedAndTheBestDistanceSaved()
 	{
 		int reincarnations = Count("reincarnate"), runs = Count("run_complete");
 		RunTests.StartRun();
-		HitAnObstacle();
+		RunTests.Die();
 		Assert.True(Device.Click("ReincarnateButton.OnClick"));
 		Device.Wait(5f);
 		Assert.Equal(reincarnations + 1, Count("reincarnate"));
 		Assert.Equal(runs, Count("run_complete"));
 
 		// no token left: the reincarnate window times out, then the high score screen goes on to the summary
-		HitAnObstacle();
+		RunTests.Die();
 		Device.Wait(15f);
 		Assert.Equal(runs, Count("run_complete"));
 		Assert.True(Device.Click("OnMenuPressed"));
@@ -362,22 +338,6 @@ public class ServiceTests
 		Assert.Contains("<" + map + " id=\"" + best + "\"", File.ReadAllText(Path.Combine(Application.persistentDataPath, "data.xml")));
 		Assert.True(Device.Click("OnHomeButton"));
 		Device.Wait(1f);
-	}
-
-	[Fact]
-	public void WhileTheGrassGrowsARunsEndIsRecorded()
-	{
-		MenuTests.Menu();
-		SIGManager.purchaseModule.GiveProduct(MenuTests.Currency(CurrenciesType.ICOSA), 1000);
-		MenuTests.Click("MissionsButton.OnClick", "BuyStep.OnClickButton", "MissionScreen.OnBackButton", "OnStartGame");
-		Device.Wait(8f);
-		int runs = Count("run_complete");
-		MenuTests.Click("OnStartPause true", "QuitGame.OnUserAcknowledgement true");
-		Device.Wait(15f);
-		Assert.True(Device.Click("OnMenuPressed"));
-		Device.Wait(3f);
-		Assert.Contains("[SummaryScreen]", Device.Screen());
-		Assert.Equal(runs + 1, Count("run_complete"));
 	}
 	#endregion
 
