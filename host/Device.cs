@@ -1,4 +1,4 @@
-// The device's stand-in: plays commands as touches, button presses and time, and prints what the screen shows
+// The device's stand-in: plays commands as touches, button presses, keys held and time, and prints what the screen shows
 // (the renderer's stand-in: the active panels with their texts, toggles and the buttons that can be pressed).
 using System;
 using System.Collections.Generic;
@@ -28,6 +28,8 @@ public static class Device
 			switch (words[0].ToLowerInvariant())
 			{
 				case "click": Console.WriteLine(Click(arg) ? "clicked " + arg : "no button " + arg); break;
+				case "set": Console.WriteLine(Set(arg) ? "set " + arg : "no field " + arg); break;
+				case "hold": Hold(words[1], float.Parse(words[2], CultureInfo.InvariantCulture)); break;
 				case "swipe": Swipe(arg); break;
 				case "tap": for (int i = 0, n = arg == null ? 1 : int.Parse(arg); i < n; i++) Tap(); break;
 				case "wait": Wait(float.Parse(arg, CultureInfo.InvariantCulture)); break;
@@ -49,6 +51,15 @@ public static class Device
 	{
 		Engine.ApplicationPause(true);
 		Engine.RunFrame(FrameTime);
+	}
+
+	// holds a key (its KeyCode's name: LeftArrow, A, ...) for the given seconds
+	public static void Hold(string key, float seconds)
+	{
+		KeyCode code = (KeyCode)Enum.Parse(typeof(KeyCode), key, true);
+		Input.SetKey(code, true);
+		Wait(seconds);
+		Input.SetKey(code, false);
 	}
 
 	#region Touches
@@ -154,6 +165,22 @@ public static class Device
 		return false;
 	}
 
+	// sets the OnGUI slider, toggle or text field named at the start of the line to the value after its name
+	public static bool Set(string line)
+	{
+		foreach (GUI.Control field in GUI.Drawn.Where(c => c.value != null))
+		{
+			string name = GuiName(field);
+			if ((line + " ").StartsWith(name + " "))
+			{
+				GUI.Set(field, Convert.ChangeType(line.Substring(name.Length).Trim(), field.value.GetType(), CultureInfo.InvariantCulture));
+				Engine.RunFrame(FrameTime);
+				return true;
+			}
+		}
+		return false;
+	}
+
 	public static string Screen()
 	{
 		System.Text.StringBuilder sb = new System.Text.StringBuilder();
@@ -184,14 +211,19 @@ public static class Device
 			sb.Append("[OnGUI]");
 			float? y = null;
 			foreach (GUI.Control control in GUI.Drawn)
-				if (!control.button && !string.IsNullOrEmpty(control.text))
+				if (!control.button && control.value == null && !string.IsNullOrEmpty(control.text))
 				{
 					sb.Append(control.rect.y == y ? " " : "\n  ").Append(control.text.Trim());
 					y = control.rect.y;
 				}
 			sb.Append("\n");
 			sb.Append("  buttons: ").Append(string.Join(", ", GUI.Drawn.Where(c => c.button).Select(GuiName))).Append("\n");
+			foreach (IGrouping<float, GUI.Control> row in GUI.Drawn.Where(c => c.value != null).GroupBy(c => c.rect.y))
+				sb.Append("  fields: ").Append(string.Join(", ", row.Select(c => GuiName(c) + " = " + Convert.ToString(c.value, CultureInfo.InvariantCulture)))).Append("\n");
 		}
+		Example example = UnityEngine.Object.FindObjectOfType<Example>();
+		if (example != null)
+			sb.Append("cube: ").Append(example.transformExample.position).Append("\n");
 		GameLogic gl = GameLogic.GetInstance();
 		if (gl != null && gl.playerInfo != null)
 			sb.Append("state: ").Append(gl.gameState).Append("\n");
@@ -230,14 +262,18 @@ public static class Device
 		return sb.ToString();
 	}
 
-	// an OnGUI button by its label, after the row's label on its left where there is one ("Save All: 1")
-	static string GuiName(GUI.Control button)
+	// an OnGUI button by its label, a slider, toggle or text field by its place in its row (1, 2, ...), after the row's label
+	// where there is one: the nearest on the left of the button or of the row's first field ("Save All: 1", "Int Array: 2")
+	static string GuiName(GUI.Control control)
 	{
+		IEnumerable<GUI.Control> fields = GUI.Drawn.Where(c => c.value != null && c.rect.y == control.rect.y);
+		float x = control.button ? control.rect.x : fields.Min(c => c.rect.x), y = control.rect.y + control.rect.height / 2f;
 		GUI.Control? row = null;
 		foreach (GUI.Control c in GUI.Drawn)
-			if (!c.button && c.rect.y == button.rect.y && c.rect.x < button.rect.x && (row == null || c.rect.x > row.Value.rect.x))
+			if (!c.button && c.value == null && c.rect.y <= y && y < c.rect.y + c.rect.height && c.rect.x < x && (row == null || c.rect.x > row.Value.rect.x))
 				row = c;
-		return row == null ? button.text : row.Value.text.Trim() + " " + button.text;
+		string name = control.button ? control.text : (fields.Count(c => c.rect.x < control.rect.x) + 1).ToString();
+		return row == null ? name : row.Value.text.Trim() + " " + name;
 	}
 	#endregion
 }

@@ -1,6 +1,7 @@
 // The start: builds the game's scene in code (Scene.cs), starts the backend stand-in, runs frames and plays the
 // commands typed on standard input as the device would:
-//   click <button> [true|false]   swipe left|right|up|down   tap [n]   wait <seconds>   screen   quit
+//   click <button> [true|false]   set <field> <value>   hold <key> <seconds>   swipe left|right|up|down   tap [n]
+//   wait <seconds>   screen   quit
 // `example` as the argument starts Example.cs's save-system demo scene instead of the game.
 using System;
 using System.Globalization;
@@ -22,7 +23,7 @@ public static class Program
 			Scene.Build();
 		}
 		Device.Wait(3f);
-		Console.WriteLine("ready: click <button> | swipe left|right|up|down | tap [n] | wait <seconds> | screen | quit");
+		Console.WriteLine("ready: click <button> | set <field> <value> | hold <key> <seconds> | swipe left|right|up|down | tap [n] | wait <seconds> | screen | quit");
 		string line;
 		while ((line = Console.ReadLine()) != null)
 		{

@@ -386,24 +386,25 @@ public class ServiceTests
 	public void TheSaveSystemDemoSavesASlotAndLoadsItBack()
 	{
 		Environment.SetEnvironmentVariable("GAME_DATA_PATH", Boot.NewFolder());
-		Engine.Reset();
-		Scene.BuildExample();
-		Device.Wait(0.1f);
-		Example example = UnityEngine.Object.FindObjectOfType<Example>();
-		Transform cube = example.transformExample;
-		cube.position = new Vector3(1f, 2f, 3f);
-		example.intList.Add(42);
-		example.transformColor = new Color(0.5f, 0.25f, 1f, 1f);
-		Assert.True(Device.Click("Save All: 1"));
-		cube.position = Vector3.zero;
-		Assert.True(Device.Click("Load All: 1"));
-		Assert.Equal(new Vector3(1f, 2f, 3f), cube.position);
-		Assert.Equal(new Color(0.5f, 0.25f, 1f, 1f), cube.GetComponent<Renderer>().material.color);
-		string screen = Device.Screen();
-		Assert.Contains("Int List: 42,", screen);
-		Assert.Contains("String Array: SA1, SA2, SA3, SA4, SA5,", screen);
-		Assert.True(Device.Click("Load All: 2"));
-		Assert.DoesNotContain("Int List: 42,", Device.Screen());
+		string[] play = { "set Int Array: 2 35", "set Bool: 1 true", "set String: 1 first", "hold d 1", "click Save All: 1",
+			"set Int Array: 2 5", "set Bool: 1 false", "set String: 1 second", "hold LeftArrow 2", "click Save All: 2" };
+		string[][] shown = { new[] { "Int Array: 10, 35, 30,", "Bool: True", "String: first", "cube: (0.6, 0.0" },
+			new[] { "Int Array: 10, 5, 30,", "Bool: False", "String: second", "cube: (-0.6, 0.0" } };
+		// the first launch sets, moves and saves both slots; the relaunch loads them back
+		for (int launch = 0; launch < 2; launch++, Device.Quit())
+		{
+			Engine.Reset();
+			Scene.BuildExample();
+			Device.Wait(0.1f);
+			foreach (string line in launch == 0 ? play : new string[0])
+				Device.Command(line);
+			for (int slot = 1; slot <= 2; slot++)
+			{
+				Device.Command("click Load All: " + slot);
+				foreach (string text in shown[slot - 1])
+					Assert.Contains(text, Device.Screen());
+			}
+		}
 	}
 	#endregion
 }

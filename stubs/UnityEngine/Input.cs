@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum KeyCode { None = 0, Return = 13, Pause = 19, Escape = 27, Space = 32, UpArrow = 273, DownArrow = 274, RightArrow = 275, LeftArrow = 276, RightShift = 303 }
+	public enum KeyCode { None = 0, Return = 13, Pause = 19, Escape = 27, Space = 32, A = 97, D = 100, S = 115, W = 119, UpArrow = 273, DownArrow = 274, RightArrow = 275, LeftArrow = 276, RightShift = 303 }
 
 	public enum TouchPhase { Began = 0, Moved = 1, Stationary = 2, Ended = 3, Canceled = 4 }
 
@@ -32,18 +32,26 @@ namespace UnityEngine
 		public static bool GetMouseButtonDown(int button) { return button == 0 && s_mouseDown; }
 		public static bool GetMouseButtonUp(int button) { return button == 0 && s_mouseUp; }
 
-		// the arrow keys
+		// the arrow keys or wasd
 		public static float GetAxisRaw(string axisName)
 		{
 			if (axisName == "Horizontal")
-				return (GetKey(KeyCode.RightArrow) ? 1f : 0f) - (GetKey(KeyCode.LeftArrow) ? 1f : 0f);
+				return (GetKey(KeyCode.RightArrow) || GetKey(KeyCode.D) ? 1f : 0f) - (GetKey(KeyCode.LeftArrow) || GetKey(KeyCode.A) ? 1f : 0f);
 			if (axisName == "Vertical")
-				return (GetKey(KeyCode.UpArrow) ? 1f : 0f) - (GetKey(KeyCode.DownArrow) ? 1f : 0f);
+				return (GetKey(KeyCode.UpArrow) || GetKey(KeyCode.W) ? 1f : 0f) - (GetKey(KeyCode.DownArrow) || GetKey(KeyCode.S) ? 1f : 0f);
 			return 0f;
 		}
 
 		// stand-in only: the device's feed, read during the next frame
 		public static void SetTouches(params Touch[] touches) { s_touches = touches ?? new Touch[0]; }
+
+		public static void SetKey(KeyCode key, bool held)
+		{
+			if (!held)
+				s_held.Remove(key);
+			else if (s_held.Add(key))
+				s_down.Add(key);
+		}
 
 		public static void SetMouse(Vector3 position, bool held)
 		{

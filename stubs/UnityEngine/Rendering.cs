@@ -234,9 +234,10 @@ namespace UnityEngine
 		public int fontSize { get; set; }
 	}
 
-	// immediate-mode GUI (OnGUI, sent each frame): nothing is drawn, but the labels and buttons of the frame are kept
-	// (Drawn, stand-in only) for the device's stand-in to show; a button answers true in the frame the device presses
-	// it (Press, stand-in only); the other controls hand back the value they were given
+	// immediate-mode GUI (OnGUI, sent each frame): nothing is drawn, but the labels, buttons, sliders, toggles and text
+	// fields of the frame are kept (Drawn, stand-in only) for the device's stand-in to show; a button answers true in the
+	// frame the device presses it (Press, stand-in only), a slider, toggle or text field the value the device set for it
+	// (Set, stand-in only), else the value it was given
 	public static class GUI
 	{
 		public struct Control
@@ -244,16 +245,20 @@ namespace UnityEngine
 			public Rect rect;
 			public string text;
 			public bool button;
+			public object value; // a slider's (float), toggle's (bool) or text field's (string)
 		}
 
 		static readonly List<Control> s_drawn = new List<Control>(), s_drawing = new List<Control>();
-		static Control? s_press;
+		static Control? s_press, s_set;
 
-		// the labels and buttons drawn in the last frame, in drawing order
+		// the controls drawn in the last frame, in drawing order
 		public static IList<Control> Drawn { get { return s_drawn.AsReadOnly(); } }
 
 		// the device presses a drawn button: it answers true in the next frame
 		public static void Press(Control button) { s_press = button; }
+
+		// the device sets a drawn slider, toggle or text field: it answers that value (fitted to it) in the next frame
+		public static void Set(Control field, object value) { s_set = new Control { rect = field.rect, value = value }; }
 
 		// the engine's frame: before and after OnGUI is sent
 		internal static void BeginFrame() { s_drawing.Clear(); }
@@ -261,7 +266,7 @@ namespace UnityEngine
 		{
 			s_drawn.Clear();
 			s_drawn.AddRange(s_drawing);
-			s_press = null;
+			s_press = s_set = null;
 		}
 
 		internal static bool Draw(Rect position, string text, bool button)
@@ -271,12 +276,20 @@ namespace UnityEngine
 			return button && s_press.HasValue && s_press.Value.Equals(control);
 		}
 
+		static T Field<T>(Rect position, T value, Func<T, T> fit)
+		{
+			if (s_set.HasValue && s_set.Value.rect.Equals(position))
+				value = fit((T)s_set.Value.value);
+			s_drawing.Add(new Control { rect = position, value = value });
+			return value;
+		}
+
 		public static void Label(Rect position, string text) { Draw(position, text, false); }
 		public static void Label(Rect position, string text, GUIStyle style) { Draw(position, text, false); }
 		public static bool Button(Rect position, string text) { return Draw(position, text, true); }
-		public static bool Toggle(Rect position, bool value, string text) { return value; }
-		public static float HorizontalSlider(Rect position, float value, float leftValue, float rightValue) { return value; }
-		public static string TextField(Rect position, string text, int maxLength) { return text; }
+		public static bool Toggle(Rect position, bool value, string text) { return Field(position, value, v => v); }
+		public static float HorizontalSlider(Rect position, float value, float leftValue, float rightValue) { return Field(position, value, v => Mathf.Clamp(v, leftValue, rightValue)); }
+		public static string TextField(Rect position, string text, int maxLength) { return Field(position, text, v => v.Length > maxLength ? v.Substring(0, maxLength) : v); }
 		public static void DrawTexture(Rect position, Texture image) { }
 	}
 
