@@ -25,6 +25,8 @@ public static class Scene
 
 	public static void Build()
 	{
+		// the project's layer collision matrix: the player on a super start (StateSuperStartPW) meets no obstacle
+		Physics.IgnoreLayerCollision(LayerMask.NameToLayer("PlayerSuperStart"), LayerMask.NameToLayer("Obstacle"));
 		List<GameObject> roots = new List<GameObject>();
 		roots.Add(Make("Managers", null, typeof(SoundManager), typeof(AudioManager), typeof(MusicManager),
 			typeof(LocalNotificationManager), typeof(AnalyticsManager)));

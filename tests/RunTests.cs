@@ -195,6 +195,24 @@ public class RunTests
 		Device.Wait(0.5f);
 		Assert.True(Has<StateCoinMagnet>());
 	}
+
+	[Fact]
+	public void ASuperStartCarriesThePlayerThroughTheObstaclesInItsLane()
+	{
+		Launch();
+		SIGManager.purchaseModule.GiveProduct(GlobalFunctions.ConvertPowerUpToPowerUpID(PowerUpType.SUPER_START), 1);
+		Assert.True(Device.Click("OnButtonPress") || Device.Click("OnStartGame"));
+		for (int i = 0; i < 100 && !Device.Click("OnClickSuperStart"); i++)
+			Device.Wait(0.1f);
+		// a rock in its lane, far enough ahead for the run to count a crash
+		Place("ROCK", 30f);
+		Assert.True(Has<StateSuperStartPW>());
+		Device.Wait(1f);
+		Assert.False(Player.isDead);
+		PlayUntil(() => !Has<StateSuperStartPW>());
+		Ride(3f);
+		Assert.Equal(GameLogic.GameState.GAME, Logic.gameState);
+	}
 	#endregion
 
 	#region Death, reincarnation and the end of the run (jobs 27, 30)
