@@ -100,6 +100,8 @@ public static class Run
 		magnet.layer = LayerMask.NameToLayer("CoinMagnet");
 		magnet.GetComponent<Rigidbody>().isKinematic = true;
 		Trigger(magnet, new Vector3(8f, 3f, 8f));
+		// off until the coin magnet power-up switches it on (PlayerPowerUps.CoinMagnet)
+		magnet.SetActive(false);
 		PlayerPowerUps powerUps = player.GetComponent<PlayerPowerUps>();
 		powerUps.m_shield = Make("Shield", player.transform, typeof(Animator));
 		powerUps.m_coinMagnet = magnet;

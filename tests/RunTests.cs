@@ -189,11 +189,14 @@ public class RunTests
 	{
 		StartRun();
 		Place("CURRENCY", 5f);
-		Device.Wait(1f);
+		Device.Wait(0.5f);
 		Assert.True(Player.coins >= 1);
+		// a coin beside the player in the next lane is collected with the magnet only
+		Assert.True(Place("CURRENCY", 0f, 2f).GetComponent<BoxCollider>().enabled);
 		Place("POWERUP", 5f, chance: "pCoinMagnet");
 		Device.Wait(0.5f);
 		Assert.True(Has<StateCoinMagnet>());
+		Assert.False(Place("CURRENCY", 0f, 2f).GetComponent<BoxCollider>().enabled);
 	}
 
 	[Fact]
@@ -382,13 +385,15 @@ public class RunTests
 		Assert.Contains(panel, Device.Screen());
 	}
 
-	// a new player's way to the spirit: the tutorial run played until the grass is affordable, the grass bought and paid
-	// to grow at once (the growing step's button), the spirit found from the missions screen; the gate lifts the player,
-	// the crystal is received, the offering made, the player drops back in
+	// a new player's way to the spirit: the tutorial run played until the grass is affordable (its price banked first:
+	// the lanes the run keeps to hold too few coins without a magnet), the grass bought and paid to grow at once (the
+	// growing step's button), the spirit found from the missions screen; the gate lifts the player, the crystal is
+	// received, the offering made, the player drops back in
 	internal static void GiftToTheSpirit()
 	{
 		Boot.Start();
 		Assert.True(Device.Click("ChooseCharacter"));
+		SIGManager.purchaseModule.GiveProduct(GlobalFunctions.ConvertGameCurrencyToCurrencyID(CurrenciesType.ICOSA), 100);
 		Device.Wait(1f);
 		Assert.True(Device.Click("OnButtonPress"));
 		PlayUntil(() => Logic.fte.currentStep == FTEStep.BuyGrass);
