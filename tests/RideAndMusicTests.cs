@@ -134,7 +134,7 @@ public class RideAndMusicTests
 	}
 
 	[Fact]
-	public void TheTutorialGoesOnToJumpingAfterTheSwipingSegment()
+	public void TheTutorialGoesOnToJumpingAfterTheSwipingSegmentAndTeachesTheShield()
 	{
 		RunTests.StartRun(veteran: false);
 		Assert.Equal(FTEStep.FirstRun, Logic.fte.currentStep);
@@ -144,6 +144,23 @@ public class RideAndMusicTests
 		Assert.Equal(FTEStep.Jump, Logic.fte.currentStep);
 		Assert.Equal("SwipingTutorial", MapManager.currentSegment.name);
 		Assert.True(Logic.mapManager.GetCurrentSegmentPosition() >= 105f);
+		// the shield lesson: the shield in the centre lane grabbed, raised with a double tap, takes the wall of rocks
+		PlayUntil(() => MapManager.currentSegment.name == "ShieldTutorial");
+		for (int i = 0; i < 2 && Player.currentLane != PlayerInfo.Path.Center; i++)
+		{
+			Device.Swipe(Player.currentLane < PlayerInfo.Path.Center ? "right" : "left");
+			Device.Wait(0.5f);
+		}
+		System.Action<float> runTo = z => { for (int i = 0; i < 100 && Logic.mapManager.GetCurrentSegmentPosition() < z; i++) Device.Wait(0.1f); };
+		runTo(32f);
+		Device.Tap();
+		Device.Tap();
+		Device.Wait(0.2f);
+		Assert.True(Has<StateShieldPW>());
+		runTo(65f);
+		Assert.False(Player.isDead);
+		Assert.False(Has<StateShieldPW>());
+		PlayUntil(() => Device.Screen().Contains("The shield protects you from one crash"));
 	}
 	#endregion
 }
