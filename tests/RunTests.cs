@@ -189,11 +189,32 @@ public class RunTests
 	{
 		StartRun();
 		Place("CURRENCY", 5f);
-		Device.Wait(1f);
+		Device.Wait(0.5f);
 		Assert.True(Player.coins >= 1);
+		// a coin beside the player in the next lane is collected with the magnet only
+		Assert.True(Place("CURRENCY", 0f, 2f).GetComponent<BoxCollider>().enabled);
 		Place("POWERUP", 5f, chance: "pCoinMagnet");
 		Device.Wait(0.5f);
 		Assert.True(Has<StateCoinMagnet>());
+		Assert.False(Place("CURRENCY", 0f, 2f).GetComponent<BoxCollider>().enabled);
+	}
+
+	[Fact]
+	public void ASuperStartCarriesThePlayerThroughTheObstaclesInItsLane()
+	{
+		Launch();
+		SIGManager.purchaseModule.GiveProduct(GlobalFunctions.ConvertPowerUpToPowerUpID(PowerUpType.SUPER_START), 1);
+		Assert.True(Device.Click("OnButtonPress") || Device.Click("OnStartGame"));
+		for (int i = 0; i < 100 && !Device.Click("OnClickSuperStart"); i++)
+			Device.Wait(0.1f);
+		// a rock in its lane, far enough ahead for the run to count a crash
+		Place("ROCK", 30f);
+		Assert.True(Has<StateSuperStartPW>());
+		Device.Wait(1f);
+		Assert.False(Player.isDead);
+		PlayUntil(() => !Has<StateSuperStartPW>());
+		Ride(3f);
+		Assert.Equal(GameLogic.GameState.GAME, Logic.gameState);
 	}
 	#endregion
 
@@ -323,12 +344,14 @@ public class RunTests
 		Assert.True(Player.Position.y > 3f);
 	}
 
-	// a new player's tutorial run played until the grass is affordable, quit, and the grass bought from the summary's
-	// mission frame; returns the save folder
+	// a new player's tutorial run played until the grass is affordable (its price banked first: the lanes the run keeps
+	// to hold too few coins without a magnet), quit, and the grass bought from the summary's mission frame; returns the
+	// save folder
 	static string BuyTheGrass()
 	{
 		string folder = Boot.Start();
 		Assert.True(Device.Click("ChooseCharacter"));
+		SIGManager.purchaseModule.GiveProduct(GlobalFunctions.ConvertGameCurrencyToCurrencyID(CurrenciesType.ICOSA), 100);
 		Device.Wait(1f);
 		Assert.True(Device.Click("OnButtonPress"));
 		PlayUntil(() => Logic.fte.currentStep == FTEStep.BuyGrass);
@@ -389,9 +412,9 @@ public class RunTests
 		Assert.Contains(panel, Device.Screen());
 	}
 
-	// a new player's way to the spirit: the tutorial run played until the grass is affordable, the grass bought and paid
-	// to grow at once (the growing step's button), the spirit found from the missions screen; the gate lifts the player,
-	// the crystal is received, the offering made, the player drops back in
+	// a new player's way to the spirit: the grass bought (BuyTheGrass) and paid to grow at once (the growing step's
+	// button), the spirit found from the missions screen; the gate lifts the player, the crystal is received, the
+	// offering made, the player drops back in
 	internal static void GiftToTheSpirit()
 	{
 		BuyTheGrass();
