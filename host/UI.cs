@@ -60,7 +60,13 @@ public static class UI
 		if (screen == typeof(UpgradeScreen))
 			Store(prefab);
 		foreach (PrimaryMissionFrame frame in prefab.GetComponentsInChildren<PrimaryMissionFrame>(true))
+		{
 			frame.m_steps = new MissionStep[] { Part<BuyStep>(frame, "BuyStep"), Part<TimeStep>(frame, "TimeStep"), Part<FindStep>(frame, "FindStep") };
+			// the find step's drop-in button, which the summary hides
+			frame.m_dropInButton = ((FindStep)frame.m_steps[2]).m_dropInButton.gameObject;
+		}
+		if (screen == typeof(SummaryScreen))
+			prefab.GetComponent<SummaryScreen>().m_watchAdFrame.m_location = AdsManager.AdLocation.SummaryScreen;
 		if (screen == typeof(MainScreen))
 		{
 			Part<StarterSaleFrame>(prefab.transform, "StarterSaleFrame");

@@ -248,10 +248,26 @@ public class MenuTests
 	public void WatchingAnAdGivesItsReward()
 	{
 		Menu();
-		// the ad loads after the menu is shown: its button shows when the menu is shown again
-		Click("OnStartSettingsScreen", "SettingsScreen.OnBackButton", "WatchAdButton.OnClick");
-		string screen = Device.Screen();
-		Assert.True(screen.Contains("[WatchAdRewardScreen]") || screen.Contains("[MysteryBoxScreen]"), screen);
+		// a best distance to beat, the grass bought and grown: the summary shows the find step, without its drop-in button
+		Data.LoadBestDistanceForPath(1000, MapType.WARRIOR);
+		Store.GiveProduct(Currency(CurrenciesType.ICOSA), 1000);
+		Click("MissionsButton.OnClick", "BuyStep.OnClickButton", "TimeStep.OnClickButton", "MissionScreen.OnBackButton", "OnStartGame");
+		Device.Wait(6f);
+		RunTests.Quit();
+		RunTests.GoOnTo("[SummaryScreen]");
+		Assert.Contains("Step 3: Find", Device.Screen());
+		Assert.DoesNotContain("OnPressButton", Device.Screen());
+		// the summary's ad, then the main menu's own; the reward's screen closed (a mystery box opened first)
+		for (int ad = 0; ad < 2; ad++)
+		{
+			Click("WatchAdButton.OnClick");
+			string screen = Device.Screen();
+			Assert.True(screen.Contains("[WatchAdRewardScreen]") || screen.Contains("[MysteryBoxScreen]"), screen);
+			for (int i = 0; i < 5 && (Device.Click("WatchAdRewardScreen.OnBackButton") || Device.Click("MysteryBoxScreen.OnClick")); i++)
+				Device.Wait(1f);
+			Device.Click("OnHomeButton");
+			Device.Wait(1f);
+		}
 	}
 
 	[Fact]
