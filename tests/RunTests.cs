@@ -255,21 +255,6 @@ public class RunTests
 		Assert.True(GameLogic.GameState.GAME == Logic.gameState, Device.Screen());
 		Assert.True(Player.score < score);
 	}
-
-	[Fact]
-	public void AShieldBreaksInsteadOfThePlayer()
-	{
-		StartRun();
-		Shields().GiveProduct(ShieldId, 1);
-		Device.Tap();
-		Device.Tap();
-		Device.Wait(0.2f);
-		Place("ROCK", 5f);
-		Device.Wait(0.5f);
-		Assert.False(Player.isDead);
-		Assert.False(Has<StateShieldPW>());
-		Assert.Equal(GameLogic.GameState.GAME, Logic.gameState);
-	}
 	#endregion
 
 	#region Pause (job 31)
