@@ -356,8 +356,9 @@ public class ServiceTests
 			Engine.Reset();
 			Scene.BuildExample();
 			Device.Wait(0.1f);
-			foreach (string line in launch == 0 ? play : new string[0])
-				Device.Command(line);
+			if (launch == 0)
+				foreach (string line in play)
+					Device.Command(line);
 			for (int slot = 1; slot <= 2; slot++)
 			{
 				Device.Command("click Load All: " + slot);
