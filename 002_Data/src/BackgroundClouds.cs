@@ -75,6 +75,18 @@ public class BackgroundClouds : MonoBehaviour
         }
     }
 
+    void OnDestroy()
+    {
+        EventServer.EagleEvent -= HandleEagleEvent;
+        EventServer.LandEvent -= HandleGroundedEvent;
+
+        EventServer.DropInEvent -= HandleDropInEvent;
+        EventServer.EagleDropInEvent -= HandleDropInEvent;
+
+        EventServer.SpiritJumpEvent -= HandleSpiritJumpEvent;
+        EventServer.StartupCompleteEvent -= HandleStartupComplete;
+    }
+
     void Start()
     {
 
@@ -197,7 +209,7 @@ public class BackgroundClouds : MonoBehaviour
         cloudTransform.localScale = scale;
 
 
-        DOTween.To(() => cloudTransform.localPosition, x => cloudTransform.localPosition = x, endPosition, duration).SetEase(Ease.Linear).OnComplete( () => { 
+        DOTween.To(() => cloudTransform.localPosition, x => cloudTransform.localPosition = x, endPosition, duration).SetEase(Ease.Linear).SetTarget(cloudTransform).OnComplete( () => { 
         
             cloudTransform.gameObject.SetActive(false);
             m_availablClouds.Add(cloudTransform);

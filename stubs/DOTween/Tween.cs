@@ -244,6 +244,7 @@ namespace DG.Tweening
 		public static T SetDelay<T>(this T t, float delay) where T : Tween { t.m_delay = delay; return t; }
 		public static T SetRelative<T>(this T t, bool isRelative = true) where T : Tween { t.m_relative = isRelative; return t; }
 		public static T SetId<T>(this T t, object id) where T : Tween { t.m_id = id; return t; }
+		public static T SetTarget<T>(this T t, object target) where T : Tween { t.m_target = target; return t; }
 		public static T OnStart<T>(this T t, TweenCallback action) where T : Tween { t.m_onStart = action; return t; }
 		public static T OnUpdate<T>(this T t, TweenCallback action) where T : Tween { t.m_onUpdate = action; return t; }
 		public static T OnComplete<T>(this T t, TweenCallback action) where T : Tween { t.m_onComplete = action; return t; }
