@@ -31,11 +31,11 @@ public abstract class BuildElement
 
         for (int i = 0; i < m_segments.Count; i++)
         {
-            if (m_segments[i].GetComponent<SegmentPart>().type == SegmentPartType.SUPERJUMP_BEGIN)
+            if (m_segments[i].GetComponent<SegmentPart>() && m_segments[i].GetComponent<SegmentPart>().type == SegmentPartType.SUPERJUMP_BEGIN)
             {
                 ++superJump;
             }
-            else if (m_segments[i].GetComponent<SegmentPart>().type == SegmentPartType.DOUBLE)
+            else if (m_segments[i].GetComponent<SegmentPart>() && m_segments[i].GetComponent<SegmentPart>().type == SegmentPartType.DOUBLE)
             {
                 ++doubles;
             }
@@ -77,7 +77,7 @@ public abstract class BuildElement
 
     protected virtual GameObject CreatePart(GameObject prefab)
     {
-        GameObject segment = new GameObject();
+        GameObject segment = prefab != null ? (GameObject)GameObject.Instantiate(prefab) : new GameObject();
         segment.transform.parent = m_parent.transform;
         segment.transform.localPosition = Vector3.zero;
         int superjumps = GetSuperJumps();

@@ -148,7 +148,9 @@ public class BuildGrind : BuildElement
 
     protected GameObject CreatePart(GameObject prefab, bool low)
     {
-        GameObject segment = new GameObject();
+        GameObject segment = (GameObject)GameObject.Instantiate(prefab);
+        // the parts are told apart by their prefab's name
+        segment.name = prefab.name;
         segment.transform.parent = m_parent.transform;
         segment.transform.localPosition = Vector3.zero;
         float posZ = 0;
@@ -209,12 +211,13 @@ public class BuildGrind : BuildElement
         {
             GameObject.DestroyImmediate(m_endPart);
         }
-        GameObject segment = new GameObject();
+        GameObject segment = (GameObject)GameObject.Instantiate(endPart);
         if (!segment)
         {
             Debug.LogWarning("There is no End prefab in the Grind Parts component.Please drag and drop the prefab you want to use to GrindParts component in Grind game object.");
             return;
         }
+        segment.name = endPart.name;
         segment.transform.parent = m_parent.transform;
         segment.transform.localPosition = Vector3.zero;
         if (!segment.GetComponent<GrindPart>())
