@@ -165,11 +165,14 @@ public abstract class BuildGroundSegment : GenericBuildSegment {
 		if (go.GetComponent<GroundSegment> ()) {
 						GameObject.DestroyImmediate(go.GetComponent<GroundSegment>());
 					}
+
+		m_currentSuperJump = go.GetComponentInChildren<SuperJump>();
     }
 
     public virtual void EndSuperJump(GameObject prefab) {
         if (!m_currentSuperJump) {
             Debug.LogError("EndSuperJump called before Start a super jump.");
+            return;
         }
 
         GameObject superJumpPart = CreatePart(SegmentPartType.SUPERJUMP_END, prefab);
