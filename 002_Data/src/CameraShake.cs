@@ -54,6 +54,8 @@ public class CameraShake : MonoBehaviour
 
     public void StopShake()
     {
+        if (m_shaking)
+            shakeTransform.localPosition = m_originPosition;
         m_shaking = false;
     }
 }
