@@ -93,10 +93,8 @@ public class CharacterEffectsController : MonoBehaviour {
                 m_magnetEffect.gameObject.SetActive(false);
             break;
             case CharacterEffects.COIN_MULTIPLIER :
-                m_objectCollectionEffect.Stop();
                 m_multiplierEffect.Stop();
-                m_objectCollectionEffect.gameObject.SetActive(false);
-                m_magnetEffect.gameObject.SetActive(false);
+                m_multiplierEffect.gameObject.SetActive(false);
             break;
         }
     }
