@@ -228,6 +228,9 @@ public class RunTests
 		Assert.True(Player.isDead);
 		Assert.Contains("[ReincarnateWindow]", Device.Screen());
 		Assert.True(Device.Click("ReincarnateButton.OnClick"));
+		Device.Wait(0.5f);
+		// the countdown's circle shows the time left
+		Assert.InRange(Object.FindObjectOfType<CountDownWindow>().m_countDown.m_circle.fillAmount, 0.6f, 1f);
 		Ride(5f);
 		Assert.Equal(GameLogic.GameState.GAME, Logic.gameState);
 		Assert.False(Player.isDead);

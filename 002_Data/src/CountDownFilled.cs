@@ -41,7 +41,7 @@ public class CountDownFilled : CountDown
 			while (m_startTime > pauseTime)
 			{
 				m_startTime -= Time.deltaTime;
-				ChangeFillAmount((m_totalTime - (m_totalTime - m_time) - m_startTime) / m_totalTime);
+				ChangeFillAmount(1f - (m_totalTime - m_startTime) / m_totalTime);
 				yield return 0;
 			}
 			ChangeCountDown();
