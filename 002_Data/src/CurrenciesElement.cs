@@ -134,7 +134,7 @@ public class CurrenciesElement : PathElement
             m_currencyLane = CurrencyLanePosition.CENTER;
         }
 
-		m_limits = new Vector2(4f, .2f);
+		m_limits = new Vector2(m_isSkySegment ? 8f : 4f, .2f);
 		//Set level
 		for (int i = 0; i < NUMBER_OF_LEVELS ; ++i) {
 			float minPos = 0 + m_limits.y * i;
