@@ -19,6 +19,11 @@ public class Dreidel :
 		EventServer.UIBackgroundDisableEvent += HandleUIBackgroundDisableEvent;
 	}
 
+	void OnDestroy ()
+	{
+		EventServer.UIBackgroundDisableEvent -= HandleUIBackgroundDisableEvent;
+	}
+
 	void HandleUIBackgroundDisableEvent (UIBackgroundType bgType)
 	{
 		gameObject.SetActive(true);
