@@ -106,6 +106,7 @@ public class DreidelUIBackground :
 			var cT = cameraTarget.GetChild(0);
 
 			var seq = DOTween.Sequence();
+			seq.SetTarget(this);
 			seq.Append(cT.DOMoveZ(-9f, 2f).From(true).SetEase(Ease.OutQuad));
 			seq.InsertCallback(1f, StartShafts);
 
@@ -123,7 +124,7 @@ public class DreidelUIBackground :
 				Destroy(m_explosionMesh);
 			}
 
-			DOTween.KillAll ();
+			DOTween.Kill (this);
 		}
 	}
 
@@ -157,6 +158,7 @@ public class DreidelUIBackground :
 			AudioManager.Instance.PlayOne(AudioManager.Clip.UI_MysteryBox_Spin);
 			DOTween.To(() => shakeAngle, x => shakeAngle = x, 720, 1.5f)
 				.SetId(m_tweenID)
+				.SetTarget(this)
 				.SetEase(Ease.InQuad)
 				.OnComplete(Explode);
 		}
@@ -195,5 +197,9 @@ public class DreidelUIBackground :
 
 	void OnDestroy()
 	{
+		Dreidel.DreidelClicked -= HandleDreidelClicked;
+		// this OnDestroy hides the base class's, which lets go of these
+		EventServer.UIBackgroundChangeEvent -= HandleUIBackgroundChangeEvent;
+		EventServer.UIBackgroundDisableEvent -= HandleUIBackgroundDisableEvent;
 	}
 }
