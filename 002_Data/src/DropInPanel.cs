@@ -139,10 +139,12 @@ public class DropInPanel : MonoBehaviour
         }
 
             // Pulsating animation 
-            m_dropInButton.transform.DOScale(1.1f, 0.7f).SetEase(Ease.InOutSine).SetLoops(int.MaxValue, LoopType.Yoyo);
+            if (!DOTween.IsTweening(m_dropInButton.transform))
+                m_dropInButton.transform.DOScale(1.1f, 0.7f).SetEase(Ease.InOutSine).SetLoops(int.MaxValue, LoopType.Yoyo);
 
             // Pulsating animation 
-            m_dropInButton.DOFade(0.8f, 0.7f).SetEase(Ease.InOutSine).SetLoops(int.MaxValue, LoopType.Yoyo); 
+            if (!DOTween.IsTweening(m_dropInButton))
+                m_dropInButton.DOFade(0.8f, 0.7f).SetEase(Ease.InOutSine).SetLoops(int.MaxValue, LoopType.Yoyo); 
     }
 
     private void OnComingSoon()
