@@ -320,6 +320,7 @@ public class FTEManager : MonoBehaviour
         m_gdm.LoadTutorialStep((int)FTEStep.UseSuperstart);
         m_gdm.SetTutorialComplete(false);
         m_gdm.SaveData();
+        EnableEvents();
     }
 
     //
