@@ -2,8 +2,14 @@ using UnityEngine;
 
 public class FallThroughTrigger : MonoBehaviour
 {
-    int m_playerLayer = LayerMask.NameToLayer("Player");
-    int m_floorLayer = LayerMask.NameToLayer("Floor");
+    int m_playerLayer;
+    int m_floorLayer;
+
+    void Awake()
+    {
+        m_playerLayer = LayerMask.NameToLayer("Player");
+        m_floorLayer = LayerMask.NameToLayer("Floor");
+    }
 
     void OnTriggerEnter(Collider other)
     {
