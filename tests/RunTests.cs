@@ -258,6 +258,19 @@ public class RunTests
 		Assert.True(GameLogic.GameState.GAME == Logic.gameState, Device.Screen());
 		Assert.True(Player.score < score);
 	}
+
+	[Fact]
+	public void ARunThatOnlyEqualsTheBestDistanceIsNoNewRecord()
+	{
+		StartRun();
+		Assert.True(Device.Click("OnStartPause true"));
+		Device.Wait(1f);
+		// an earlier run's best, equalled
+		Logic.gameDataManager.LoadBestDistanceForPath(Player.score, Logic.mapManager.GetMapType(), true);
+		Assert.True(Device.Click("QuitGame.OnUserAcknowledgement true"));
+		Device.Wait(5f);
+		Assert.DoesNotContain("[HighScoreScreen]", Device.Screen());
+	}
 	#endregion
 
 	#region Pause (job 31)

@@ -67,6 +67,7 @@ public class GameLogic : MonoBehaviour {
     private AdsManager m_adsManager;
     private bool m_pauseAvailable;
     private bool m_inGameMenuAvailable;
+    private bool m_newBestDistance;
 
     private static GameLogic m_instance = null;
 
@@ -654,7 +655,7 @@ public class GameLogic : MonoBehaviour {
             }
 		}
 
-        if (playerInfo.score == m_gameDataManager.GetBestDistanceForPath(mapManager.GetMapType()))
+        if (m_newBestDistance)
         {
             SISocialManager.Instance.ReportLeaderboard(SocialLeaderboards.WarriorHighScore, playerInfo.score );
             ModalView highScore = ModalViewGUIPrefab.LoadModalView<HighScoreScreen>(4);
@@ -735,7 +736,8 @@ public class GameLogic : MonoBehaviour {
         int score = GetInstance ().playerInfo.score;
         MapType mapType = GetInstance ().mapManager.GetMapType ();
 
-        if (score > m_gameDataManager.GetBestDistanceForPath (mapType)) {
+        m_newBestDistance = score > m_gameDataManager.GetBestDistanceForPath (mapType);
+        if (m_newBestDistance) {
 
             m_gameDataManager.LoadBestDistanceForPath (score, mapType);
             Leaderboards.PublishLeaderboards ();
