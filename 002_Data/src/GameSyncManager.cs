@@ -43,6 +43,24 @@ public class GameSyncManager : MonoBehaviour
         SIGManager.syncModule.OnSyncFromServerFinished += OnSyncFromServerFinished;
         SIServer.DebugLogDelegate += DebugLog;
     }
+
+    void OnDisable()
+    {
+        ProfileEvents.OnLoginFinished -= onLoginFinished;
+
+        SIGManager.syncModule.CanSyncDelegate -= CanSync;
+        SIGManager.syncModule.IsFirstSyncDelegate -= IsFirstSync;
+        SIGManager.syncModule.SyncToServerGetDataDelegate -= SyncToServerGetData;
+        SIGManager.syncModule.SyncFromServerSetDataDelegate -= SyncFromServerSetData;
+        SIGManager.syncModule.SyncLeaderboardsGetDataDelegate -= SyncLeaderboardsGetData;
+        SIGManager.syncModule.OnFirstSync -= OnFirstSync;
+        SIGManager.syncModule.OnSyncConflict -= OnSyncConflict;
+        SIGManager.syncModule.OnSyncOk -= OnSyncOk;
+        SIGManager.syncModule.OnSyncFromServerStarted -= OnSyncFromServerStarted;
+        SIGManager.syncModule.OnSyncFromServerFinished -= OnSyncFromServerFinished;
+        SIServer.DebugLogDelegate -= DebugLog;
+        StoreEvents.OnGoodEquipped -= OnGoodEquipped;
+    }
     
     void DebugLog(System.Object message)
     {
