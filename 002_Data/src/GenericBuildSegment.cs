@@ -17,7 +17,7 @@ public abstract class GenericBuildSegment : BuildElement
 
     public virtual void AddHotSpotPowerUp() {
         GameObject go = new GameObject();
-        go.GetComponent<Collider>().isTrigger = true;
+        go.AddComponent<BoxCollider>().isTrigger = true;
         
 		go.name = "HotSpot";
         AddPathComponent(go);
