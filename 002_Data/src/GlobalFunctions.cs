@@ -13,13 +13,14 @@ public class GlobalFunctions
     /// Convert a string to float.
     /// </summary>
     /// <param name="valueString">The string value.</param>
+    /// <param name="provider">The number format; the game data's (invariant) when none is given.</param>
     /// <returns>Return the -converted float value.</returns>
-    public static float ConvertStringToFloat(string valueString)
+    public static float ConvertStringToFloat(string valueString, IFormatProvider provider = null)
     {
         float value = 0;
         try
         {
-            value = (float)Convert.ToDouble(valueString);
+            value = (float)Convert.ToDouble(valueString, provider ?? System.Globalization.CultureInfo.InvariantCulture);
         }
         catch (FormatException e)
         {
@@ -634,7 +635,7 @@ public class GlobalFunctions
         }
         string firstOption = path + "/" + name;
 
-        var secondPath = androidAlternativePath;
+        var secondPath = Application.platform == RuntimePlatform.Android ? androidAlternativePath : path;
         string secondOption = secondPath + "/" + name;
 
         string result;

@@ -384,7 +384,7 @@ public class LoadDataManager : PSBehaviour
 				current.isCompleted = GlobalFunctions.ConvertStringToBool(mission.GetAttribute("success"));
 				if (current.isPersistent && mission.HasAttribute("progress"))
 				{
-					current.progress = GlobalFunctions.ConvertStringToFloat(mission.GetAttribute("progress"));
+					current.progress = GlobalFunctions.ConvertStringToFloat(mission.GetAttribute("progress"), System.Globalization.CultureInfo.CurrentCulture);
 				}
 				if (!current.isCompleted)
 				{

@@ -88,14 +88,14 @@ public class SpiritMessageHax : MonoBehaviour {
 	
 	private void ApplyProperties()
 	{
-		m_messageGenerator.globalLineInterval = GlobalFunctions.ConvertStringToFloat(lineInterval);
+		m_messageGenerator.globalLineInterval = GlobalFunctions.ConvertStringToFloat(lineInterval, System.Globalization.CultureInfo.CurrentCulture);
 		
 		SpiritGateMessage message = m_messageGenerator.messages[m_messageGenerator.forceMessageIndex];
 		for(int i = 0; i < message.messageLines.Length; i++)
 		{
 			SpiritGateMessageLine line = message.messageLines[i];
-			line.extraDelay = GlobalFunctions.ConvertStringToFloat(extraDelays[i]);
-			line.scale = GlobalFunctions.ConvertStringToFloat(scales[i]);
+			line.extraDelay = GlobalFunctions.ConvertStringToFloat(extraDelays[i], System.Globalization.CultureInfo.CurrentCulture);
+			line.scale = GlobalFunctions.ConvertStringToFloat(scales[i], System.Globalization.CultureInfo.CurrentCulture);
 		}
 		
 		m_messageGenerator.GenerateMessage();
