@@ -35,4 +35,12 @@ public class GooglePlayEvents : MonoBehaviour {
     {
         SISocialManager.Instance.IncrementQuestEvent("YOUR_MYSTERY_BOX_EVENT_ID", 1);
     }
+
+    void OnDestroy()
+    {
+        EventServer.JumpEvent -= OnJumpEvent;
+        EventServer.GrindEvent -= OnGrindEvent;
+        EventServer.CoinCollectedEvent -= OnCollectCrystal;
+        EventServer.MysteryBoxCollectedEvent -= OnCollectMysterBox;
+    }
 }
