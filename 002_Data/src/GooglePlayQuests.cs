@@ -17,6 +17,12 @@ public class GooglePlayQuests : MonoBehaviour
         EventServer.QuestCompletedEvent += OnQuestCompleted;
     }
 
+    void OnDestroy()
+    {
+        EventServer.QuestAcceptedEvent -= OnQuestAccepted;
+        EventServer.QuestCompletedEvent -= OnQuestCompleted;
+    }
+
     // Update is called once per frame
     void Update()
     {
