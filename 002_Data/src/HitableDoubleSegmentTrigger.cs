@@ -11,6 +11,12 @@ public class HitableDoubleSegmentTrigger : HitableObject
         EventServer.EagleDropInEvent += HandleDropInEvent;
     }
 
+    void OnDestroy()
+    {
+        EventServer.DropInEvent -= HandleDropInEvent;
+        EventServer.EagleDropInEvent -= HandleDropInEvent;
+    }
+
     void HandleDropInEvent(bool activate)
     {
         isIn = false;
