@@ -21,5 +21,6 @@ public class Jump : MonoBehaviour {
 			Transform transformPosition = positionObject.transform;
 			transformPosition.position = value;
 			transformPosition.parent = this.transform;
+			m_endPosition = value;
 		} }
 }
