@@ -58,6 +58,7 @@ public class LifeForceScreen : newMenuScript, IPanel
 
     public override void Finish()
     {
+        FacebookHelper.s_requestsReceived -= Handlee_lifeforceRequestReceived;
         base.Finish();
     }
 
@@ -99,6 +100,7 @@ public class LifeForceScreen : newMenuScript, IPanel
         if (Facebook.Unity.FB.IsLoggedIn)
         {
             m_facebookOptions.SetActive(true);
+            FacebookHelper.s_requestsReceived -= Handlee_lifeforceRequestReceived;
             FacebookHelper.s_requestsReceived += Handlee_lifeforceRequestReceived;
             FacebookHelper.GetRequests();
         }
