@@ -242,6 +242,13 @@ public class MapManager : PSBehaviour
 		if(m_instance != null) Destroy(m_instance);
 		m_instance = this;
 	}
+
+	private void OnDestroy()
+	{
+		EventServer.EagleEvent -= InstantianteSkySegments;
+		EventServer.BeginSuperJumpEvent -= UndoCurve;
+		EventServer.EndSuperJumpEvent -= ApplyCurve;
+	}
 	
 	/// <summary>
 	/// Creates every list that Init and the build methods use, so Start must have run before Init
@@ -953,7 +960,7 @@ public class MapManager : PSBehaviour
 	{
 		while (GetLength() <= MINIMUM_DISTANCE)
 		{
-			SegmentDataInGame data;
+			SegmentDataInGame data = null;
 			SegmentDifficultyInfo difficultyInfo;
 			
 			int maxTutorialSegments = Constants.GetInstance().MaxTutorialSegments;
@@ -1056,7 +1063,8 @@ public class MapManager : PSBehaviour
 				}
 			}
 
-			data = m_segmentLoader.GetSegment(m_mapType, difficulty, segmentIndex);
+			if(data == null)
+				data = m_segmentLoader.GetSegment((index >= 0 && !DebugSegmentLoader.isEnabled) ? MapType.WARRIOR : m_mapType, difficulty, segmentIndex);
 			// Recent names form a sliding window of the last three picks.
 			m_lastSegmentNames.Enqueue(data.name);
 			if(m_lastSegmentNames.Count > m_segmentsAllowedBetweenRepeat) {
@@ -1388,13 +1396,14 @@ public class MapManager : PSBehaviour
 	}	
 	
 	/// <summary>
-	/// Sets the shader once and ends. It does not change currentCurveX, so a later tween starts
-	/// from whatever that property holds.
+	/// Sets the shader once and ends. It also sets currentCurveX, so a later tween starts from the
+	/// starting curvature.
 	/// </summary>
 	System.Collections.IEnumerator ChangeCurveX()
 	{
 		float currentX = SHADER_CURVE_X;
 		
+		currentCurveX = currentX;
 		ChangeAllMaterialsX(currentX);
 
 		yield return null;
@@ -1404,6 +1413,7 @@ public class MapManager : PSBehaviour
 	{
 		float currentY = SHADER_CURVE_Y;
 		
+		currentCurveY = currentY;
 		ChangeAllMaterialsY(currentY);
 		
 		yield return null;
