@@ -384,4 +384,19 @@ public class MenuTests
 		Device.Wait(1f);
 		Assert.NotSame(mission, GameLogic.GetInstance().GetComponent<MissionsHandler>().GetSecondaryMission(0));
 	}
+
+	[Fact]
+	public void APlayerWhoClaimedEverySecondaryMissionStillReachesTheMainMenu()
+	{
+		string folder = Menu();
+		Boot.Background();
+		// such a player's save holds no current secondary mission
+		string path = System.IO.Path.Combine(folder, "missions.xml");
+		System.Xml.XmlDocument missions = new System.Xml.XmlDocument();
+		missions.Load(path);
+		missions.SelectSingleNode("//SecondaryMission").RemoveAll();
+		missions.Save(path);
+		Boot.Start(folder);
+		Assert.Contains("[MainScreen]", Device.Screen());
+	}
 }

@@ -338,6 +338,8 @@ public class MissionsHandler : MonoBehaviour, IMissionCompleted {
         bool hasFound = false;
         int missionNumber = 0;
         int loadMisisonIndex = 0;
+        if (m_currentSecondaryMissionList.Count == 0)
+            return;
         int nextMission = m_currentSecondaryMissionList[loadMisisonIndex].index; 
 
         for (int i = 0; i < m_currentSecondaryMissionList.Count; i++)
@@ -348,14 +350,17 @@ public class MissionsHandler : MonoBehaviour, IMissionCompleted {
             }
         }
 
-        while (!hasFound && missionNumber < nextMission)
+        while (!hasFound)
         {
             if (missionNumber < nextMission)
             {
                 m_allSecondaryMList[missionNumber].isCompleted = true;
+                missionNumber++;
             }
             else
             {
+                if (missionNumber == nextMission)
+                    missionNumber++;
                 if (loadMisisonIndex < m_currentSecondaryMissionList.Count - 1)
                 {
                     loadMisisonIndex++;
@@ -366,8 +371,6 @@ public class MissionsHandler : MonoBehaviour, IMissionCompleted {
                     hasFound = true;
                 }
             }
-
-            missionNumber++;
         }
     }
 
