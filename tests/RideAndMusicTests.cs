@@ -70,7 +70,7 @@ public class RideAndMusicTests
 		return value;
 	}
 
-	static AudioSource Music()
+	internal static AudioSource Music()
 	{
 		return ((AudioSource[])SceneBuilder.Get(MusicManager.Instance, "m_sources")).Single(s => s.isPlaying);
 	}

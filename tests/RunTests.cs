@@ -440,6 +440,8 @@ public class RunTests
 		Assert.Equal(GameLogic.GameState.GAME, Logic.gameState);
 		Assert.True(Player.Position.y < 5f);
 		Assert.Contains("[HUDScreen]", Device.Screen());
+		// the run's music follows the gift's
+		Assert.Same(((AudioClip[])SceneBuilder.Get(MusicManager.Instance, "musics"))[(int)MusicManager.Music.Game], RideAndMusicTests.Music().clip);
 	}
 
 	[Fact]

@@ -49,6 +49,8 @@ public class MusicManager : MonoBehaviour
 
 	private int m_currentChannel = -1;
 
+	private int m_filterGeneration;
+
 	public static MusicManager Instance {
 		get {
 			return m_instance;
@@ -162,12 +164,16 @@ public class MusicManager : MonoBehaviour
 
 	IEnumerator ProcessFilter(string param, float duration, AnimationCurve curve, float min = -20.0F, float max = 0.0F)
 	{
+		int generation = m_filterGeneration;
 		float t = 0.0f;
 		while (t < duration) {
 			float prog = curve.Evaluate(t / duration);
 			mixer.SetFloat(param, Mathf.Lerp(min, max, prog));
 			t += Time.deltaTime;
 			yield return null;
+			if (generation != m_filterGeneration) {
+				yield break;
+			}
 		}
 		// Disable it at the end just in case.
 		DisableFilters();
@@ -212,6 +218,8 @@ public class MusicManager : MonoBehaviour
 		if (index >= musics.Length) {
 			return;
 		}
+		// New music cancels the queued music and a channel's pending stop
+		StopAllCoroutines();
 		// Check if this music is already playing
 		if (index == m_currentClip) {
 			// Remove this line if we want the effect of one staying not fading and one fading in
@@ -274,7 +282,7 @@ public class MusicManager : MonoBehaviour
 
 	public void DisableFilters()
 	{
-		StopAllCoroutines();
+		m_filterGeneration++;
 
 		mixer.SetFloat("PitchLevel", -80f);
 		mixer.SetFloat("LowPassFreq", lowPassDisabledValue);
