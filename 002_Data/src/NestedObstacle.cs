@@ -37,8 +37,8 @@ public class NestedObstacle : HitableObstacles {
 			m_initialRotation = m_Transform.localRotation;
 			m_firstInit = false;
 		} else {
-			m_rigidbody.position = m_container.position + m_initialPosition;
-			m_rigidbody.rotation = m_initialRotation;
+			m_rigidbody.position = m_container.TransformPoint(m_initialPosition);
+			m_rigidbody.rotation = m_container.rotation * m_initialRotation;
 		}
 	}
 	
