@@ -23,6 +23,10 @@ public class ObstructionHandler : MonoBehaviour {
 		m_layerMask = 1 << LayerMask.NameToLayer("Obstacle") | 1 << LayerMask.NameToLayer("Platform");
 	}
 	
+	void OnDestroy () {
+		EventServer.StartGameEvent -= HandleStartGameEvent;
+	}
+
 	void HandleStartGameEvent () {
 		// Unsubscribes at once, so the trigger is created only on the first game start.
 		EventServer.StartGameEvent -= HandleStartGameEvent;
