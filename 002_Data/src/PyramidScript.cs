@@ -45,9 +45,9 @@ public void UpgradePyramid()
         {
             normalizeAmount = 1;
         }
-        else if (normalizeAmount >= currentLevelAmount)
+        else if (normalizeAmount >= 4)
         {
-            normalizeAmount = currentLevelAmount - 1;
+            normalizeAmount = 4 - 1;
         }
 
         // Fill amount for each step of the pyramid
