@@ -9,7 +9,7 @@ using System.Threading.Tasks;
 
 namespace UnityEngine
 {
-	public class WWW : CustomYieldInstruction
+	public class WWW : CustomYieldInstruction, IDisposable
 	{
 		static readonly HttpClient s_client = new HttpClient();
 
@@ -60,6 +60,9 @@ namespace UnityEngine
 		public byte[] bytes { get { return isDone ? m_bytes : new byte[0]; } }
 		public string text { get { return Encoding.UTF8.GetString(bytes); } }
 		public string error { get { return isDone ? m_error : null; } }
+
+		// the request has already let go of what it held when it finished
+		public void Dispose() { }
 
 		// no image decoder here: the texture keeps its size
 		public void LoadImageIntoTexture(Texture2D tex) { }

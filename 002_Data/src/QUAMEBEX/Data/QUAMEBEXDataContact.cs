@@ -82,10 +82,16 @@ namespace QUAMEBEX.Data {
 
 		private IEnumerator LoadAvatarFromUrlCoroutine(string url, int width, int height) {
 			// get avatar texture
-			WWW avatarRequest = new WWW(url);
-			yield return avatarRequest;
-			Texture2D tex = new Texture2D (width, height);
-			avatarRequest.LoadImageIntoTexture (tex);
+			Texture2D tex = null;
+			using (WWW avatarRequest = new WWW(url)) {
+				yield return avatarRequest;
+				if (!string.IsNullOrEmpty (avatarRequest.error)) {
+					Debug.Log("### avatar download error [" + avatarRequest.error + "]");
+					yield break;
+				}
+				tex = new Texture2D (width, height);
+				avatarRequest.LoadImageIntoTexture (tex);
+			}
 			// create sprite texture
 			m_avatar = Sprite.Create (tex, new Rect (0f, 0f, width, height), new Vector2(0f, 0f), 100f);
 			SIGManager.authModule.ReportProfileUpdated(this);
