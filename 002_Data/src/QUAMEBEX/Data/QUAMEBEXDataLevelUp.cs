@@ -75,7 +75,7 @@ namespace QUAMEBEX.Data {
 			foreach (var item in missions) {
 				gates.Add (item.mission.Gate);
 			}
-			m_completionGate = new Soomla.Levelup.GatesListAND (m_id + "_gates", gates);	// a world is complete when all missions in the world are complete
+			m_completionGate = new Soomla.Levelup.GatesListAND (m_id + "_completion_gates", gates);	// a world is complete when all missions in the world are complete
 		}
 
 		public virtual void CheckCompletionGate(){
