@@ -147,7 +147,7 @@ public class SILevelsModule : SIModule
 
 	public void CompleteLevel ( string id, bool completed = true )
 	{
-        if ( LevelIsCompleted( id ) ) { return; }
+        if ( completed && LevelIsCompleted( id ) ) { return; }
 
         QUAMEBEXDataLevel data = GetOptions().GetLevelById(id);
 
