@@ -421,7 +421,7 @@ public class SISyncModule : SIModule
 				string localUUID = SIServerBundleInfo.uuid;
 
                 // check first sync
-                if (login && IsFirstSyncDelegate())
+                if (login && IsFirstSyncDelegate != null && IsFirstSyncDelegate())
                 {
                     SIServer.DebugLog(">>> SISyncModule: CONFLICT First Sync");
                     ReportSyncFromServerFinished(false);
@@ -675,6 +675,7 @@ public class SISyncModule : SIModule
     public void PublishLeaderboards()
     {
         Dictionary<string,string> data;
+        if (SyncLeaderboardsGetDataDelegate == null) return;
         SyncLeaderboardsGetDataDelegate(out data);
 
         SIServer.Instance.PublishLeaderboards(data);
