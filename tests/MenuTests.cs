@@ -386,6 +386,35 @@ public class MenuTests
 	}
 
 	[Fact]
+	public void AMissionAfterAMysteryBoxMissionGivesItsOwnReward()
+	{
+		string folder = Menu();
+		Boot.Background();
+		// on to the missions whose first gives a mystery box
+		string path = System.IO.Path.Combine(folder, "missions.xml");
+		System.IO.File.WriteAllText(path, System.IO.File.ReadAllText(path).Replace("Mission id=\"0\" success=\"False\" isPersistent", "Mission id=\"5\" success=\"False\" isPersistent").Replace("Mission id=\"1\" success=\"False\" isPersistent", "Mission id=\"6\" success=\"False\" isPersistent"));
+		Boot.Start(folder);
+		MissionsHandler missions = GameLogic.GetInstance().GetComponent<MissionsHandler>();
+		string box = GlobalFunctions.ConvertItemTypeToItemID(ItemType.MYSTERYBOX);
+		void Claim()
+		{
+			GenericMission mission = missions.GetSecondaryMission(0);
+			while (!mission.isCompleted)
+				mission.OnEvent();
+			Device.Wait(4f);
+			Click("MissionsButton.OnClick", "CollectReward");
+			Device.Wait(1f);
+		}
+		Claim();
+		Assert.Equal(1, Store.GetBalance(box));
+		Click("MissionScreen.OnBackButton");
+		// the next mission in that frame, claimed while the box is held
+		Claim();
+		Assert.DoesNotContain("[MysteryBoxScreen]", Device.Screen());
+		Assert.Equal(1, Store.GetBalance(box));
+	}
+
+	[Fact]
 	public void APlayerWhoClaimedEverySecondaryMissionStillReachesTheMainMenu()
 	{
 		string folder = Menu();

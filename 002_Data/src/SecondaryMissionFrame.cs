@@ -51,6 +51,7 @@ public class SecondaryMissionFrame : SummaryScreenInfoPanel
 		gameObject.SetActive( true );
 		m_index = index;
 		m_mission = gMission;
+		RewardAction = null;
 
 		// Cached once here so ClaimEffects and RemoveSelf fade and restore the same set of
 		// graphics.
@@ -170,7 +171,7 @@ public class SecondaryMissionFrame : SummaryScreenInfoPanel
 			}
 		}
 
-		if(selectedModel >= 0 && selectedModel < m_models.Length)
+		if(selectedModel >= 0 && selectedModel < m_models.Length && m_models[selectedModel] != null)
 		{
 			m_models[selectedModel].SetActive(true);
 		}
@@ -225,7 +226,10 @@ public class SecondaryMissionFrame : SummaryScreenInfoPanel
 
 		foreach( GenericMission.EventTypes evtType in Enum.GetValues( typeof( GenericMission.EventTypes ) ) )
 		{
-			m_models[ (int)evtType ].SetActive( false );
+			if( (int)evtType >= 0 && (int)evtType < m_models.Length && m_models[ (int)evtType ] != null )
+			{
+				m_models[ (int)evtType ].SetActive( false );
+			}
 		}
 
 		// One duration drives both the fade and the delayed RemoveSelf, so the claim fires as the
