@@ -317,6 +317,11 @@ public class SegmentLoader : PSBehaviour
 
 	private bool CheckNameInSegmentList(MapType mapType, int difficultyValue, string name)
 	{
+		if(!m_segmentsManager.ContainsKey(mapType) || !m_segmentsManager[mapType].ContainsKey(difficultyValue))
+		{
+			return false;
+		}
+
 		List<SegmentType>	segmentsList = m_segmentsManager[mapType][difficultyValue];
 		
 		Debug.LogWarning("================ CHECK NAME =================");
@@ -478,7 +483,7 @@ public class SegmentLoader : PSBehaviour
 					if(segmentType.data == null)
 					{
 						Debug.LogWarning("Segment Data is null");
-						return;
+						continue;
 					}
 					SegmentDataLoader.LoadResources( ref m_prefabsToInstantiate, segmentType.data);
 				}
