@@ -355,9 +355,10 @@ public class SegmentLoaderInGame : PSBehaviour
 						segmentActive = GlobalFunctions.ConvertStringToBool (difficultyChild [segmentIndex].Attributes ["active"].Value);
 					}
 	
-					// Skipped segments are not loaded and do not advance progressValue, although
-					// the first pass counted them in endValue.
+					// Skipped segments are not loaded, but they still advance progressValue
+					// because the first pass counted them in endValue.
 					if (!segmentActive) {
+						InitialLoadDisplay.Instance.progressValue ++;
 						continue;
 					}
 	
@@ -398,6 +399,7 @@ public class SegmentLoaderInGame : PSBehaviour
 				XmlNodeList difficultyChild = list [node].ChildNodes;
 				for (int segmentIndex = 0; segmentIndex < difficultyChild.Count; segmentIndex++) {
 					yield return StartCoroutine (AddSegmentToSegmentsManager (difficultyChild [segmentIndex], difficultyValue));
+					InitialLoadDisplay.Instance.progressValue ++;
 				}
 			} else {
 				yield return StartCoroutine (AddSegmentToSegmentsManager (listNode));
@@ -407,7 +409,7 @@ public class SegmentLoaderInGame : PSBehaviour
 	}
 
 	/// <summary>
-	/// Sky segments skip the active check and do not advance progressValue. Their contents come
+	/// Sky segments skip the active check. Their contents come
 	/// from Data/Segments/Sky/&lt;name&gt;.
 	/// </summary>
 	private IEnumerator AddSegmentToSegmentsManager(XmlNode node, int difficultyValue = 1)
