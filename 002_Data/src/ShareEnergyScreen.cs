@@ -367,7 +367,8 @@ public class ShareEnergyScreen : newMenuScript
 		}
 
 		// The spinner stays on until Handlee_friendsPhotosReceived runs, whether or not that call
-		// succeeds. If the friend fetch itself fails, the photo step is never started.
+		// succeeds, or until the friend fetch reports failure. If the friend fetch itself
+		// fails, the photo step is never started.
 		m_loadingEffect.isLoading = true;
 		GetFriends ();
 		// Selections from a previous opening are dropped here, so a reopened panel starts with
@@ -411,6 +412,8 @@ public class ShareEnergyScreen : newMenuScript
 			// Photos are loaded as a coroutine on this component, so the download stops if this
 			// GameObject is deactivated first.
 			StartCoroutine (FacebookHelper.FillFriendPhotoTextures (s_friendsList));
+		} else {
+			m_loadingEffect.isLoading = false;
 		}
 	}
 
@@ -454,6 +457,8 @@ public class ShareEnergyScreen : newMenuScript
 			}
 			FacebookHelper.s_friendsPhotosReceived += Handlee_friendsPhotosReceived;
 			StartCoroutine(FacebookHelper.FillFriendPhotoTextures(friends));
+		} else {
+			m_loadingEffect.isLoading = false;
 		}
 	}
 
