@@ -345,6 +345,11 @@ public class SmoothFollowCamera : MonoBehaviour
 		}
 	}
 
+	private string GetTweenId( PropertyType propType )
+	{
+		return "SmoothFollowCamera_" + GetInstanceID() + "_" + propType;
+	}
+
 	public void TweenLerpValue( float duration, float delay, PropertyType propType, Ease ease = Ease.OutQuad, bool stopLerpOverride = false )
 	{
 		Tween vector3Tween = null;
@@ -352,55 +357,56 @@ public class SmoothFollowCamera : MonoBehaviour
 		switch( propType )
 		{
 			case PropertyType.ANGLE:
-				if( DOTween.IsTweening( tweenAngleLerp ) )
+				if( DOTween.IsTweening( GetTweenId( propType ) ) )
 				{
-					DOTween.Kill( tweenAngleLerp );
+					DOTween.Kill( GetTweenId( propType ) );
 				}
 				vector3Tween = DOTween.To( () => tweenAngleLerp, x => tweenAngleLerp = x, 1.0f, duration ).SetEase( ease );
 			break;
 			
 			case PropertyType.DISTANCE:
-				if( DOTween.IsTweening( tweenDistanceLerp ) )
+				if( DOTween.IsTweening( GetTweenId( propType ) ) )
 				{
-					DOTween.Kill( tweenDistanceLerp );
+					DOTween.Kill( GetTweenId( propType ) );
 				}
 				vector3Tween = DOTween.To( () => tweenDistanceLerp, x => tweenDistanceLerp = x, 1.0f, duration ).SetEase( ease );
 			break;
 			
 			case PropertyType.DISTANCE_X:
-				if( DOTween.IsTweening( tweenDistanceXLerp ) )
+				if( DOTween.IsTweening( GetTweenId( propType ) ) )
 				{
-					DOTween.Kill( tweenDistanceXLerp );
+					DOTween.Kill( GetTweenId( propType ) );
 				}
 				vector3Tween = DOTween.To( () => tweenDistanceXLerp, x => tweenDistanceXLerp = x, 1.0f, duration ).SetEase( ease );
 			break;
 			
 			case PropertyType.DISTANCE_Z:
-				if( DOTween.IsTweening( tweenDistanceZLerp ) )
+				if( DOTween.IsTweening( GetTweenId( propType ) ) )
 				{
-					DOTween.Kill( tweenDistanceZLerp );
+					DOTween.Kill( GetTweenId( propType ) );
 				}
 				vector3Tween = DOTween.To( () => tweenDistanceZLerp, x => tweenDistanceZLerp = x, 1.0f, duration ).SetEase( ease );
 			break;
 
 			case PropertyType.HEIGHT:
-				if( DOTween.IsTweening( tweenHeightLerp ) )
+				if( DOTween.IsTweening( GetTweenId( propType ) ) )
 				{
-					DOTween.Kill( tweenHeightLerp );
+					DOTween.Kill( GetTweenId( propType ) );
 				}
 				vector3Tween = DOTween.To( () => tweenHeightLerp, x => tweenHeightLerp = x, 1.0f, duration ).SetEase( ease );
 			break;
 
 			case PropertyType.LOOK_AT:
-				if( DOTween.IsTweening( tweenLookLerp ) )
+				if( DOTween.IsTweening( GetTweenId( propType ) ) )
 				{
-					DOTween.Kill( tweenLookLerp );
+					DOTween.Kill( GetTweenId( propType ) );
 				}
 				vector3Tween = DOTween.To( () => tweenLookLerp, x => tweenLookLerp = x, 1.0f, duration ).SetEase( ease );
 			break;
 		}
 
 		Sequence cameraSequence = DOTween.Sequence();
+		cameraSequence.SetId( GetTweenId( propType ) );
 
 		if( delay > 0.0f )
 		{

@@ -19,6 +19,7 @@ namespace UnityEngine
 		public HideFlags hideFlags { get; set; }
 
 		public override int GetHashCode() { return m_id; }
+		public int GetInstanceID() { return m_id; }
 		public override bool Equals(object other)
 		{
 			Object o = other as Object;
