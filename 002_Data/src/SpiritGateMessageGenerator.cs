@@ -61,7 +61,7 @@ public class SpiritGateMessageGenerator : MonoBehaviour
     private void CenterLine(SpiritGateMessageLine messageLine, float lineInterval, int lineIndex, bool isLastLine)
     {
         var messageObjects = transform.GetComponentsInChildren<BoxCollider>();
-        var bounds = new Bounds();
+        var bounds = messageObjects.Length > 0 ? messageObjects[0].bounds : new Bounds();
         var container = GetAvailableContainer();
 
         foreach (var col in messageObjects)
