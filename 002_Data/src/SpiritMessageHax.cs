@@ -110,6 +110,10 @@ public class SpiritMessageHax : MonoBehaviour {
 		GUILayout.BeginArea(new Rect(15, Screen.height - 200, Screen.width - 15, 200));
 		int index = m_messageGenerator.forceMessageIndex;
 		SpiritGateMessage message = m_messageGenerator.messages[index];
+		if(extraDelays.Count != message.messageLines.Length)
+		{
+			UpdateProperties();
+		}
 		
 		GUILayout.BeginHorizontal();
 		GUILayout.Label("MESSAGE #" + (index + 1), haxStyle);
