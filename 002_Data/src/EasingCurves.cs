@@ -15,8 +15,7 @@ public class EasingCurves : MonoBehaviour {
 	public AnimationCurve jumpCurve = new AnimationCurve(new Keyframe(0.0f, 0.0f, 4.0f, 4.0f), new Keyframe(0.5f, 1.0f), new Keyframe(1.0f, 0.0f, -4.0f, -4.0f));
 	public AnimationCurve highJumpCurve = new AnimationCurve(new Keyframe(0.0f, 0.0f, 4.0f, 4.0f), new Keyframe(0.5f, 1.0f), new Keyframe(1.0f, 0.0f, -4.0f, -4.0f));
 
-	// Share of the gravity added each frame while falling: it grows from 0 to 1 over the fall
-	// duration.
+	// Share of the gravity added while falling: it grows from 0 to 1 over the fall duration.
 	public AnimationCurve fallingCurve = new AnimationCurve(new Keyframe(0.0f, 0.0f, 1.0f, 1.0f), new Keyframe(1.0f, 1.0f, 1.0f, 1.0f));
 
 	// Height in units above the take-off: the jump off a ramp rises 4, the super jump 12, at half time,

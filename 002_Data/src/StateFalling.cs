@@ -69,7 +69,8 @@ public override bool Update()
     	float timeFactor = m_timeSinceChange / m_moveDuration;
     	float lerpFactor = m_animationCurve.Evaluate(timeFactor);
         float gravity = 9.81f;
-    	m_speedY -= gravity * lerpFactor;
+    	// gravity was taken off once a frame: this keeps that fall at 30 frames a second at any frame rate
+    	m_speedY -= gravity * lerpFactor * Time.deltaTime * 30f;
         m_stateMachine.ChangeSpeed(0, m_speedY, 0);
 	}
 }
