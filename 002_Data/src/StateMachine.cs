@@ -94,6 +94,12 @@ public class StateMachine : MonoBehaviour
         m_controller = m_player.GetComponent<CharacterController>();
     }
 
+    void OnDestroy()
+    {
+        EventServer.TriggerEvent -= OnTriggerEvent;
+        EventServer.CollisionEvent -= OnCollisionEvent;
+    }
+
     void Update()
     {
 
@@ -107,7 +113,7 @@ public class StateMachine : MonoBehaviour
                 continue;
             }
             State currState = m_states[keys[i]];
-            overridesMovement = currState.overridesMovement;
+            overridesMovement |= currState.overridesMovement;
             bool endState = currState.Update();
 
             if (endState)
