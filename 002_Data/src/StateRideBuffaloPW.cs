@@ -88,7 +88,8 @@ public class StateRideBuffaloPW : StatePW
         if (m_isFinished == true)
             return;
         
-        EventServer.OnEndAllStates += EndState;
+        if (!m_dismountComplete)
+            EventServer.OnEndAllStates += EndState;
         base.FinishState();
     }
 
