@@ -47,6 +47,7 @@ public class StateSlowTimePW : StatePW
     public override void FinishState()
     {
         base.FinishState();
+        Time.timeScale = 1;
         EventServer.SlowTime(false);
     }
 
