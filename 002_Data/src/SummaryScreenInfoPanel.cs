@@ -67,6 +67,13 @@ public class SummaryScreenInfoPanel : MonoBehaviour
 
     private void Reset()
     {
+        // The engine also calls Reset when the component is added or reset in the editor, where
+        // the panel must keep its saved look.
+        if(!Application.isPlaying)
+        {
+            return;
+        }
+
         m_textChildren = GetComponentsInChildren<Text>();
         m_imageChildren = GetComponentsInChildren<Image>();
         m_rawImageChildren = GetComponentsInChildren<RawImage>();
