@@ -48,7 +48,7 @@ public class TimeStep : MissionStep {
     {
         m_coinToPay = (int)Mathf.Ceil((float)m_seed.TimeLeft.TotalSeconds / (float)m_seed.TotalTime.TotalSeconds * m_coinToPayFull);
         if (m_coinToPay < 1) m_coinToPay = 1;
-        m_buyButton.UpgradeTextButton(m_coinToPay, null);
+        m_buyButton.UpgradeTextButton(m_coinToPay, string.Empty);
     }
 
     public void OnClickButton()
