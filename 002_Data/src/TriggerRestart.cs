@@ -18,6 +18,13 @@ public class TriggerRestart : MonoBehaviour {
         EventServer.PauseEvent += PauseEvent;
     }
 
+    void OnDestroy()
+    {
+        EventServer.DeathEvent -= TurnOff;
+        EventServer.ContinueEvent -= TurnOn;
+        EventServer.PauseEvent -= PauseEvent;
+    }
+
     void TurnOff()
     {
         gameObject.SetActive(false);
