@@ -32,6 +32,7 @@ public class TutorialPanel : newMenuScript
     private Vector3 m_swipeEnd;
     private bool m_isDoubleTapping;
     private Coroutine m_messageCoroutine;
+    private int m_dotPoolVersion;
 
     private void Start()
     {
@@ -48,6 +49,7 @@ public class TutorialPanel : newMenuScript
     {
         // Rebuilds the pool from every child of m_swipeDots, hiding each one.
         m_inactiveDots.Clear();
+        m_dotPoolVersion++;
         foreach(Transform child in m_swipeDots.transform)
         {
             child.gameObject.SetActive(false);
@@ -109,8 +111,10 @@ public class TutorialPanel : newMenuScript
         pulseFade.AppendInterval(betweenPulseTime);
         pulseFade.Append(image.DOFade(1f, expandTime).SetEase(Ease.InCubic));
         pulseFade.Append(image.DOFade(0f, shrinkTime).SetEase(Ease.InCubic));
+        int poolVersion = m_dotPoolVersion;
         pulseFade.AppendCallback(() =>
         {
+            if (poolVersion != m_dotPoolVersion) { return; }
             activeDot.SetActive(false);
             m_inactiveDots.Add(activeDot);
         });
@@ -160,8 +164,10 @@ public class TutorialPanel : newMenuScript
         // of a second.
         image.DOFade(0f, 0.5f).SetEase(Ease.InCubic);
 
+        int poolVersion = m_dotPoolVersion;
         rectTransform.DOLocalMove(m_swipeEnd, 0.6f).OnComplete(() =>
         {
+            if (poolVersion != m_dotPoolVersion) { return; }
             activeDot.SetActive(false);
             m_inactiveDots.Add(activeDot);
         });
