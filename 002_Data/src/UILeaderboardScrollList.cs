@@ -20,7 +20,7 @@ public class UILeaderboardScrollList : MonoBehaviour
 
 		for(int i = 0; i < m_uiItems.Count; i++)
 		{
-			m_uiItems[i].gameObject.SetActive(i < m_items.Count);
+			m_uiItems[i].gameObject.SetActive(false);
 		}
 
 		if(m_items.Count > 0)
