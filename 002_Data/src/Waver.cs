@@ -61,8 +61,8 @@ public class Waver : MonoBehaviour
 
 		if( wavePosition )
 		{
-			Vector3 newLocalPosition = Vector3.up * Mathf.Cos( m_time * yPositionRange ) * yPositionSpeed;
-			newLocalPosition += Vector3.right * Mathf.Sin( m_time * xPositionRange ) * xPositionSpeed;
+			Vector3 newLocalPosition = Vector3.up * Mathf.Cos( m_time * yPositionSpeed ) * yPositionRange;
+			newLocalPosition += Vector3.right * Mathf.Sin( m_time * xPositionSpeed ) * xPositionRange;
 			
 			if( m_warmupTime > 0.0f )
 			{
