@@ -520,6 +520,7 @@ public class newMenuScript : MonoBehaviour
 		List<KeyValuePair<Vector2, string>> order = new List<KeyValuePair<Vector2, string>>();
 
 		int gridPageRowBase = 0;
+		int gridMaxCol = 0;
 		
 		GridLayoutGroup[] groups = gameObject.GetComponentsInChildren<GridLayoutGroup>();
 		foreach (GridLayoutGroup grid in groups)
@@ -571,15 +572,16 @@ public class newMenuScript : MonoBehaviour
 			}
 			
 			gridPageRowBase += line_count;
+			gridMaxCol = Math.Max(gridMaxCol, col_count);
 		}
 		
 		// 连接到此page中所有按钮到下一级
 		string topRowNodeNameA = null;
 		string topRowNodeNameB = null;
 
-		for (int row = 0; row < 10; ++row)
+		for (int row = 0; row < gridPageRowBase; ++row)
         {
-			for (int col = 0; col < 10; ++col)
+			for (int col = 0; col < gridMaxCol; ++col)
             {
 				string cell = string.Empty;
 				cells.TryGetValue(new Vector2(row, col), out cell);
@@ -602,7 +604,7 @@ public class newMenuScript : MonoBehaviour
 
                     // 向下寻找连接可能的节点cell
                     GridLinkDown(cells, cell, row + 1, col);
-                    for (int ii = 0; ii < 10; ++ii)
+                    for (int ii = 0; ii < gridMaxCol; ++ii)
                     {
                         if (ii != col)
                             GridLinkDown(cells, cell, (row + 1), ii);
@@ -617,7 +619,7 @@ public class newMenuScript : MonoBehaviour
                     {
                         // 向上寻找连接可能的节点cell
                         GridLinkUp(cells, cell, (row - 1), col);
-                        for (int jj = 0; jj < 10; ++jj)
+                        for (int jj = 0; jj < gridMaxCol; ++jj)
                         {
                             if (jj != col)
                                 GridLinkUp(cells, cell, (row - 1), jj);
