@@ -228,6 +228,9 @@ public class RunTests
 		Assert.True(Player.isDead);
 		Assert.Contains("[ReincarnateWindow]", Device.Screen());
 		Assert.True(Device.Click("ReincarnateButton.OnClick"));
+		Device.Wait(0.5f);
+		// the countdown's circle shows the time left
+		Assert.InRange(Object.FindObjectOfType<CountDownWindow>().m_countDown.m_circle.fillAmount, 0.6f, 1f);
 		Ride(5f);
 		Assert.Equal(GameLogic.GameState.GAME, Logic.gameState);
 		Assert.False(Player.isDead);
@@ -254,6 +257,19 @@ public class RunTests
 		Device.Wait(7f);
 		Assert.True(GameLogic.GameState.GAME == Logic.gameState, Device.Screen());
 		Assert.True(Player.score < score);
+	}
+
+	[Fact]
+	public void ARunThatOnlyEqualsTheBestDistanceIsNoNewRecord()
+	{
+		StartRun();
+		Assert.True(Device.Click("OnStartPause true"));
+		Device.Wait(1f);
+		// an earlier run's best, equalled
+		Logic.gameDataManager.LoadBestDistanceForPath(Player.score, Logic.mapManager.GetMapType(), true);
+		Assert.True(Device.Click("QuitGame.OnUserAcknowledgement true"));
+		Device.Wait(5f);
+		Assert.DoesNotContain("[HighScoreScreen]", Device.Screen());
 	}
 	#endregion
 
@@ -424,6 +440,8 @@ public class RunTests
 		Assert.Equal(GameLogic.GameState.GAME, Logic.gameState);
 		Assert.True(Player.Position.y < 5f);
 		Assert.Contains("[HUDScreen]", Device.Screen());
+		// the run's music follows the gift's
+		Assert.Same(((AudioClip[])SceneBuilder.Get(MusicManager.Instance, "musics"))[(int)MusicManager.Music.Game], RideAndMusicTests.Music().clip);
 	}
 
 	[Fact]
