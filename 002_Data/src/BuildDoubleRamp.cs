@@ -29,7 +29,7 @@ public class BuildDoubleRamp : BuildElement {
     }
     protected override GameObject CreatePart(GameObject prefab)
     {
-        GameObject segment = prefab != null ? (GameObject)GameObject.Instantiate(prefab) : new GameObject();
+        GameObject segment = prefab != null ? GameObject.Instantiate(prefab) : new GameObject();
         segment.transform.parent = m_parent.transform;
         segment.transform.localPosition = Vector3.zero;
         segment.transform.localPosition = new Vector3(0, m_partSize * (m_segments.Count + 1), 0);

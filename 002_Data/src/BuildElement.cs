@@ -77,7 +77,7 @@ public abstract class BuildElement
 
     protected virtual GameObject CreatePart(GameObject prefab)
     {
-        GameObject segment = prefab != null ? (GameObject)GameObject.Instantiate(prefab) : new GameObject();
+        GameObject segment = prefab != null ? GameObject.Instantiate(prefab) : new GameObject();
         segment.transform.parent = m_parent.transform;
         segment.transform.localPosition = Vector3.zero;
         int superjumps = GetSuperJumps();

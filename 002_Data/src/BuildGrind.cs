@@ -148,7 +148,7 @@ public class BuildGrind : BuildElement
 
     protected GameObject CreatePart(GameObject prefab, bool low)
     {
-        GameObject segment = (GameObject)GameObject.Instantiate(prefab);
+        GameObject segment = GameObject.Instantiate(prefab);
         // the parts are told apart by their prefab's name
         segment.name = prefab.name;
         segment.transform.parent = m_parent.transform;
@@ -211,7 +211,7 @@ public class BuildGrind : BuildElement
         {
             GameObject.DestroyImmediate(m_endPart);
         }
-        GameObject segment = (GameObject)GameObject.Instantiate(endPart);
+        GameObject segment = GameObject.Instantiate(endPart);
         if (!segment)
         {
             Debug.LogWarning("There is no End prefab in the Grind Parts component.Please drag and drop the prefab you want to use to GrindParts component in Grind game object.");

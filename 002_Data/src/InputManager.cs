@@ -139,7 +139,7 @@ public class InputManager : TouchReceiver {
 	private void BackButton() {
 		newUIManager uiManager = newUIManager.GetInstance();
 		ModalView topModal = uiManager.GetComponent<ModalQueue>().GetTopModal();
-		IPanel panel = topModal != null ? topModal.GetComponent(typeof(IPanel)) as IPanel : GetTopPanel(uiManager);
+		IPanel panel = topModal != null ? topModal.GetComponent<IPanel>() : GetTopPanel(uiManager);
 		if(panel != null) {
 			panel.OnBackButton();
 		}
@@ -162,7 +162,7 @@ public class InputManager : TouchReceiver {
 		if(gameState == GameLogic.GameState.GAME || gameState == GameLogic.GameState.PAUSE) {
 			return uiManager.GetIngameUI().GetMenu<HUDScreen>();
 		}
-		return uiManager.GetmainUI().GetMenu<MainScreen>() as IPanel;
+		return uiManager.GetmainUI().GetMenu<MainScreen>();
 	}
 	#endregion
 

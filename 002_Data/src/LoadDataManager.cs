@@ -181,7 +181,7 @@ public class LoadDataManager : PSBehaviour
 	/// </summary>
 	public void LoadMissions()
 	{
-		TextAsset textAsset = (TextAsset)Resources.Load(MissionsDefinitionPath, typeof(TextAsset));
+		TextAsset textAsset = Resources.Load<TextAsset>(MissionsDefinitionPath);
 		if (textAsset == null)
 		{
 			Debug.LogWarning("Missions definitions not found: " + MissionsDefinitionPath);

@@ -54,7 +54,7 @@ public class ModalViewGUIPrefab : ModalView
     protected static V Load<T, V>(int priority) where T : newMenuScript where V : ModalViewGUIPrefab
     {
         GameObject prefab = Resources.Load<GameObject>(PREFAB_PATH + typeof(T).Name);
-        GameObject instance = Object.Instantiate(prefab) as GameObject;
+        GameObject instance = Object.Instantiate(prefab);
         instance.transform.SetParent(newUIManager.GetInstance().transform, false);
         instance.SetActive(false);
 

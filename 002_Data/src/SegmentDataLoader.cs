@@ -60,7 +60,7 @@ public static class SegmentDataLoader {
 	/// keep their children's attributes beside their own.
 	/// </summary>
 	public static SegmentData LoadFromXml(string path) {
-		TextAsset textAsset = (TextAsset)Resources.Load(path, typeof(TextAsset));
+		TextAsset textAsset = Resources.Load<TextAsset>(path);
 		if(textAsset == null) {
 			return null;
 		}

@@ -51,7 +51,7 @@ namespace DG.Tweening
 
 		internal bool Matches(object targetOrId)
 		{
-			return targetOrId != null && (((object)m_target != null && targetOrId.Equals(m_target)) || (m_id != null && targetOrId.Equals(m_id)));
+			return targetOrId != null && ((m_target != null && targetOrId.Equals(m_target)) || (m_id != null && targetOrId.Equals(m_id)));
 		}
 
 		internal void Advance(float deltaTime)
