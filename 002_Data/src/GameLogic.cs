@@ -640,7 +640,7 @@ public class GameLogic : MonoBehaviour {
 	
 		if (mysteryBoxCount > 0) {
 			
-            ModalView mb = ModalViewGUIPrefab.LoadModalView<MysteryBoxScreen>(7);
+            ModalView mb = ModalViewGUIPrefab.LoadModalView<MysteryBoxScreen>((int)ModalData.ModalScreens.MysteryBoxScreen);
             m_ModalQueue.EnqueueModal(mb);
         }
 		
@@ -650,7 +650,7 @@ public class GameLogic : MonoBehaviour {
 			m_ModalQueue.EnqueueModal(wisdomCrystal);
             if(m_ItemManager.IsWaitingForCrystalReward())
             {
-                ModalView unlockScreen = ModalViewGUIPrefab.LoadModalView<UnlockScreen>(6);
+                ModalView unlockScreen = ModalViewGUIPrefab.LoadModalView<UnlockScreen>((int)ModalData.ModalScreens.UnlockScreen);
                 m_ModalQueue.EnqueueModal(unlockScreen);
             }
 		}
