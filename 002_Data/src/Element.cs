@@ -36,7 +36,7 @@ public abstract class Element : MonoBehaviour
 
     protected int m_level = 0;
 
-    protected Vector2 uj; // Unity Unit
+    protected Vector2 m_unityUnit;
 
     //backlight shadow
     protected GameObject m_shadow = null;
@@ -92,6 +92,6 @@ public abstract class Element : MonoBehaviour
     void Awake()
     {
         this.CheckShadow ();
-        this.uj = new Vector2 (2, 2.5f);
+        this.m_unityUnit = new Vector2 (2, 2.5f);
     }
 }

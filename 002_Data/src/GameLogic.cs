@@ -513,7 +513,7 @@ public class GameLogic : MonoBehaviour {
         AudioManager.Instance.UnpauseAllLoops();
         
         ResetTime();
-        ThisInputManager.RestTapCount();
+        ThisInputManager.ResetTapCount();
         isPauseAvailable = true;
         isInGameMenuAvailable = true;
         ChangeState(GameState.GAME);
@@ -707,7 +707,7 @@ public class GameLogic : MonoBehaviour {
     {
         m_gameDataManager.SetDropInCounter();
         m_gameDataManager.SaveData();
-        ThisInputManager.RestTapCount();
+        ThisInputManager.ResetTapCount();
         ResetTime();
         StartHUD();
         ThisMissionHandler.ResetMissions();

@@ -5,7 +5,7 @@
  * button. During a run the swipes move the player (PlayerInfo.Swipe*), and the moves the player
  * asked for while another one was under way are played once it is over; elsewhere the swipes,
  * submit and menu go to the menus through newUIManager. Taps are counted into runs of quick taps
- * (a double tap raises the shield), which GameLogic.SetTap receives; RestTapCount starts the count
+ * (a double tap raises the shield), which GameLogic.SetTap receives; ResetTapCount starts the count
  * again. The back button goes to the modal on top, else to the panel on top.
  */
 using UnityEngine;
@@ -25,7 +25,7 @@ public class InputManager : TouchReceiver {
 		m_selectGraph = GetComponent<UISelectGraph>();
 	}
 
-	public void RestTapCount() {
+	public void ResetTapCount() {
 		m_tapCount = 0;
 		m_lastTapTime = float.NegativeInfinity;
 	}

@@ -226,14 +226,14 @@ public class ShareEnergyScreen : newMenuScript
 	{
 		// For each selected request id, a HonorRequest is sent for every entry in
 		// FacebookHelper.s_honorFriendsList with the same Id_Request. Each match adds another
-		// Handlee_crosReceived subscription, and each firing of s_requestsReceived removes one.
+		// Handlee_honorRequestReceived subscription, and each firing of s_requestsReceived removes one.
 		FacebookHelper.s_honorReceived += Handles_honorReceived;
 		for (int i = 0; i < m_friendsSelected.Count; i++) {
 			for (int j = 0; j < FacebookHelper.s_honorFriendsList.Count; j++) {
 				// Indexes m_friendsRequestSelected with the loop bound of m_friendsSelected. This
 				// relies on SelectFriend always adding and removing from both lists together.
 				if (m_friendsRequestSelected [i].Equals (FacebookHelper.s_honorFriendsList [j].Id_Request)) {
-					FacebookHelper.s_requestsReceived += Handlee_crosReceived;
+					FacebookHelper.s_requestsReceived += Handlee_honorRequestReceived;
 					FacebookHelper.HonorRequest (m_friendsRequestSelected [i]);
 				}
 			}
@@ -417,10 +417,10 @@ public class ShareEnergyScreen : newMenuScript
 		}
 	}
 
-	private void Handlee_crosReceived(object sender, BaseEventArgs e)
+	private void Handlee_honorRequestReceived(object sender, BaseEventArgs e)
 	{
 
-		FacebookHelper.s_requestsReceived -= Handlee_crosReceived;
+		FacebookHelper.s_requestsReceived -= Handlee_honorRequestReceived;
 	}
 	/// <summary>
 	/// Builds s_friendsList and m_requests in the same order, so index i in each refers to the same

@@ -74,10 +74,10 @@ protected override void RegisterEvents()
 		LeanTweenPath ltPath2 = LTAnimations.Instance.ltPaths[ LTAnimationID.CHARACTER_DROP_IN_2];
 		float delay = 0.5f;
 		LeanTween.move(m_stateMachine.player, ltPath.vec3, delay).setOrientToPath(false).setEase(LeanTweenType.easeOutSine);
-		LeanTween.move(m_stateMachine.player, ltPath2.vec3, 3f).setOrientToPath(false).setEase(LeanTweenType.easeInSine).setDelay(delay).setOnComplete(OnUpCollision);
+		LeanTween.move(m_stateMachine.player, ltPath2.vec3, 3f).setOrientToPath(false).setEase(LeanTweenType.easeInSine).setDelay(delay).setOnComplete(OnDropInComplete);
 	}
 
-	private void OnUpCollision() {
+	private void OnDropInComplete() {
 		GameLogic.GetInstance().StartPlayerMoving();
 		m_isFinished = true;
 	}

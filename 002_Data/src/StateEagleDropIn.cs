@@ -65,10 +65,10 @@ public class StateEagleDropIn : State {
     
     private void EagleDropIn() {
         LeanTweenPath ltPath = LTAnimations.Instance.ltPaths[ LTAnimationID.CHARACTER_EAGLE_DROP_IN];
-		LeanTween.move(m_stateMachine.player, ltPath.vec3, 3.2f).setOrientToPath(false).setDelay(0.2f).setEase(LeanTweenType.easeInQuad).setOnComplete(OnUpCollision);
+		LeanTween.move(m_stateMachine.player, ltPath.vec3, 3.2f).setOrientToPath(false).setDelay(0.2f).setEase(LeanTweenType.easeInQuad).setOnComplete(OnDropInComplete);
     }
 
-    private void OnUpCollision() 
+    private void OnDropInComplete() 
     {
         Vector3 currPos = PlayerTransform.position;
         currPos.y = 0.08f;
