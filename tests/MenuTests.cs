@@ -1,4 +1,4 @@
-// Jobs 7-20 (menus and screens), through the start's scene: the main menu's buttons open each screen, and what they do.
+// Menus and screens, through the start's scene: the main menu's buttons open each screen, and what they do.
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;

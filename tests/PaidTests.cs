@@ -1,4 +1,4 @@
-// Job 19 (with 12): the paid-player reward and the share-energy screens, through the start's scene.
+// The paid-player reward and the share-energy screens, through the start's scene.
 using System.Xml;
 using UnityEngine;
 using UnityEngine.UI;

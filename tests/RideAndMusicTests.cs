@@ -1,6 +1,6 @@
-// Jobs 25, 26 (the wolf, the eagle, grinds, double ramps), 32 (music and sound), 13 (the missions window and reminder) and
-// 20 (the tutorial's steps), through the start's scene. The engine stand-in raises the trigger contacts; the tests place
-// what the run meets, as a segment would.
+// The wolf, the eagle, grinds, double ramps, music and sound, the missions window and reminder, and the tutorial's
+// steps, through the start's scene. The engine stand-in raises the trigger contacts; the tests place what the run
+// meets, as a segment would.
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -8,7 +8,7 @@ using static RunTests;
 
 public class RideAndMusicTests
 {
-	#region The wolf and the eagle (job 25)
+	#region The wolf and the eagle
 	[Fact]
 	public void TheWolfIsRiddenAfterItsMount()
 	{
@@ -31,7 +31,7 @@ public class RideAndMusicTests
 	}
 	#endregion
 
-	#region Grinds and double ramps (job 26)
+	#region Grinds and double ramps
 	[Fact]
 	public void AGrindTouchedLetsTheRailBeGround()
 	{
@@ -62,7 +62,7 @@ public class RideAndMusicTests
 	}
 	#endregion
 
-	#region Music and sound (job 32)
+	#region Music and sound
 	static float Mixer(string parameter)
 	{
 		float value;
@@ -100,7 +100,7 @@ public class RideAndMusicTests
 	}
 	#endregion
 
-	#region Missions at a run's start and the reminder (job 13), the tutorial's steps (job 20)
+	#region Missions at a run's start and the reminder, the tutorial's steps
 	[Fact]
 	public void TheMissionsWindowShowsTheMissionsEarlyInARun()
 	{

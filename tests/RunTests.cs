@@ -1,4 +1,4 @@
-// Jobs 21-32 (the run), through the start's scene: a run started from the main menu and played with swipes, taps and
+// The run, through the start's scene: a run started from the main menu and played with swipes, taps and
 // time. The engine stand-in raises the trigger contacts; a test places the object to meet in the player's lane ahead,
 // as a segment would, and lets the run reach it.
 using System.Collections.Generic;
@@ -78,7 +78,7 @@ public class RunTests
 		Assert.Equal(GameLogic.GameState.DEATH, Logic.gameState);
 	}
 
-	#region Starting and input (jobs 21, 22)
+	#region Starting and input
 	[Fact]
 	public void FirstRunDropsInToTheTutorialWithTheHud()
 	{
@@ -167,7 +167,7 @@ public class RunTests
 	}
 	#endregion
 
-	#region The track, score and pick-ups (jobs 23, 24, 28)
+	#region The track, score and pick-ups
 	[Fact]
 	public void SegmentsStreamAndRecycleWhileScoreAndDistanceGrow()
 	{
@@ -218,7 +218,7 @@ public class RunTests
 	}
 	#endregion
 
-	#region Death, reincarnation and the end of the run (jobs 27, 30)
+	#region Death, reincarnation and the end of the run
 	[Fact]
 	public void AHitKillsThenAReincarnateTokenRevives()
 	{
@@ -273,7 +273,7 @@ public class RunTests
 	}
 	#endregion
 
-	#region Pause (job 31)
+	#region Pause
 	[Fact]
 	public void PauseShowsQuitGameAndBackResumes()
 	{
@@ -304,7 +304,7 @@ public class RunTests
 	}
 	#endregion
 
-	#region Animals, ramps, the spirit gate, the camera (jobs 25, 26, 29, 32)
+	#region Animals, ramps, the spirit gate, the camera
 	// MapManager's part for a test: a pooled object of the kind placed ahead of the player, as a segment places it
 	// (in the player's lane, or on the ground at x); a power-up spot with the segment's chance of 100 for one power-up
 	internal static GameObject Place(string key, float ahead, float? x = null, string chance = null)

@@ -1,5 +1,5 @@
-// Jobs 2-6 and 33 (save and load, localized texts, backend, notifications, analytics, the save-system demo), through the
-// game's own code as the start joins it.
+// Save and load, localized texts, backend, notifications, analytics and the save-system demo, through the game's own
+// code as the start joins it.
 using System;
 using System.Diagnostics;
 using System.IO;
@@ -46,7 +46,7 @@ public class ServiceTests
 		Device.Wait(0.5f);
 	}
 
-	#region Job 2: save and load
+	#region Save and load
 	[Fact]
 	public void ProgressIsSavedOnGoingToTheBackgroundAndReadBackOnTheNextStart()
 	{
@@ -82,7 +82,7 @@ public class ServiceTests
 	}
 	#endregion
 
-	#region Job 3: localized texts
+	#region Localized texts
 	[Fact]
 	public void TextsComeFromTheLanguageFileAndAKeyWithoutTextComesBackAsTheKey()
 	{
@@ -100,7 +100,7 @@ public class ServiceTests
 	}
 	#endregion
 
-	#region Job 4: backend
+	#region Backend
 	// the game's own log-in: the settings' Connect signs the player (the stand-in's GAME_PLAYER_ID) in to Facebook, and the
 	// game authenticates with the backend, then runs the login sync
 	internal static void SignIn(string player)
@@ -213,7 +213,7 @@ public class ServiceTests
 	}
 	#endregion
 
-	#region Job 5: notifications
+	#region Notifications
 	[Fact]
 	public void ComeBackNotificationsAreScheduledInTheBackgroundAndCancelledOnReturn()
 	{
@@ -268,7 +268,7 @@ public class ServiceTests
 	}
 	#endregion
 
-	#region Job 6: analytics
+	#region Analytics
 	static int Count(string eventType)
 	{
 		return Amazon.MobileAnalytics.MobileAnalyticsManager.MobileAnalyticsManager.GetOrCreateInstance(null, Amazon.RegionEndpoint.USEast1, "YourAppId")
@@ -331,7 +331,7 @@ public class ServiceTests
 		Assert.Equal(runs + 1, Count("run_complete"));
 		Assert.Equal(reincarnations + 1, Count("reincarnate"));
 
-		// job 2: the run's end writes the best distance during play
+		// the run's end writes the best distance during play
 		MapType map = Logic.mapManager.GetMapType();
 		int best = Data.GetBestDistanceForPath(map);
 		Assert.True(best > 0);
@@ -341,7 +341,7 @@ public class ServiceTests
 	}
 	#endregion
 
-	#region Job 33: the save-system demo
+	#region The save-system demo
 	[Fact]
 	public void TheSaveSystemDemoSavesASlotAndLoadsItBack()
 	{

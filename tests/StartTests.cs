@@ -1,4 +1,4 @@
-// Job 1 (start the game) and job 7 (choose a character on first launch), through the start's scene.
+// Starting the game and choosing a character on first launch, through the start's scene.
 using System.IO;
 using UnityEngine;
 using Xunit;
