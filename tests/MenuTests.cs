@@ -11,16 +11,16 @@ public class MenuTests
 
 	// a player past the first-time experience on the main menu (on the save folder, a new one when null): the character
 	// chosen, the tutorial done, the game restarted
-	internal static string Menu(string data = null)
+	internal static string Menu(string folder = null)
 	{
-		data = Boot.Start(data);
+		folder = Boot.Start(folder);
 		GameLogic.GetInstance().fte.CompleteStep(FTEStep.Complete);
 		Assert.True(Device.Click("ChooseCharacter"));
 		GameLogic.GetInstance().fte.CompleteStep(FTEStep.Complete);
 		Boot.Background();
-		Boot.Start(data);
+		Boot.Start(folder);
 		Assert.Contains("[MainScreen]", Device.Screen());
-		return data;
+		return folder;
 	}
 
 	internal static void Click(params string[] buttons)
@@ -314,10 +314,10 @@ public class MenuTests
 	[Fact]
 	public void StarterSaleTimerOpensTheOfferWhichCannotBePaidHere()
 	{
-		string data = Menu();
+		string folder = Menu();
 		Data.SetStarterSaleShownTime();
 		Boot.Background();
-		Boot.Start(data);
+		Boot.Start(folder);
 		Assert.Contains("timerText: 23:59:", Device.Screen());
 		Click("StarterSaleTimer.OnClick");
 		Assert.Contains("[StarterSaleWindow]", Device.Screen());
@@ -330,12 +330,12 @@ public class MenuTests
 	[Fact]
 	public void FifthLaunchAsksToConnectForASocialReward()
 	{
-		string data = Boot.Start();
+		string folder = Boot.Start();
 		Click("ChooseCharacter");
 		for (int i = 0; i < 4; i++)
 		{
 			Boot.Background();
-			Boot.Start(data);
+			Boot.Start(folder);
 		}
 		Assert.Contains("[SocialRewardScreen]", Device.Screen());
 		Click("SocialRewardScreen.OnBackButton");

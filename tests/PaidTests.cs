@@ -23,7 +23,7 @@ public class PaidTests
 	[Fact]
 	public void APlayerWhoPaidForTheGameGetsTheGiftOnceAndANewPlayerNothing()
 	{
-		string data = Menu();
+		string folder = Menu();
 		Assert.False(Data.GetIsPaidPlayer());
 		Assert.Equal(0, Store.GetBalance(Origin));
 		Assert.DoesNotContain("[PaidPlayerRewardScreen]", Device.Screen());
@@ -32,7 +32,7 @@ public class PaidTests
 		int coins = Store.GetBalance(icosa), reincarnate = Store.GetBalance(tokens);
 		Boot.Background();
 		SaveFromThePaidVersion();
-		Boot.Start(data);
+		Boot.Start(folder);
 		Assert.True(Data.GetIsPaidPlayer());
 		Assert.Contains("[PaidPlayerRewardScreen]", Device.Screen());
 		Assert.Contains("m_title: Thank you!", Device.Screen());
@@ -43,7 +43,7 @@ public class PaidTests
 		Assert.DoesNotContain("[PaidPlayerRewardScreen]", Device.Screen());
 
 		Boot.Background();
-		Boot.Start(data);
+		Boot.Start(folder);
 		Assert.True(Data.GetIsPaidPlayer());
 		Assert.DoesNotContain("[PaidPlayerRewardScreen]", Device.Screen());
 		Assert.Equal(coins + 2000, Store.GetBalance(icosa));
