@@ -276,7 +276,7 @@ public class ServiceTests
 	}
 
 	[Fact]
-	public void FirstLaunchIsRecordedOnceAndPurchasesAndUpgradesAreRecorded()
+	public void FirstLaunchIsRecordedOnce()
 	{
 		int first = Count("first_launch_event");
 		string folder = Boot.Start();
