@@ -239,7 +239,7 @@ public static class Run
 		return box;
 	}
 
-	// the pool keys the segment files name (run-scene.md)
+	// the pool keys the segment files name
 	static Dictionary<string, Kind> PoolKinds()
 	{
 		Vector3 item = new Vector3(1.5f, 1.5f, 1.5f), tunnel = new Vector3(12f, 4f, 60f);
