@@ -30,8 +30,7 @@ public class JSONObject
 	{
 		try
 		{
-			Parser p = new Parser(json ?? "", maxDepth, storeExcessLevels);
-			JSONObject parsed = p.Document();
+			JSONObject parsed = new Parser(json ?? "", maxDepth, storeExcessLevels).Document();
 			type = parsed.type;
 			list = parsed.list;
 			keys = parsed.keys;
