@@ -1,6 +1,6 @@
 /*
  * Stand-in for the MeshExploder asset-store script, written for this game's headless build from its
- * callers (CharacterAnimation, UnlockUIBackground, DreidelUIBackground, Dreidel, LODManager). Breaking
+ * callers (CharacterAnimation, UnlockUIBackground, Dreidel, LODManager, Visibility). Breaking
  * the mesh into flying pieces is rendering: Explode makes the object that would hold the pieces, empty,
  * at the exploder's place, and hands it back for the caller to destroy later.
  */
