@@ -13,7 +13,7 @@ public static class SaveSystem
 {
 	static string Key(string key, string fileName) { return fileName + "/" + key; }
 
-	static string F(float f) { return f.ToString("R", CultureInfo.InvariantCulture); }
+	static string FloatText(float f) { return f.ToString("R", CultureInfo.InvariantCulture); }
 
 	static void SetJoined(string key, string fileName, string[] parts) { PlayerPrefs.SetString(Key(key, fileName), string.Join(";", parts)); }
 
@@ -23,7 +23,7 @@ public static class SaveSystem
 		return text.Length == 0 ? new string[0] : text.Split(';');
 	}
 
-	static void SetFloats(string key, string fileName, params float[] values) { SetJoined(key, fileName, Array.ConvertAll(values, F)); }
+	static void SetFloats(string key, string fileName, params float[] values) { SetJoined(key, fileName, Array.ConvertAll(values, FloatText)); }
 
 	static float[] GetFloats(string key, string fileName, int count = -1)
 	{
