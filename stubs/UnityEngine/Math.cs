@@ -551,7 +551,7 @@ namespace UnityEngine
 	{
 		static readonly string[] s_names = {
 			"Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI", "", "",
-			"Player", "PlayerSuperStart", "Floor", "Obstacle", "Platform", "CoinMagnet", "Collectable", "Deadly"
+			"Player", "PlayerSuperStart", "Floor", "Obstacle", "Platform", "CoinMagnet", "Collectable", "Deadly", "3DGUI", "Cloud"
 		};
 
 		int m_mask;
