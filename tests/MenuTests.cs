@@ -385,15 +385,28 @@ public class MenuTests
 		Assert.NotSame(mission, GameLogic.GetInstance().GetComponent<MissionsHandler>().GetSecondaryMission(0));
 	}
 
-	[Fact]
-	public void AMissionAfterAMysteryBoxMissionGivesItsOwnReward()
+	// a player on the main menu whose saved current secondary missions are changed before the next start
+	static void RestartWithSecondaryMissions(System.Action<System.Xml.XmlNode> change)
 	{
 		string folder = Menu();
 		Boot.Background();
-		// on to the missions whose first gives a mystery box
 		string path = System.IO.Path.Combine(folder, "missions.xml");
-		System.IO.File.WriteAllText(path, System.IO.File.ReadAllText(path).Replace("Mission id=\"0\" success=\"False\" isPersistent", "Mission id=\"5\" success=\"False\" isPersistent").Replace("Mission id=\"1\" success=\"False\" isPersistent", "Mission id=\"6\" success=\"False\" isPersistent"));
+		System.Xml.XmlDocument missions = new System.Xml.XmlDocument();
+		missions.Load(path);
+		change(missions.SelectSingleNode("//SecondaryMission"));
+		missions.Save(path);
 		Boot.Start(folder);
+	}
+
+	[Fact]
+	public void AMissionAfterAMysteryBoxMissionGivesItsOwnReward()
+	{
+		// on to the missions whose first gives a mystery box
+		RestartWithSecondaryMissions(secondary =>
+		{
+			secondary.ChildNodes[0].Attributes["id"].Value = "5";
+			secondary.ChildNodes[1].Attributes["id"].Value = "6";
+		});
 		MissionsHandler missions = GameLogic.GetInstance().GetComponent<MissionsHandler>();
 		string box = GlobalFunctions.ConvertItemTypeToItemID(ItemType.MYSTERYBOX);
 		void Claim()
@@ -417,15 +430,8 @@ public class MenuTests
 	[Fact]
 	public void APlayerWhoClaimedEverySecondaryMissionStillReachesTheMainMenu()
 	{
-		string folder = Menu();
-		Boot.Background();
 		// such a player's save holds no current secondary mission
-		string path = System.IO.Path.Combine(folder, "missions.xml");
-		System.Xml.XmlDocument missions = new System.Xml.XmlDocument();
-		missions.Load(path);
-		missions.SelectSingleNode("//SecondaryMission").RemoveAll();
-		missions.Save(path);
-		Boot.Start(folder);
+		RestartWithSecondaryMissions(secondary => secondary.RemoveAll());
 		Assert.Contains("[MainScreen]", Device.Screen());
 	}
 }
