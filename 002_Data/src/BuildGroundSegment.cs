@@ -189,13 +189,13 @@ public abstract class BuildGroundSegment : GenericBuildSegment {
     }
 
     public virtual void StartHole(GameObject prefab) {
-        GameObject begin_part = CreatePart(SegmentPartType.SUPERJUMP_BEGIN, prefab);
+        GameObject begin_part = CreatePart(SegmentPartType.HOLE_BEGIN, prefab);
 
 		if (begin_part.GetComponent<GroundSegment>()) {
 			GameObject.DestroyImmediate(begin_part.GetComponent<GroundSegment>());
 		}
         
-		m_currentSuperJump = begin_part.GetComponentInChildren<SuperJump>();
+		m_currentJump = begin_part.GetComponentInChildren<BirdJump>();
     }
 
 	public bool IsSuperJump() {
