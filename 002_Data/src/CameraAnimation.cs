@@ -112,6 +112,11 @@ public class CameraAnimation : AbstractAnimation
 		EventServer.AnimalDismountStartEvent 			-= HandleAnimalDismountEvent;
 	}
 
+	void OnDestroy()
+	{
+		EventServer.UIBackgroundDisableEvent -= HandleUIBackgroundDisableEvent;
+	}
+
 	public void Shake() {
 		m_cameraShake.Shake ( 0.1f, 0.5f );
 	}
