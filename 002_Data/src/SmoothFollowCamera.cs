@@ -353,60 +353,61 @@ public class SmoothFollowCamera : MonoBehaviour
 	public void TweenLerpValue( float duration, float delay, PropertyType propType, Ease ease = Ease.OutQuad, bool stopLerpOverride = false )
 	{
 		Tween vector3Tween = null;
+		string tweenId = GetTweenId( propType );
 
 		switch( propType )
 		{
 			case PropertyType.ANGLE:
-				if( DOTween.IsTweening( GetTweenId( propType ) ) )
+				if( DOTween.IsTweening( tweenId ) )
 				{
-					DOTween.Kill( GetTweenId( propType ) );
+					DOTween.Kill( tweenId );
 				}
 				vector3Tween = DOTween.To( () => tweenAngleLerp, x => tweenAngleLerp = x, 1.0f, duration ).SetEase( ease );
 			break;
 			
 			case PropertyType.DISTANCE:
-				if( DOTween.IsTweening( GetTweenId( propType ) ) )
+				if( DOTween.IsTweening( tweenId ) )
 				{
-					DOTween.Kill( GetTweenId( propType ) );
+					DOTween.Kill( tweenId );
 				}
 				vector3Tween = DOTween.To( () => tweenDistanceLerp, x => tweenDistanceLerp = x, 1.0f, duration ).SetEase( ease );
 			break;
 			
 			case PropertyType.DISTANCE_X:
-				if( DOTween.IsTweening( GetTweenId( propType ) ) )
+				if( DOTween.IsTweening( tweenId ) )
 				{
-					DOTween.Kill( GetTweenId( propType ) );
+					DOTween.Kill( tweenId );
 				}
 				vector3Tween = DOTween.To( () => tweenDistanceXLerp, x => tweenDistanceXLerp = x, 1.0f, duration ).SetEase( ease );
 			break;
 			
 			case PropertyType.DISTANCE_Z:
-				if( DOTween.IsTweening( GetTweenId( propType ) ) )
+				if( DOTween.IsTweening( tweenId ) )
 				{
-					DOTween.Kill( GetTweenId( propType ) );
+					DOTween.Kill( tweenId );
 				}
 				vector3Tween = DOTween.To( () => tweenDistanceZLerp, x => tweenDistanceZLerp = x, 1.0f, duration ).SetEase( ease );
 			break;
 
 			case PropertyType.HEIGHT:
-				if( DOTween.IsTweening( GetTweenId( propType ) ) )
+				if( DOTween.IsTweening( tweenId ) )
 				{
-					DOTween.Kill( GetTweenId( propType ) );
+					DOTween.Kill( tweenId );
 				}
 				vector3Tween = DOTween.To( () => tweenHeightLerp, x => tweenHeightLerp = x, 1.0f, duration ).SetEase( ease );
 			break;
 
 			case PropertyType.LOOK_AT:
-				if( DOTween.IsTweening( GetTweenId( propType ) ) )
+				if( DOTween.IsTweening( tweenId ) )
 				{
-					DOTween.Kill( GetTweenId( propType ) );
+					DOTween.Kill( tweenId );
 				}
 				vector3Tween = DOTween.To( () => tweenLookLerp, x => tweenLookLerp = x, 1.0f, duration ).SetEase( ease );
 			break;
 		}
 
 		Sequence cameraSequence = DOTween.Sequence();
-		cameraSequence.SetId( GetTweenId( propType ) );
+		cameraSequence.SetId( tweenId );
 
 		if( delay > 0.0f )
 		{
